@@ -1,0 +1,14 @@
+namespace Common.UI.Enums
+{
+    /// <summary>
+    /// Position of an image relative to its content.
+    /// </summary>
+    public enum ImageOrientation
+    {
+        ImageToLeft,
+        ImageOnTop,
+        ImageToRight,
+        ImageOnBottom,
+        ImageToCenter,
+    }
+}

@@ -1,0 +1,7 @@
+namespace NordaTia.Models.Availability
+{
+    public class SubmitDefaultAvailabilityResult
+    {
+        public bool AvailabilityInConflictWithShift { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using NordaTia.Models.Enums;
+
+namespace NordaTia.Models.MyTime
+{
+    public class TimeOffCancelModel
+    {
+        public RequestStatus RequestStatus { get; set; }
+    }
+}

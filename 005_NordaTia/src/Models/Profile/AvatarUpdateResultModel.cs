@@ -1,0 +1,10 @@
+namespace NordaTia.Models.Profile
+{
+    /// <summary>
+    /// Reports whether an avatar change was requested.
+    /// </summary>
+    public class AvatarUpdateResultModel
+    {
+        public bool AvatarUpdateRequested { get; set; }
+    }
+}

@@ -1,0 +1,14 @@
+using System.Windows.Input;
+using NordaTia.ViewModels.Base;
+
+namespace NordaTia.ViewModels.MyProfile
+{
+    /// <summary>
+    /// Row that shows text and runs Command when tapped.
+    /// </summary>
+    public class RowLinkViewModel : BaseRowViewModel
+    {
+        public string Text { get; set; }
+        public ICommand Command { get; set; }
+    }
+}

@@ -1,0 +1,20 @@
+using Common.Resources.AppResources;
+using Common.ViewModels;
+using NordaTia.Resources.AppResources;
+using Xamarin.Forms;
+
+namespace NordaTia.ViewModels.MyTime.Calendar
+{
+    /// <summary>
+    /// A marker drawn beside a calendar details row, using the marker label style unless another is
+    /// set.
+    /// </summary>
+    public class MarkerViewModel : BaseViewModel
+    {
+        public string Content { get; set; }
+        public string Name { get; set; }
+        public Color Color { get; set; }
+        public Color BorderColor { get; set; }
+        public LabelStyle Style { get; set; } = Styles.MyTime.CalendarDetailsMarkerStyle;
+    }
+}

@@ -1,0 +1,10 @@
+namespace Core.Extensions
+{
+    /// <summary>
+    /// Local interface that the Clone extension requires, separate from System.ICloneable.
+    /// </summary>
+    public interface ICloneable
+    {
+        object Clone();
+    }
+}

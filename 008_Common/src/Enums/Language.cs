@@ -1,0 +1,15 @@
+using Common.Attributes;
+
+namespace Common.Enums
+{
+	public enum Language
+	{
+		/// <summary>
+		/// Code holds the culture name; NativeName is shown in the language's own script.
+		/// </summary>
+		[Language(Code = "en-US", NativeName = "English")]
+		English,
+		[Language(Code = "es-US", NativeName = "Español")]
+		Spanish,
+	}
+}

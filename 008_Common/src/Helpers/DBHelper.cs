@@ -1,0 +1,6 @@
+namespace Common.Helpers
+{
+    public static class DBHelper
+    {
+    }
+}
