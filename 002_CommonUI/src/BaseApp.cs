@@ -1,12 +1,10 @@
 using Xamarin.Forms;
-using Common.UI.Interactives.Binary;
 using Common.UI.Pages.HostName;
 using Common.UI.Pages.Login;
 using Common.UI.Pages.SelectLocation;
 using Common.UI.ViewModels.HostName;
 using Common.UI.ViewModels.Login;
 using Common.UI.ViewModels.SelectLocation;
-using Core.Aop.Responses;
 using Common.Enums;
 using Common.Infrastructure.Extensions;
 using Common.ViewModels;

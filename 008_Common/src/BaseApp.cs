@@ -383,7 +383,7 @@ namespace Common
 			{
 				Mapper.Initialize(config => {
 					// Adds every Profile subclass outside AutoMapper's own assembly.
-					typeof(Profile).GetAllDerivedTypes().Where(t => t.Assembly != typeof(Profile).Assembly).ForEach(config.AddProfile);
+					typeof(AutoMapper.Profile).GetAllDerivedTypes().Where(t => t.Assembly != typeof(AutoMapper.Profile).Assembly).ForEach(config.AddProfile);
 				});
 
 				Mapper.Configuration.CompileMappings();

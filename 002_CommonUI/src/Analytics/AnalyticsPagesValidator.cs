@@ -1,6 +1,5 @@
 using System;
 using Common.Analytics;
-using Common.Infrastructure.Annotations;
 using Common.UI.ViewModels.Master;
 
 namespace Common.UI.Analytics

@@ -1,6 +1,6 @@
 using System;
 using System.Globalization;
-using Common.Resources.AppResources;
+using static Common.Resources.AppResources;
 using Xamarin.Forms;
 
 namespace Common.UI.Converters

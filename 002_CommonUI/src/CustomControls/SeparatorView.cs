@@ -1,5 +1,5 @@
 using Common.Infrastructure.Extensions;
-using Common.Resources.AppResources;
+using static Common.Resources.AppResources;
 using Xamarin.Forms;
 
 namespace Common.UI.CustomControls

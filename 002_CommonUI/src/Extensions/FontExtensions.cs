@@ -1,6 +1,5 @@
 using Common.Infrastructure.Extensions;
 using Common.Resources;
-using Common.Resources.Base;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;

@@ -3,7 +3,6 @@ using Common.Resources;
 using Common.UI.CustomControls;
 
 using Xamarin.Forms;
-using Common.Resources.Base;
 
 namespace Common.UI.Extensions
 {

@@ -8,7 +8,6 @@ using Common.Extensions;
 using Common.Helpers;
 using Common.Infrastructure;
 using Common.Infrastructure.Interfaces;
-using Common.Infrastructure.PlatformEffects.Safety;
 using Common.Resources;
 using Common.Resources.Multilingual;
 using Common.Services;

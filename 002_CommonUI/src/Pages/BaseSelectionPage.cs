@@ -1,5 +1,4 @@
 using Common.Infrastructure;
-using Common.Infrastructure.Attributes;
 using Common.Infrastructure.Interfaces;
 using Common.Resources.Multilingual;
 using Common.Services;
@@ -7,8 +6,6 @@ using Common.UI.CustomControls;
 using Common.UI.Extensions;
 using Common.UI.ViewModels.Selection;
 using Common.UI.Views.Selection;
-using Common.ViewModels.ItemViewModels;
-using Core.Services;
 using Xamarin.Forms;
 
 namespace Common.UI.Pages

@@ -2,7 +2,6 @@ using AutoMapper;
 using Common.Enums;
 using Common.Infrastructure;
 using Common.ViewModels;
-using Common.ViewModels.DataServices;
 using System;
 using Xamarin.Forms;
 

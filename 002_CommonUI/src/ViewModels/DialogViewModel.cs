@@ -1,6 +1,5 @@
 using Common.Infrastructure;
 using Common.ViewModels;
-using Common.ViewModels.DataServices;
 
 namespace Common.UI.ViewModels
 {

@@ -6,11 +6,10 @@ using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Common.Enums;
 using Common.UI.CustomControls;
-using Common.Resources.AppResources;
+using static Common.Resources.AppResources;
 using System;
 using Common.Infrastructure.Extensions;
 using Core.Extensions;
-using Core.Infrastructure;
 using System.Runtime.CompilerServices;
 
 namespace Common.UI.Views

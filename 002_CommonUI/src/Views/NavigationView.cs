@@ -1,16 +1,12 @@
 using System;
 using Xamarin.Forms;
-using Common.Infrastructure.Helpers;
-using Common.UI.Helpers;
 using Common.UI.Extensions;
-using Common.Settings.Config;
 
 using Common.Enums;
 using Common.UI.Interfaces;
-using Common.Helpers.PlatformSpecifics;
 using Common.Infrastructure.Extensions;
 using System.Runtime.CompilerServices;
-using Common.Resources.AppResources;
+using static Common.Resources.AppResources;
 
 namespace Common.UI.Views
 {

@@ -2,7 +2,6 @@ using Common.UI.ViewModels.Selection;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Common.Helpers;
-using Common.UI.Interactives.Collection.Grid;
 using Common.UI.CustomControls;
 using System;
 using Common.Infrastructure.Extensions;

@@ -2,7 +2,7 @@ using System;
 using System.Globalization;
 using Common.UI.Converters;
 using NordaTia.Models.Enums;
-using NordaTia.Resources.AppResources.Colors;
+using static NordaTia.Resources.AppResources.Colors;
 using Xamarin.Forms;
 
 namespace NordaTia.Converters

@@ -1,7 +1,7 @@
 using System;
 using System.Globalization;
 using Common.UI.Converters;
-using NordaTia.Resources.AppResources.Colors;
+using static NordaTia.Resources.AppResources.Colors;
 using Xamarin.Forms;
 
 namespace NordaTia.Converters

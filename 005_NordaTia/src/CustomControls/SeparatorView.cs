@@ -1,5 +1,5 @@
 using Common.Infrastructure.Extensions;
-using NordaTia.Resources.AppResources.Colors;
+using static NordaTia.Resources.AppResources.Colors;
 using Xamarin.Forms;
 
 namespace NordaTia.CustomControls

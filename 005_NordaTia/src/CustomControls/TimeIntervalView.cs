@@ -1,7 +1,7 @@
 using System;
 using System.Globalization;
 using NordaTia.Infrastructure.Extensions;
-using NordaTia.Resources.AppResources;
+using static NordaTia.Resources.AppResources;
 using NordaTia.Resources.Multilingual;
 using Xamarin.Forms;
 using Label = Common.UI.CustomControls.ExtendedLabel;

@@ -1,12 +1,9 @@
-using Common.Infrastructure.Constants;
 using Common.Infrastructure.Extensions;
 using Common.Resources;
-using Common.UI.Constants;
 using Common.UI.Converters;
 using Common.UI.CustomControls;
 using Common.UI.Extensions;
 using NordaTia.ViewModels;
-using NordaTia.ViewModels.Shift;
 using Xamarin.Forms;
 
 namespace NordaTia.Pages

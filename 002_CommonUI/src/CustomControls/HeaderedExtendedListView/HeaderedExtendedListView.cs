@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Common.Infrastructure.Extensions;
-using Common.Resources.AppResources;
+using static Common.Resources.AppResources;
 using Common.UI.CustomControls.HeaderedExtendedListView.Models;
 using Xamarin.Forms;
 

@@ -1,5 +1,4 @@
 using Common.Enums;
-using Common.UI.Layout;
 using Common.UI.ViewModels.HostName;
 using Common.UI.Views.HostName;
 using Xamarin.Forms;

@@ -1,5 +1,4 @@
 using Common.Enums;
-using Common.UI.Layout;
 using Common.UI.ViewModels.Login;
 using Common.UI.Views.Login;
 using Xamarin.Forms;

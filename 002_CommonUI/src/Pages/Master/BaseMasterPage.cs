@@ -1,6 +1,6 @@
 using Common.Enums;
 using Common.Infrastructure.Extensions;
-using Common.Resources.AppResources;
+using static Common.Resources.AppResources;
 using Common.UI.CustomControls;
 using Common.UI.Extensions;
 using Common.UI.ViewModels.Master;

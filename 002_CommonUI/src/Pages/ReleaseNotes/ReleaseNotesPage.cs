@@ -3,7 +3,7 @@ using System.Runtime.CompilerServices;
 using Common.Helpers;
 using Common.Infrastructure.Extensions;
 using Common.Infrastructure.PageRestore.Interfaces;
-using Common.Resources.AppResources;
+using static Common.Resources.AppResources;
 using Common.Resources.Multilingual;
 using Common.UI.Views.ReleaseNotes;
 using Common.UI.CustomControls;

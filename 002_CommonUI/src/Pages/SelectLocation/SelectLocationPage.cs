@@ -1,4 +1,3 @@
-using Common.Controls.CircleImageView;
 using Common.Enums;
 using Common.Infrastructure.Extensions;
 using Common.Infrastructure.PageRestore.Interfaces;

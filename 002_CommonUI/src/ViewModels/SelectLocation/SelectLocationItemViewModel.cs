@@ -1,5 +1,4 @@
 using Common.Helpers;
-using Common.Models.SDMessages;
 using Common.Resources;
 using Xamarin.Forms;
 

@@ -5,7 +5,7 @@ using Xamarin.Forms;
 using Common.UI.Converters;
 using Common.Enums;
 using Common.Infrastructure.Extensions;
-using Common.Resources.AppResources;
+using static Common.Resources.AppResources;
 using Common.Resources.Multilingual;
 using Common.UI.CustomControls;
 using Common.UI.Extensions;

@@ -1,8 +1,7 @@
 using Xamarin.Forms;
 using Common.Infrastructure;
 using Common.Infrastructure.Extensions;
-using Common.UI.Callbacks;
-using Common.Resources.AppResources;
+using static Common.Resources.AppResources;
 using Common.UI.CustomControls;
 using Common.UI.Extensions;
 using System.Runtime.CompilerServices;

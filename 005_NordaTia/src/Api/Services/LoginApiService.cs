@@ -1,6 +1,5 @@
 using Common.Api;
 using Common.Api.Abstract;
-using NordaTia.Api.Abstract;
 using NordaTia.Api.Models;
 using NordaTia.Resources.Multilingual;
 using System.Linq;

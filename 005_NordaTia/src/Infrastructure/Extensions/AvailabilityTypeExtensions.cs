@@ -1,4 +1,4 @@
-using NordaTia.Resources.AppResources;
+using static NordaTia.Resources.AppResources;
 using NordaTia.Resources.Multilingual;
 using ModelsEnums = NordaTia.Models.Enums;
 using Xamarin.Forms;

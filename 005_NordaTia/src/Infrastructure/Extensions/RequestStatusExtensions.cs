@@ -1,5 +1,5 @@
 using NordaTia.Models.Enums;
-using NordaTia.Resources.AppResources;
+using static NordaTia.Resources.AppResources;
 using NordaTia.Resources.Multilingual;
 using System;
 using Xamarin.Forms;

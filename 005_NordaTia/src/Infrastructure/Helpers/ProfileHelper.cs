@@ -12,7 +12,7 @@ using NordaTia.Infrastructure.DataServices;
 using NordaTia.Models.Enums;
 using NordaTia.Models.Profile;
 using NordaTia.Pages.PhoneVerification;
-using NordaTia.Resources.AppResources;
+using static NordaTia.Resources.AppResources;
 using NordaTia.Resources.Multilingual;
 
 namespace NordaTia.Infrastructure.Helpers

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Common.Resources.AppResources;
+using static Common.Resources.AppResources;
 using Common.UI.Extensions;
 using NordaTia.Models.Message;
 using Xamarin.Forms;

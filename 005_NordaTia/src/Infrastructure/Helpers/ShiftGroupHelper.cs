@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using NordaTia.Models.Offering;
 using NordaTia.Models.Shift;
 using NordaTia.ViewModels.MySchedule;
-using NordaTia.ViewModels.Shared.Available;
 using NordaTia.ViewModels.Shared.Shifts;
 
 namespace NordaTia.Infrastructure.Helpers

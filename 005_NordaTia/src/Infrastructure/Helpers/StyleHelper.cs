@@ -1,5 +1,5 @@
 using Common.UI.Extensions;
-using Common.Resources.AppResources;
+using static Common.Resources.AppResources;
 using System;
 using System.Collections.Generic;
 using Xamarin.Forms;

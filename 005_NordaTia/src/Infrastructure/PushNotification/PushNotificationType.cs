@@ -1,8 +1,4 @@
-using Common.Contracts;
-using Common.Infrastructure.MvvmCross.Navigation;
 using Common.Infrastructure.PushNotification;
-using NordaTia.Infrastructure.Navigation.Attributes;
-using NordaTia.ViewModels.Messages;
 
 namespace NordaTia.Infrastructure.PushNotification
 {

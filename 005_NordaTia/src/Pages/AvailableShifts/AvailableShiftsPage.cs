@@ -1,11 +1,11 @@
 using Common.Infrastructure.Extensions;
 using Common.Infrastructure.PageRestore.Interfaces;
-using Common.Resources.AppResources;
+using static Common.Resources.AppResources;
 using Common.UI.Converters;
 using Common.UI.CustomControls;
 using Common.UI.Extensions;
 using NordaTia.CustomControls;
-using NordaTia.Resources.AppResources;
+using static NordaTia.Resources.AppResources;
 using NordaTia.ViewModels.AvailableShifts;
 using NordaTia.Views.AvailableShifts;
 using NordaTia.Views.Shared;
@@ -120,7 +120,7 @@ namespace NordaTia.Pages.AvailableShifts
             _locationContentView = new ContentView
             {
                 Content = _locationLabel,
-                Padding = new Thickness(Constants.HorizontalPadding, 0),
+                Padding = new Thickness(Common.Resources.AppResources.Constants.HorizontalPadding, 0),
                 IsVisible = false
             };
 
@@ -165,10 +165,10 @@ namespace NordaTia.Pages.AvailableShifts
             RootRelativeLayout.Children.Add(
                 new ContentView()
                 {
-                    BackgroundColor = Colors.AppColors.AdditionalGray,
+                    BackgroundColor = NordaTia.Resources.AppResources.Colors.AppColors.AdditionalGray,
                     Padding = new Thickness
                     {
-                        Right = Constants.HorizontalPadding
+                        Right = Common.Resources.AppResources.Constants.HorizontalPadding
                     },
                     Content = _refreshedAtLabel
                 },
@@ -182,9 +182,9 @@ namespace NordaTia.Pages.AvailableShifts
         {
             base.ApplyStyles();
 
-            _refreshedAtLabel.SetStyle(Styles.RefreshAtLabelStyle);
-            _noShiftsLabel.SetStyle(Styles.NoEmployeeLabelStyle);
-            _locationLabel.SetStyle(Styles.LocationLabelStyle);
+            _refreshedAtLabel.SetStyle(NordaTia.Resources.AppResources.Styles.RefreshAtLabelStyle);
+            _noShiftsLabel.SetStyle(NordaTia.Resources.AppResources.Styles.NoEmployeeLabelStyle);
+            _locationLabel.SetStyle(NordaTia.Resources.AppResources.Styles.LocationLabelStyle);
         }
 
         /// <summary>

@@ -1,9 +1,9 @@
 #region
 
 using Common.Infrastructure.Extensions;
-using Common.Resources.AppResources;
+using static Common.Resources.AppResources;
 using Common.UI.CustomControls;
-using NordaTia.Resources.AppResources;
+using static NordaTia.Resources.AppResources;
 using NordaTia.ViewModels.ChangeLanguage;
 using NordaTia.Views.Shared;
 using Xamarin.Forms;
@@ -37,7 +37,7 @@ namespace NordaTia.Pages.ChangeLanguage
             {
                 HasUnevenRows = false,
                 RowHeight = DeviceExtensions.DeviceValue(60),
-                BackgroundColor = Colors.Background.LightGray,
+                BackgroundColor = NordaTia.Resources.AppResources.Colors.Background.LightGray,
                 ItemTemplate = new DataTemplate(typeof(LanguageItemView)),
                 SelectionMode = ListViewSelectionMode.Single
             };
@@ -85,7 +85,7 @@ namespace NordaTia.Pages.ChangeLanguage
                     VerticalOptions = LayoutOptions.Center,
                     HeightRequest = DeviceExtensions.DeviceValue(50),
                     VerticalTextAlignment = TextAlignment.Center,
-                    Style = Styles.Labels.Black15
+                    Style = NordaTia.Resources.AppResources.Styles.Labels.Black15
 				};
 
                 // The tick is always created and laid out. Only its visibility follows IsSelected.
@@ -94,7 +94,7 @@ namespace NordaTia.Pages.ChangeLanguage
                     HeightRequest = 10,
                     WidthRequest = 13,
                     VerticalOptions = LayoutOptions.Center,
-                    Margin = Constants.HorizontalPadding,
+                    Margin = Common.Resources.AppResources.Constants.HorizontalPadding,
                     Source = "tick"
                 };
 			}

@@ -3,7 +3,6 @@ using Common.Infrastructure.Extensions;
 using Common.UI.Converters;
 using Common.UI.CustomControls;
 using Common.UI.Extensions;
-using NordaTia.Pages.Base;
 using NordaTia.ViewModels.Clarification;
 using Xamarin.Forms;
 using static Common.Resources.AppResources.Constants;

@@ -1,5 +1,5 @@
 using Common.Infrastructure.PageRestore.Interfaces;
-using Common.Resources.AppResources;
+using static Common.Resources.AppResources;
 using Common.UI.Converters;
 using Common.UI.CustomControls;
 using Common.Infrastructure;
@@ -7,7 +7,7 @@ using NordaTia.ViewModels.CoWorkers;
 using NordaTia.Views.Shared;
 using Xamarin.Forms;
 using static Common.Infrastructure.Extensions.DeviceExtensions;
-using NordaTia.Resources.AppResources;
+using static NordaTia.Resources.AppResources;
 using NordaTia.Views.Coworkers;
 
 namespace NordaTia.Pages.CoWorkers

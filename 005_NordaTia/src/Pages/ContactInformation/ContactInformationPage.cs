@@ -6,7 +6,6 @@ using Common.UI.CustomControls;
 using Common.UI.Extensions;
 using Common.UI.Views;
 using NordaTia.CustomControls;
-using NordaTia.Pages.Base;
 using NordaTia.ViewModels.ContactInformation;
 using NordaTia.Views.MyProfile;
 using Xamarin.Forms;

@@ -6,7 +6,6 @@ using Common.Infrastructure.PageRestore.Interfaces;
 using Common.UI.Converters;
 using Common.UI.CustomControls;
 using Common.UI.Extensions;
-using NordaTia.Pages.Base;
 using NordaTia.ViewModels.ContactInformation;
 using NordaTia.Views.ContactInformation;
 using Xamarin.Forms;

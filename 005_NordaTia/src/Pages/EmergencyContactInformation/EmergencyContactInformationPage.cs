@@ -8,7 +8,7 @@ using Common.UI.Validators;
 using NordaTia.Models.Profile;
 using NordaTia.ViewModels.EmergencyContactInformation;
 using NordaTia.Views.MyProfile;
-using NordaTia.Resources.AppResources;
+using static NordaTia.Resources.AppResources;
 using Xamarin.Forms;
 using static Common.Infrastructure.Extensions.DeviceExtensions;
 

@@ -1,13 +1,12 @@
 using System.Linq;
 using Common.Infrastructure.Extensions;
 using Common.Infrastructure.PageRestore.Interfaces;
-using Common.Resources.AppResources;
+using static Common.Resources.AppResources;
 using Common.UI.Converters;
 using Common.UI.CustomControls;
 using Common.UI.Extensions;
 using Common.UI.Pages;
-using NordaTia.Pages.DetailStackPage;
-using NordaTia.Resources.AppResources;
+using static NordaTia.Resources.AppResources;
 using NordaTia.Resources.Multilingual;
 using NordaTia.Views.EmployeeList;
 using Xamarin.Essentials;
@@ -72,7 +71,7 @@ namespace NordaTia.Pages.EmployeeList
 
             _emptyListLabel = new ExtendedLabel
             {
-                Style = Styles.NoEmployeeLabelStyle,
+                Style = NordaTia.Resources.AppResources.Styles.NoEmployeeLabelStyle,
                 Margin = new Thickness(Common.Resources.AppResources.Constants.HorizontalPadding,
                     DeviceExtensions.DeviceValue(60)),
                 HorizontalTextAlignment = TextAlignment.Center,
@@ -183,7 +182,7 @@ namespace NordaTia.Pages.EmployeeList
 
             RootRelativeLayout.BackgroundColor = Common.Resources.AppResources.Colors.GradientStartBackground;
 
-            _searchBar.SetStyle(Styles.SearchBarStyle);
+            _searchBar.SetStyle(NordaTia.Resources.AppResources.Styles.SearchBarStyle);
         }
 
         protected override void SetBindings()
@@ -192,9 +191,9 @@ namespace NordaTia.Pages.EmployeeList
 
             _searchBar.SetBinding(Xamarin.Forms.SearchBar.TextProperty, nameof(ViewModel.SearchText));
 
-            _employeeList.SetBinding(ListView.ItemsSourceProperty, nameof(ViewModel.FilteredEmployeeItems));
-            _employeeList.SetBinding(ListView.RefreshCommandProperty, nameof(ViewModel.RefreshCommand));
-            _employeeList.SetBinding(ListView.IsRefreshingProperty, nameof(ViewModel.IsRefreshing));
+            _employeeList.SetBinding(Xamarin.Forms.ListView.ItemsSourceProperty, nameof(ViewModel.FilteredEmployeeItems));
+            _employeeList.SetBinding(Xamarin.Forms.ListView.RefreshCommandProperty, nameof(ViewModel.RefreshCommand));
+            _employeeList.SetBinding(Xamarin.Forms.ListView.IsRefreshingProperty, nameof(ViewModel.IsRefreshing));
 
             // The empty-result message includes the current search text through the
             // NoResultsForFormat placeholder.

@@ -2,17 +2,15 @@ using System.Collections.Generic;
 using System.Linq;
 using Common.Infrastructure.Extensions;
 using Common.Infrastructure.PageRestore.Interfaces;
-using Common.Resources.AppResources;
+using static Common.Resources.AppResources;
 using Common.UI.Converters;
 using Common.UI.CustomControls;
 using Common.UI.Extensions;
 using Common.UI.Pages;
 using Common.UI.Views;
 using NordaTia.Models.MyShiftsWorked;
-using NordaTia.Pages.DetailStackPage;
-using NordaTia.Resources.AppResources;
+using static NordaTia.Resources.AppResources;
 using NordaTia.Resources.Multilingual;
-using NordaTia.Views.Feedback;
 using Xamarin.Forms;
 using NordaTia.ViewModels.Feedback;
 
@@ -181,10 +179,10 @@ namespace NordaTia.Pages.Feedback
         {
             base.ApplyStyles();
 
-            _feedbackInfoLabel.SetStyle(Styles.Feedback.FeedbackInfoStyle);
-            _feedbackWithValuesDisabledLabel.SetStyle(Styles.Feedback.FeedbackWithValuesDisabledStyle);
-            _feedbackDisabledLabel.SetStyle(Styles.Feedback.FeedbackIsDisabledStyle);
-            _saveButton.SetStyle(Styles.Buttons.ButtonMain);
+            _feedbackInfoLabel.SetStyle(NordaTia.Resources.AppResources.Styles.Feedback.FeedbackInfoStyle);
+            _feedbackWithValuesDisabledLabel.SetStyle(NordaTia.Resources.AppResources.Styles.Feedback.FeedbackWithValuesDisabledStyle);
+            _feedbackDisabledLabel.SetStyle(NordaTia.Resources.AppResources.Styles.Feedback.FeedbackIsDisabledStyle);
+            _saveButton.SetStyle(NordaTia.Resources.AppResources.Styles.Buttons.ButtonMain);
         }
 
         protected override void SetBindings()

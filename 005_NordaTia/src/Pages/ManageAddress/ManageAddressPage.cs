@@ -3,7 +3,7 @@ using Common.UI.CustomControls;
 using Common.UI.Extensions;
 using Common.UI.Pages;
 using Common.UI.Pages.Master;
-using NordaTia.Resources.AppResources;
+using static NordaTia.Resources.AppResources;
 using NordaTia.Resources.Multilingual;
 using NordaTia.ViewModels.ManageAddress;
 using NordaTia.Views.MyProfile;

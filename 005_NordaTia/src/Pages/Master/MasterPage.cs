@@ -1,7 +1,7 @@
 using Common.UI;
 using Common.UI.Pages.Master;
 using NordaTia.Resources.Multilingual;
-using NordaTia.Resources.AppResources;
+using static NordaTia.Resources.AppResources;
 using NordaTia.ViewModels.Master;
 using NordaTia.Views.Master;
 

@@ -1,4 +1,4 @@
-using NordaTia.Resources.AppResources;
+using static NordaTia.Resources.AppResources;
 using NordaTia.ViewModels.MessageCenter;
 using NordaTia.Views.MessageCenter;
 

@@ -1,13 +1,12 @@
 using AutoMapper;
 using Common.Infrastructure.Extensions;
-using Common.Resources.AppResources;
+using static Common.Resources.AppResources;
 using Common.UI.CustomControls;
 using Common.UI.Extensions;
 using Common.UI.Views;
 using NordaTia.CustomControls;
-using NordaTia.Resources.AppResources;
-using NordaTia.Resources.AppResources.Colors;
-using NordaTia.Useful.Factory;
+using static NordaTia.Resources.AppResources;
+using static NordaTia.Resources.AppResources.Colors;
 using NordaTia.ViewModels.MyProfile;
 using NordaTia.Views.MyProfile;
 using Xamarin.Forms;
@@ -83,7 +82,7 @@ namespace NordaTia.Pages.MyProfile
                 VerticalTextAlignment = TextAlignment.Center,
                 HorizontalOptions = LayoutOptions.CenterAndExpand,
                 VerticalOptions = LayoutOptions.CenterAndExpand,
-                Margin = new Thickness(Constants.HorizontalPadding, 0),
+                Margin = new Thickness(Common.Resources.AppResources.Constants.HorizontalPadding, 0),
                 AutomationId = $"{this.GetType().Name}__nameLabel"
             };
 
@@ -139,7 +138,7 @@ namespace NordaTia.Pages.MyProfile
         {
             base.ApplyStyles();
 
-            _nameLabel.SetStyle(Styles.MyProfile.Name);
+            _nameLabel.SetStyle(NordaTia.Resources.AppResources.Styles.MyProfile.Name);
         }
 
         protected override void SetBindings()

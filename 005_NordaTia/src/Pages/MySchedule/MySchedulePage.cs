@@ -1,5 +1,4 @@
 using System;
-using Common.UI.BaseDetail;
 using Common.UI.Converters;
 using Common.UI.CustomControls;
 using Common.UI.Extensions;

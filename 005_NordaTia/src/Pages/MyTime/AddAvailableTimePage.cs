@@ -1,6 +1,5 @@
 using System;
-using NordaTia.Resources.AppResources;
-using NordaTia.Resources.AppResources.Platform;
+using static NordaTia.Resources.AppResources;
 using NordaTia.ViewModels.MyTime.TimeOffRequest;
 using NordaTia.Views.MyProfile;
 using NordaTia.Views.MyTime.TimeOffRequest;
@@ -10,7 +9,6 @@ using Common.Resources.Multilingual;
 using Common.UI.Converters;
 using Common.UI.CustomControls;
 using Common.UI.Extensions;
-using Common.UI.Multilingual;
 using Common.UI.Views;
 using Common.Infrastructure.PageRestore.Interfaces;
 

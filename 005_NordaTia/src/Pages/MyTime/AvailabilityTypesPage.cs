@@ -1,5 +1,5 @@
 using NordaTia.CustomControls;
-using NordaTia.Resources.AppResources;
+using static NordaTia.Resources.AppResources;
 using NordaTia.ViewModels.MyTime.AddAvailability;
 using NordaTia.Views.MyTime.AddAvalability;
 using Common.UI.CustomControls;
@@ -8,8 +8,6 @@ using Common.UI.Views;
 using Xamarin.Forms;
 using Common.Infrastructure.Extensions;
 using Common.Resources.Multilingual;
-using Common.UI.Multilingual;
-using Common.UI.Views.Cells;
 using NordaTia.Models.Enums;
 using Xamarin.Forms.Internals;
 using NordaTia.Pages.Availability;

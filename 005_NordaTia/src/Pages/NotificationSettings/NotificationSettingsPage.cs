@@ -7,9 +7,8 @@ using Common.UI.Converters;
 using Common.UI.CustomControls;
 using Common.UI.Extensions;
 using Common.UI.Pages;
-using Common.Views;
 using NordaTia.Models.Enums;
-using NordaTia.Resources.AppResources;
+using static NordaTia.Resources.AppResources;
 using NordaTia.Resources.Multilingual;
 using NordaTia.ViewModels.NotificationSettings;
 using NordaTia.Views.MyProfile;
@@ -240,7 +239,7 @@ namespace NordaTia.Pages.NotificationSettings
 
             _preferredMethodLabel = new ExtendedLabel
             {
-                Text = Labels.PreferredMethod,
+                Text = NordaTia.Resources.Multilingual.Labels.PreferredMethod,
                 Margin = margin,
                 IsVisible = false,
                 AutomationId = GetType().Name + "__preferredMethodLabel"
@@ -248,7 +247,7 @@ namespace NordaTia.Pages.NotificationSettings
 
             _receiveNotificationLabel = new ExtendedLabel
             {
-                Text = Labels.ReceiveNotificationsOn,
+                Text = NordaTia.Resources.Multilingual.Labels.ReceiveNotificationsOn,
                 HorizontalOptions = LayoutOptions.StartAndExpand,
                 AutomationId = GetType().Name + "__receiveNotificationLabel"
             };
@@ -307,7 +306,7 @@ namespace NordaTia.Pages.NotificationSettings
                 Margin = DeviceExtensions.OnDevice(
                     new Thickness(16, 7, 16, 9),
                     new Thickness(24, 10, 24, 14)),
-                Text = Labels.NotificationsHint,
+                Text = NordaTia.Resources.Multilingual.Labels.NotificationsHint,
                 InputTransparent = true,
                 LineBreakMode = LineBreakMode.WordWrap,
                 VerticalTextAlignment = TextAlignment.Center,

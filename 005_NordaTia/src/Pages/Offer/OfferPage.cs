@@ -1,13 +1,13 @@
 using Common.Infrastructure.Extensions;
 using Common.Infrastructure.PageRestore.Interfaces;
-using Common.Resources.AppResources;
+using static Common.Resources.AppResources;
 using Common.UI.Converters;
 using Common.UI.CustomControls;
 using Common.UI.Extensions;
 using NordaTia.CustomControls;
 using NordaTia.Enums;
 using NordaTia.Models;
-using NordaTia.Resources.AppResources;
+using static NordaTia.Resources.AppResources;
 using NordaTia.Resources.Multilingual;
 using NordaTia.ViewModels.Offer;
 using NordaTia.Views.Shared.Shifts;
@@ -88,7 +88,7 @@ namespace NordaTia.Pages.Offer
                 CornerRadius = 0,
                 Placeholder = Labels.MessagePlaceholder,
                 MaxLength = 125,
-                MaxHeight = Constants.MaxEditorHeight,
+                MaxHeight = NordaTia.Resources.AppResources.Constants.MaxEditorHeight,
                 AutomationId = GetType().Name + "__messageEditor"
             };
 
@@ -118,7 +118,7 @@ namespace NordaTia.Pages.Offer
                     new StackLayout
                     {
                         Spacing = 10,
-                        Padding = new Thickness(Constants.HorizontalPadding, 0),
+                        Padding = new Thickness(Common.Resources.AppResources.Constants.HorizontalPadding, 0),
                         VerticalOptions = LayoutOptions.StartAndExpand,
 
                         Children =
@@ -129,8 +129,8 @@ namespace NordaTia.Pages.Offer
                                 BackgroundColor = Color.White,
                                 VerticalOptions = LayoutOptions.StartAndExpand,
                                 HasShadow = false,
-                                CornerRadius = Constants.FrameCornerRadius,
-                                Padding = new Thickness(Constants.FramePadding, Constants.FrameCornerRadius),
+                                CornerRadius = NordaTia.Resources.AppResources.Constants.FrameCornerRadius,
+                                Padding = new Thickness(NordaTia.Resources.AppResources.Constants.FramePadding, NordaTia.Resources.AppResources.Constants.FrameCornerRadius),
                                 Content = _messageEditor
                             }
                         }

@@ -1,12 +1,12 @@
 using Common.Infrastructure.Extensions;
 using Common.Infrastructure.PageRestore.Interfaces;
-using Common.Resources.AppResources;
+using static Common.Resources.AppResources;
 using Common.UI.Converters;
 using Common.UI.CustomControls;
 using Common.UI.Extensions;
 using Common.UI.Validators;
 using NordaTia.CustomControls;
-using NordaTia.Resources.AppResources;
+using static NordaTia.Resources.AppResources;
 using NordaTia.Resources.Multilingual;
 using NordaTia.ViewModels.PhoneVerification;
 using Xamarin.Forms;
@@ -132,7 +132,7 @@ namespace NordaTia.Pages.PhoneVerification
 
             _topStateLabel = new ExtendedLabel
             {
-                Margin = new Thickness(Constants.HorizontalPadding, 0),
+                Margin = new Thickness(Common.Resources.AppResources.Constants.HorizontalPadding, 0),
                 HorizontalTextAlignment = TextAlignment.Center,
                 MaxRowsCount = 3
             };
@@ -161,7 +161,7 @@ namespace NordaTia.Pages.PhoneVerification
             // message appearing or clearing does not shift the controls below.
             _codeErrorLabel = new ExtendedLabel
             {
-                Margin = new Thickness(Constants.HorizontalPadding, 0)
+                Margin = new Thickness(Common.Resources.AppResources.Constants.HorizontalPadding, 0)
                 {
                     Top = 5
                 },
@@ -188,17 +188,17 @@ namespace NordaTia.Pages.PhoneVerification
                     new ColumnDefinition { Width = GridLength.Auto },
                     new ColumnDefinition { Width = GridLength.Star }
                 },
-                HeightRequest = Constants.RowHeight,
+                HeightRequest = NordaTia.Resources.AppResources.Constants.RowHeight,
                 Children =
                 {
                     { _codeLabel, 0, 0 },
                     { new SeparatorView(SeparatorView.Orientation.Vertical), 1, 0 },
                     { _codeEntry, 2, 0 }
                 },
-                ColumnSpacing = Constants.HorizontalPadding,
+                ColumnSpacing = Common.Resources.AppResources.Constants.HorizontalPadding,
                 BackgroundColor = Color.White,
-                Padding = new Thickness(Constants.HorizontalPadding, 5),
-                Margin = new Thickness(0) { Top = Constants.HorizontalPadding },
+                Padding = new Thickness(Common.Resources.AppResources.Constants.HorizontalPadding, 5),
+                Margin = new Thickness(0) { Top = Common.Resources.AppResources.Constants.HorizontalPadding },
             };
 
             _resultImage = new Image
@@ -226,7 +226,7 @@ namespace NordaTia.Pages.PhoneVerification
                     new StackLayout
                     {
                         VerticalOptions = LayoutOptions.FillAndExpand,
-                        Padding = new Thickness(0, Constants.HorizontalPadding),
+                        Padding = new Thickness(0, Common.Resources.AppResources.Constants.HorizontalPadding),
                         Spacing = 0,
                         Children =
                         {

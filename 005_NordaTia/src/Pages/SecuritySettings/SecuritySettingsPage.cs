@@ -1,14 +1,14 @@
 using Common.Infrastructure;
 using Common.Infrastructure.Extensions;
 using Common.Infrastructure.PageRestore.Interfaces;
-using Common.Resources.AppResources;
+using static Common.Resources.AppResources;
 using Common.Resources.Multilingual;
 using Common.UI.Converters;
 using Common.UI.CustomControls;
 using Common.UI.Extensions;
 using Common.UI.Views;
 using NordaTia.Models.Enums;
-using NordaTia.Resources.AppResources;
+using static NordaTia.Resources.AppResources;
 using NordaTia.Resources.Multilingual;
 using NordaTia.ViewModels.SecuritySettings;
 using NordaTia.Views.MyProfile;

@@ -1,6 +1,5 @@
 using Common.Infrastructure.Extensions;
 using Common.Infrastructure.PageRestore.Interfaces;
-using Common.Infrastructure.Validation;
 using Common.UI.CustomControls;
 using Common.UI.Extensions;
 using Common.UI.Pages;
@@ -8,7 +7,7 @@ using NordaTia.Converters;
 using NordaTia.CustomControls;
 using NordaTia.Enums;
 using NordaTia.Models;
-using NordaTia.Resources.AppResources;
+using static NordaTia.Resources.AppResources;
 using NordaTia.Resources.Multilingual;
 using NordaTia.ViewModels.ShiftDetails;
 using NordaTia.Views.Shared.Shifts;

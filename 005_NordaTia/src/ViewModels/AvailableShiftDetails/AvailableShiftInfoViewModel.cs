@@ -7,7 +7,7 @@ using Common.Infrastructure.Extensions;
 using Common.Services;
 using NordaTia.Models.Shift;
 using NordaTia.Pages.CoWorkers;
-using NordaTia.Resources.AppResources.Colors;
+using static NordaTia.Resources.AppResources.Colors;
 using NordaTia.Resources.Multilingual;
 using NordaTia.ViewModels.Shared.Shifts;
 using Xamarin.Forms;

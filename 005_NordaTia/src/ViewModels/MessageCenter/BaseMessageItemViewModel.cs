@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Input;
-using Common.Analytics.Base;
 using Common.Extensions;
 using Common.Services;
 using Common.UI.CustomControls;
@@ -9,7 +8,7 @@ using NordaTia.Analytics;
 using NordaTia.Infrastructure.Extensions;
 using NordaTia.Models.Message;
 using NordaTia.Pages.MessageDetails;
-using NordaTia.Resources.AppResources;
+using static NordaTia.Resources.AppResources;
 using NordaTia.Resources.Multilingual;
 using NordaTia.ViewModels.MessageDetails;
 using NordaTia.ViewModels.Shared;

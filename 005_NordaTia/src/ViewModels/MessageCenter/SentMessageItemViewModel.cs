@@ -1,6 +1,6 @@
 using NordaTia.Infrastructure.Helpers;
 using NordaTia.Models.Message;
-using NordaTia.Resources.AppResources;
+using static NordaTia.Resources.AppResources;
 using Xamarin.Forms;
 
 namespace NordaTia.ViewModels.MessageCenter

@@ -1,5 +1,4 @@
 using System.Runtime.CompilerServices;
-using Common.Annotations;
 using Common.ViewModels;
 
 namespace NordaTia.ViewModels.MyProfile

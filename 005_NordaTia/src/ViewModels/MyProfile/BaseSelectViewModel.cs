@@ -1,4 +1,3 @@
-using Common.ErrorReporting;
 using Common.Extensions;
 using Common.Infrastructure;
 using Common.Infrastructure.DataServices;

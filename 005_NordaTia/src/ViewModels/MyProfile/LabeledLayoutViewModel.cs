@@ -1,4 +1,3 @@
-using NordaTia.ViewModels.Base;
 
 namespace NordaTia.ViewModels.MyProfile
 {

@@ -22,7 +22,6 @@ using NordaTia.Pages.NotificationSettings;
 using NordaTia.Pages.ProfilePicture;
 using NordaTia.Pages.SecuritySettings;
 using NordaTia.Resources.Multilingual;
-using NordaTia.ViewModels.Base;
 using Xamarin.Forms;
 
 namespace NordaTia.ViewModels.MyProfile
@@ -86,7 +85,7 @@ namespace NordaTia.ViewModels.MyProfile
                 }
                 else
                 {
-                    await BaseApp.ShowError(deletionResult).ConfigureAwait(false);
+                    await Common.BaseApp.ShowError(deletionResult).ConfigureAwait(false);
                 }
 
                 IsLoading = false;

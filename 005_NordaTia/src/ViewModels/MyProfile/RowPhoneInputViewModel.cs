@@ -6,7 +6,6 @@ using Common.Infrastructure;
 using Common.Services;
 using NordaTia.Models.Profile;
 using NordaTia.Pages.ContactInformation;
-using NordaTia.ViewModels.Base;
 using NordaTia.ViewModels.Shared;
 using Xamarin.Forms;
 

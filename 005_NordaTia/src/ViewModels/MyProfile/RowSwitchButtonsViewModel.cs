@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Windows.Input;
 using Common.Infrastructure;
-using NordaTia.ViewModels.Base;
 
 namespace NordaTia.ViewModels.MyProfile
 {

@@ -1,5 +1,4 @@
 using System.Windows.Input;
-using NordaTia.ViewModels.Base;
 
 namespace NordaTia.ViewModels.MyProfile
 {

@@ -1,5 +1,4 @@
 using System;
-using NordaTia.ViewModels.Base;
 
 namespace NordaTia.ViewModels.MyProfile
 {

@@ -1,8 +1,7 @@
 using System;
 using System.Windows.Input;
 using Common.Infrastructure;
-using NordaTia.ViewModels.Base;
-using NordaTia.Resources.AppResources.Colors;
+using static NordaTia.Resources.AppResources.Colors;
 using Xamarin.Forms;
 
 namespace NordaTia.ViewModels.MyProfile

@@ -1,11 +1,10 @@
 using Common.Services;
 using NordaTia.Analytics;
 using NordaTia.Enums;
-using NordaTia.Extensions;
 using NordaTia.Models.Shift;
 using NordaTia.Pages.Offer;
 using NordaTia.Pages.Swap;
-using NordaTia.Resources.AppResources.Colors;
+using static NordaTia.Resources.AppResources.Colors;
 using NordaTia.Resources.Multilingual;
 using NordaTia.ViewModels.Shared;
 using NordaTia.ViewModels.Shared.Shifts;

@@ -6,7 +6,7 @@ using Common.Infrastructure;
 using Common.UI.CustomControls;
 using Common.ViewModels;
 using NordaTia.Analytics;
-using NordaTia.Resources.AppResources;
+using static NordaTia.Resources.AppResources;
 using NordaTia.ViewModels.Shared;
 
 namespace NordaTia.ViewModels.MyShiftsWorked

@@ -6,7 +6,7 @@ using System.Windows.Input;
 using Common.Infrastructure;
 using Common.ViewModels;
 using NordaTia.Models.MyShiftsWorked;
-using NordaTia.Resources.AppResources;
+using static NordaTia.Resources.AppResources;
 using NordaTia.ViewModels.Shared;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using NordaTia.Resources.Multilingual;
 using Common.Infrastructure;
 using NordaTia.Models.MyShiftsWorked;
-using NordaTia.Resources.AppResources;
+using static NordaTia.Resources.AppResources;
 using NordaTia.ViewModels.Shared;
 
 namespace NordaTia.ViewModels.MyShiftsWorked

@@ -1,7 +1,6 @@
 using Acr.UserDialogs;
 using Common.Analytics;
 using Common.Infrastructure;
-using Common.Resources.Resources;
 using Common.Services;
 using Common.UI.CustomControls;
 using Common.ViewModels;

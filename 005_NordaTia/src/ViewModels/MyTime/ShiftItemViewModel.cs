@@ -11,9 +11,7 @@ using NordaTia.Infrastructure.DataServices;
 using NordaTia.Models.Shift;
 using NordaTia.Pages.Offer;
 using NordaTia.Pages.Swap;
-using NordaTia.Pages.TimeClock;
-using NordaTia.Resources.AppResources.Colors;
-using NordaTia.Resources.AppResources.Images;
+using static NordaTia.Resources.AppResources.Colors;
 using NordaTia.ViewModels.Shared;
 using System;
 using System.Collections.Generic;
@@ -21,7 +19,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.Forms;
-using Command = Common.Models.Command;
 
 namespace NordaTia.ViewModels.MyTime
 {

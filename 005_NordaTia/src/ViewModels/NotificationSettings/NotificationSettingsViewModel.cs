@@ -8,7 +8,6 @@ using Autofac;
 using Common.Analytics;
 using Common.Infrastructure;
 using Common.Infrastructure.Services.Interfaces;
-using Common.Logging;
 using Common.Resources.Multilingual;
 using Common.Services;
 using NordaTia.Analytics;

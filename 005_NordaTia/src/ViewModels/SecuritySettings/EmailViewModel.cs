@@ -4,7 +4,6 @@ using Common.Infrastructure;
 using Common.Infrastructure.DataServices;
 using Common.Infrastructure.Extensions;
 using Common.Services;
-using Common.Services.Settings;
 using NordaTia.Infrastructure.DataServices;
 using NordaTia.Infrastructure.Extensions;
 using NordaTia.Infrastructure.Helpers;

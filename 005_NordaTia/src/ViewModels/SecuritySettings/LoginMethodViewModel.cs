@@ -5,7 +5,6 @@ using Common.Infrastructure;
 using Common.Infrastructure.DataServices;
 using Common.Infrastructure.Extensions;
 using Common.Services;
-using Common.Services.Settings;
 using NordaTia.Infrastructure.DataServices;
 using NordaTia.Infrastructure.Extensions;
 using NordaTia.Models.Enums;

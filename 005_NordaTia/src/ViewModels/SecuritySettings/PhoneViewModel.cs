@@ -4,14 +4,11 @@ using Common.Infrastructure;
 using Common.Infrastructure.DataServices;
 using Common.Infrastructure.Extensions;
 using Common.Services;
-using Common.Services.Settings;
 using NordaTia.Infrastructure.DataServices;
 using NordaTia.Infrastructure.Extensions;
 using NordaTia.Models.Enums;
 using NordaTia.Models.Profile;
 using NordaTia.Resources.Multilingual;
-using NordaTia.Services;
-using NordaTia.Services.Validation;
 using NordaTia.ViewModels.MyProfile;
 
 namespace NordaTia.ViewModels.SecuritySettings

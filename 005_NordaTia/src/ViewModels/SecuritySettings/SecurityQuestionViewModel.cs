@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using Common.Analytics;
 using Common.Resources.Multilingual;
 using Core.Extensions;
-using Core.Resources.Multilingual;
 using NordaTia.Infrastructure.Extensions;
 using NordaTia.Models.Profile;
 using NordaTia.Resources.Multilingual;

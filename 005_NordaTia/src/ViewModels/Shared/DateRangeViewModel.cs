@@ -9,7 +9,6 @@ using Common.Services;
 using Common.ViewModels;
 using NordaTia.Analytics;
 using NordaTia.Infrastructure.DataServices;
-using NordaTia.Infrastructure.DataServices.Interfaces;
 
 namespace NordaTia.ViewModels.Shared
 {

@@ -6,7 +6,6 @@ using NordaTia.Analytics;
 using NordaTia.Enums;
 using NordaTia.Infrastructure.DataServices;
 using NordaTia.Infrastructure.Helpers;
-using NordaTia.Infrastructure.Providers;
 using NordaTia.Models.Shift;
 using NordaTia.Pages.Swap;
 using NordaTia.ViewModels.MySchedule;

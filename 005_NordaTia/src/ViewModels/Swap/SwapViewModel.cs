@@ -9,7 +9,6 @@ using NordaTia.Analytics;
 using NordaTia.Enums;
 using NordaTia.Infrastructure.DataServices;
 using NordaTia.Infrastructure.Helpers;
-using NordaTia.Infrastructure.Providers;
 using NordaTia.Models.Shift;
 using NordaTia.Resources.Multilingual;
 using NordaTia.ViewModels.Shared.Shifts;

@@ -1,7 +1,7 @@
 using Common.Helpers;
 using Common.Infrastructure.Extensions;
 using NordaTia.Models.Enums;
-using NordaTia.Resources.AppResources.Colors;
+using static NordaTia.Resources.AppResources.Colors;
 using NordaTia.ViewModels.AvailableShifts;
 using NordaTia.Views.Shared.Shifts;
 using Xamarin.Forms;

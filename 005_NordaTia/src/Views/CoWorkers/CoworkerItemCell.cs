@@ -1,7 +1,7 @@
 using Common.Infrastructure.Converters;
 using Common.UI.Converters;
 using Common.UI.CustomControls;
-using NordaTia.Resources.AppResources.Colors;
+using static NordaTia.Resources.AppResources.Colors;
 using NordaTia.ViewModels.CoWorkers;
 using NordaTia.Views.Shared;
 using Xamarin.Forms;

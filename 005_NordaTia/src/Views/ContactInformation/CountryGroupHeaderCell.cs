@@ -2,7 +2,7 @@ using Common.Infrastructure.Extensions;
 using Common.Resources;
 using Common.UI.CustomControls;
 using Common.UI.Extensions;
-using NordaTia.Resources.AppResources;
+using static NordaTia.Resources.AppResources;
 using NordaTia.ViewModels.ContactInformation;
 using Xamarin.Forms;
 

@@ -3,7 +3,7 @@ using Common.Resources;
 using Common.UI.CustomControls;
 using Common.UI.Extensions;
 using NordaTia.CustomControls;
-using NordaTia.Resources.AppResources;
+using static NordaTia.Resources.AppResources;
 using NordaTia.ViewModels.ContactInformation;
 using Xamarin.Forms;
 

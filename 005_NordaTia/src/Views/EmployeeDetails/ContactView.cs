@@ -4,11 +4,11 @@ namespace NordaTia.Views.EmployeeDetails
 	using Common.UI.CustomControls;
 	using Common.UI.Extensions;
 	using Common.UI.Views;
-	using Common.Resources.AppResources;
+	using static Common.Resources.AppResources;
 	using CustomControls;
 	using ViewModels.EmployeeDetails;
 	using Xamarin.Forms;
-	using Resources.AppResources;
+	using static Resources.AppResources;
 	using static Common.Infrastructure.Extensions.DeviceExtensions;
 
     /// <summary>
@@ -32,7 +32,7 @@ namespace NordaTia.Views.EmployeeDetails
 
 			_contentGrid = new Grid
 			{
-				HeightRequest = Constants.RowHeight,
+				HeightRequest = NordaTia.Resources.AppResources.Constants.RowHeight,
 				BackgroundColor = Color.White,
 				Padding = new Thickness { Top = TopPadding },
 				RowSpacing = 0,
@@ -45,14 +45,14 @@ namespace NordaTia.Views.EmployeeDetails
 
 			_title = new Common.UI.CustomControls.ExtendedLabel
 			{
-				Margin = new Thickness { Left = Constants.HorizontalPadding },
+				Margin = new Thickness { Left = Common.Resources.AppResources.Constants.HorizontalPadding },
 			};
 
 			_value = new EmployeeExtendedLabel
             {
                 Margin = new Thickness
                 {
-                    Left = Constants.HorizontalPadding, 
+                    Left = Common.Resources.AppResources.Constants.HorizontalPadding, 
                     Right = DeviceValue(65)
                 },
 				VerticalOptions = LayoutOptions.Center,
@@ -87,8 +87,8 @@ namespace NordaTia.Views.EmployeeDetails
 		{
 			base.ApplyStyles();
 
-			_title.SetStyle(Styles.MyProfile.SmallNameLabel);
-			_value.SetStyle(Styles.MyProfile.ValueEntry);
+			_title.SetStyle(NordaTia.Resources.AppResources.Styles.MyProfile.SmallNameLabel);
+			_value.SetStyle(NordaTia.Resources.AppResources.Styles.MyProfile.ValueEntry);
 		}
 
 		public override void AddBindings()

@@ -2,7 +2,7 @@ namespace NordaTia.Views.EmployeeList
 {
     using Common.Infrastructure.Extensions;
     using Common.UI.CustomControls;
-    using Resources.AppResources;
+    using static Resources.AppResources;
     using ViewModels.EmployeeList;
     using Shared;
     using Xamarin.Forms;

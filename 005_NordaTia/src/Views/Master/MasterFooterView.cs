@@ -1,11 +1,11 @@
 namespace NordaTia.Views.Master
 {
 	using Common.Infrastructure.Extensions;
-	using Common.Resources.AppResources;
+	using static Common.Resources.AppResources;
 	using Common.UI.CustomControls;
 	using Common.UI.Extensions;
 	using Common.UI.Views;
-	using Resources.AppResources;
+	using static Resources.AppResources;
 	using Xamarin.Forms;
 	using ViewModels.Master;
 	using static Common.Infrastructure.Extensions.DeviceExtensions;
@@ -44,7 +44,7 @@ namespace NordaTia.Views.Master
 				InputTransparent = true,
 				Image = new FileImageSource { File = "log_out" },
 				Text = Common.Resources.Multilingual.CommonLabels.Logout,
-				Style = Styles.SlideMenu.LogoutButtonStyle
+				Style = NordaTia.Resources.AppResources.Styles.SlideMenu.LogoutButtonStyle
 			};
 
 			Children.Add(
@@ -52,7 +52,7 @@ namespace NordaTia.Views.Master
 				{
 					HeightRequest = LogoutButtonHeight,
 					VerticalOptions = LayoutOptions.End,
-					Padding = new Thickness(Constants.HorizontalPadding, 0),
+					Padding = new Thickness(Common.Resources.AppResources.Constants.HorizontalPadding, 0),
 					GestureRecognizers = { _logoutGestureRecognizer },
 					Content = _logoutButton
 				});
@@ -88,8 +88,8 @@ namespace NordaTia.Views.Master
 				{
 					BackgroundColor = Color.Green,
 					VerticalOptions = LayoutOptions.Center,
-					Margin = new Thickness(Constants.HorizontalPadding, DeviceValue(12)),
-					Style = Styles.MasterLinkStyle
+					Margin = new Thickness(Common.Resources.AppResources.Constants.HorizontalPadding, DeviceValue(12)),
+					Style = Common.Resources.AppResources.Styles.MasterLinkStyle
 				};
 
 				_tapGestureRecognizer = new TapGestureRecognizer();

@@ -5,7 +5,7 @@ namespace NordaTia.Views.Master
 	using Common.Helpers;
 	using Common.UI.CustomControls;
 	using Common.UI.Views;
-	using Resources.AppResources;
+	using static Resources.AppResources;
 	using ViewModels.Master;
 	using Xamarin.Forms;
 	using static Common.Infrastructure.Extensions.DeviceExtensions;

@@ -9,7 +9,6 @@ using NordaTia.Models.Message;
 using NordaTia.ViewModels.MessageCenter;
 using NordaTia.Views.Shared;
 using Xamarin.Forms;
-using NordaTia.Helpers;
 
 namespace NordaTia.Views.MessageCenter
 {

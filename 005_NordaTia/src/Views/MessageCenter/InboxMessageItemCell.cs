@@ -1,10 +1,10 @@
 namespace NordaTia.Views.MessageCenter
 {
-	using Common.Resources.AppResources;
+	using static Common.Resources.AppResources;
 	using Common.Helpers;
 	using Common.UI.CustomControls;
 	using Common.UI.Extensions;
-	using Resources.AppResources;
+	using static Resources.AppResources;
 	using Xamarin.Forms;
 
     public class InboxMessageItemCell : BaseMessageItemCell
@@ -50,7 +50,7 @@ namespace NordaTia.Views.MessageCenter
 		{
 			base.ApplyStyles();
 
-			_senderLabel.SetStyle(Styles.MessageCenter.SenderLabelStyle);
+			_senderLabel.SetStyle(NordaTia.Resources.AppResources.Styles.MessageCenter.SenderLabelStyle);
 		}
 
 		protected override void AddBindings()
@@ -84,12 +84,12 @@ namespace NordaTia.Views.MessageCenter
 
 				// A new style copied from the shared one is set, so changing Font does not alter
 				// the shared style.
-				SubjectLabel.SetStyle(new LabelStyle(Styles.MessageCenter.SubjectLabelStyle)
+				SubjectLabel.SetStyle(new LabelStyle(NordaTia.Resources.AppResources.Styles.MessageCenter.SubjectLabelStyle)
 				{
 					Font = fontType
 				});
 
-				_senderLabel.SetStyle(new LabelStyle(Styles.MessageCenter.SenderLabelStyle)
+				_senderLabel.SetStyle(new LabelStyle(NordaTia.Resources.AppResources.Styles.MessageCenter.SenderLabelStyle)
 				{
 					Font = fontType
 				});

@@ -1,7 +1,6 @@
 using NordaTia.ViewModels.MyProfile;
 using Xamarin.Forms;
 using static NordaTia.Resources.AppResources;
-using static Common.UI.Extensions.BindingExtensions;
 using Common.UI.Views;
 
 namespace NordaTia.Views.MyProfile

@@ -7,7 +7,6 @@ using Common.UI.Extensions;
 using static Common.Resources.AppResources.Constants;
 using static Common.Infrastructure.Extensions.DeviceExtensions;
 using NordaTia.ViewModels.MyProfile;
-using NordaTia.Extensions;
 
 namespace NordaTia.Views.MyProfile
 {

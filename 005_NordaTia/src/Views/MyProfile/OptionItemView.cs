@@ -1,6 +1,5 @@
 using Common.Infrastructure.Extensions;
 using Common.UI.Extensions;
-using NordaTia.Extensions;
 using NordaTia.ViewModels.MyProfile;
 using Xamarin.Forms;
 using Common.UI.Views;

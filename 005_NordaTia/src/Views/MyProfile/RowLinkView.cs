@@ -2,7 +2,6 @@ using NordaTia.CustomControls;
 using NordaTia.ViewModels.MyProfile;
 using Xamarin.Forms;
 using static NordaTia.Resources.AppResources;
-using static Common.UI.Extensions.BindingExtensions;
 using Common.UI.CustomControls;
 using Common.UI.Extensions;
 using static Common.Resources.AppResources.Constants;

@@ -2,10 +2,10 @@ using Common.Infrastructure.Extensions;
 using Common.UI.Converters;
 using Common.UI.CustomControls;
 using Common.UI.Extensions;
-using Common.Resources.AppResources;
+using static Common.Resources.AppResources;
 using NordaTia.CustomControls;
-using NordaTia.Resources.AppResources.Colors;
-using NordaTia.Resources.AppResources.Styles;
+using static NordaTia.Resources.AppResources.Colors;
+using static NordaTia.Resources.AppResources.Styles;
 using NordaTia.ViewModels.MyProfile;
 using Xamarin.Forms;
 

@@ -1,9 +1,9 @@
 using Common.Infrastructure.Extensions;
 using Common.UI.CustomControls;
 using Common.UI.Extensions;
-using Common.Resources.AppResources;
-using NordaTia.Resources.AppResources.Colors;
-using NordaTia.Resources.AppResources.Styles;
+using static Common.Resources.AppResources;
+using static NordaTia.Resources.AppResources.Colors;
+using static NordaTia.Resources.AppResources.Styles;
 using NordaTia.ViewModels.MyProfile;
 using Xamarin.Forms;
 using NordaTia.CustomControls;

@@ -3,7 +3,7 @@ using Common.UI.CustomControls;
 using Common.UI.Enums;
 using Common.UI.Extensions;
 using NordaTia.Converters;
-using NordaTia.Resources.AppResources;
+using static NordaTia.Resources.AppResources;
 using NordaTia.ViewModels.MySchedule;
 using Xamarin.Forms;
 

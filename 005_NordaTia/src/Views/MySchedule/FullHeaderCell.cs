@@ -2,7 +2,7 @@ using Common.Resources;
 using Common.UI.CustomControls;
 using Common.UI.Extensions;
 using NordaTia.Converters;
-using NordaTia.Resources.AppResources;
+using static NordaTia.Resources.AppResources;
 using NordaTia.ViewModels.MySchedule;
 using Xamarin.Forms;
 

@@ -10,9 +10,6 @@ using NordaTia.ViewModels.MyShiftsWorked;
 using Multilingual = NordaTia.Resources.Multilingual;
 
 using Xamarin.Forms;
-using Common.UI.Helpers;
-using NordaTia.Helpers;
-using Common.Infrastructure.Helpers;
 
 namespace NordaTia.Views.MyShiftsWorked
 {

@@ -1,8 +1,7 @@
 using Common.UI.CustomControls;
-using Common.UI.CustomControls.LinearGradient;
 using Common.Infrastructure.Extensions;
 using Common.Resources;
-using NordaTia.Resources.AppResources;
+using static NordaTia.Resources.AppResources;
 using NordaTia.ViewModels.MyShiftsWorked;
 using Xamarin.Forms;
 

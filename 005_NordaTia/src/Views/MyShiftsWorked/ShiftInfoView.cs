@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Common.Helpers;
 using Common.UI.CustomControls;
-using NordaTia.Resources.AppResources;
+using static NordaTia.Resources.AppResources;
 using NordaTia.Views.Shared.Shifts;
 using Xamarin.Forms;
 using static Common.Helpers.BindingHelper;

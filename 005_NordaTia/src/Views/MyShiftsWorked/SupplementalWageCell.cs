@@ -1,10 +1,9 @@
 using Common.UI.CustomControls;
-using Common.UI.CustomControls.LinearGradient;
 using Common.Infrastructure.Extensions;
 using NordaTia.CustomControls;
 using static NordaTia.CustomControls.SeparatorView;
 using Common.Resources;
-using NordaTia.Resources.AppResources;
+using static NordaTia.Resources.AppResources;
 using NordaTia.ViewModels.MyShiftsWorked;
 using Xamarin.Forms;
 

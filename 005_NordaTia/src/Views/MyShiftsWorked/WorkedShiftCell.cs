@@ -1,15 +1,13 @@
 using Common.UI.CustomControls;
-using Common.UI.CustomControls.LinearGradient;
 using Common.UI.Extensions;
 using Common.Infrastructure.Extensions;
 using Common.Resources;
 using NordaTia.CustomControls;
-using NordaTia.Resources.AppResources;
+using static NordaTia.Resources.AppResources;
 using NordaTia.ViewModels.MyShiftsWorked;
 using Xamarin.Forms;
 
 using static Common.Infrastructure.Extensions.DeviceExtensions;
-using static Common.Resources.AppResources.Resources.Attributes;
 using NordaTia.Views.Shared;
 
 namespace NordaTia.Views.MyShiftsWorked

@@ -6,7 +6,6 @@ using Common.UI.Views;
 using NordaTia.CustomControls;
 using NordaTia.Resources;
 using NordaTia.ViewModels.MyTime;
-using Common.UI.CustomControls.Cells;
 
 namespace NordaTia.Views.MyTime
 {

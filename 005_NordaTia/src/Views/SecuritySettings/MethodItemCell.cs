@@ -1,9 +1,9 @@
 using Common.Infrastructure.Extensions;
-using Common.Resources.AppResources;
+using static Common.Resources.AppResources;
 using Common.UI.CustomControls;
 using Common.UI.Extensions;
 using NordaTia.CustomControls;
-using NordaTia.Resources.AppResources;
+using static NordaTia.Resources.AppResources;
 using Xamarin.Forms;
 using static NordaTia.CustomControls.SeparatorView;
 
@@ -106,8 +106,8 @@ namespace NordaTia.Views.SecuritySettings
         protected override void ApplyStyles()
         {
             base.ApplyStyles();
-            _textLabel.SetStyle(Styles.EmployeeLabelStyle);
-            _valueLabel.SetStyle(Styles.MyProfile.SmallNameLabel);
+            _textLabel.SetStyle(NordaTia.Resources.AppResources.Styles.EmployeeLabelStyle);
+            _valueLabel.SetStyle(NordaTia.Resources.AppResources.Styles.MyProfile.SmallNameLabel);
         }
 
         protected override void AddBindings()

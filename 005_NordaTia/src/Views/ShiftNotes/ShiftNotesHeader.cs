@@ -1,5 +1,4 @@
-using Common.Resources.Colors;
-using Common.Resources.AppResources;
+using static Common.Resources.AppResources;
 using Common.UI.CustomControls;
 using Common.UI.Extensions;
 using NordaTia.ViewModels.ShiftNotes;

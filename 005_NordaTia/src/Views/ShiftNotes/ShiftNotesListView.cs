@@ -1,13 +1,12 @@
 using Common.Infrastructure.Extensions;
-using Common.Resources.Colors;
-using Common.Resources.AppResources;
+using static Common.Resources.AppResources;
 using Common.UI.CustomControls;
 using Common.UI.Extensions;
 using NordaTia.CustomControls;
 using NordaTia.ViewModels.ShiftNotes;
 using Xamarin.Forms;
 using static Common.Infrastructure.Extensions.DeviceExtensions;
-using NordaTia.Resources.AppResources.Colors;
+using static NordaTia.Resources.AppResources.Colors;
 
 namespace NordaTia.Views.ShiftNotes
 {

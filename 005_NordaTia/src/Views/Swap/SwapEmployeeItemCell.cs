@@ -1,10 +1,9 @@
-using Common.Resources.AppResources;
+using static Common.Resources.AppResources;
 using Common.UI.CustomControls;
 using Common.UI.Extensions;
 using NordaTia.Converters;
 using NordaTia.CustomControls;
-using NordaTia.Resources.AppResources.Colors;
-using NordaTia.ViewModels.Common.EmployeesFilter;
+using static NordaTia.Resources.AppResources.Colors;
 using Xamarin.Forms;
 using static Common.Infrastructure.Extensions.DeviceExtensions;
 

@@ -1,7 +1,7 @@
 using Common.Infrastructure.Extensions;
 using Common.UI.CustomControls;
 using Common.UI.Extensions;
-using NordaTia.Resources.AppResources.Colors;
+using static NordaTia.Resources.AppResources.Colors;
 using NordaTia.ViewModels.Swap;
 using NordaTia.Views.Shared.Shifts;
 using System;

@@ -8,7 +8,7 @@ using Common.Infrastructure.Extensions;
 using Common.Services;
 using NordaTia.Models.Enums;
 using NordaTia.Models.MyTime;
-using NordaTia.Resources.AppResources;
+using static NordaTia.Resources.AppResources;
 using NordaTia.Resources.Multilingual;
 using NordaTia.ViewModels.Availability;
 using NordaTia.ViewModels.MyProfile;

@@ -1,7 +1,7 @@
 using System.Windows.Input;
 using NordaTia.Infrastructure.Extensions;
 using NordaTia.Models.Enums;
-using NordaTia.Resources.AppResources;
+using static NordaTia.Resources.AppResources;
 using NordaTia.ViewModels.MyProfile;
 using Xamarin.Forms;
 

@@ -3,7 +3,7 @@ using Common.ViewModels;
 using NordaTia.Infrastructure.Helpers;
 using NordaTia.Infrastructure.Extensions;
 using NordaTia.Models.Enums;
-using NordaTia.Resources.AppResources;
+using static NordaTia.Resources.AppResources;
 using Xamarin.Forms;
 
 namespace NordaTia.ViewModels.MyTime.AddAvalability

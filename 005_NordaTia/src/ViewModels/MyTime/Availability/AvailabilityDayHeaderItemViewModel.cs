@@ -3,7 +3,6 @@ using System.Windows.Input;
 using Common.Infrastructure;
 using Common.Services;
 using Common.ViewModels;
-using NordaTia.Models.MyProfile;
 using NordaTia.Models.MyTime;
 using NordaTia.Pages.MyTime;
 

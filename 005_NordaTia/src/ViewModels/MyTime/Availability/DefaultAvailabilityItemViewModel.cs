@@ -4,7 +4,7 @@ using Common.Infrastructure;
 using Core.Extensions;
 using NordaTia.Models.Enums;
 using NordaTia.Models.MyTime;
-using NordaTia.Resources.AppResources;
+using static NordaTia.Resources.AppResources;
 using NordaTia.Resources.Multilingual;
 using NordaTia.ViewModels.Shared;
 

@@ -1,6 +1,6 @@
-using Common.Resources.AppResources;
+using static Common.Resources.AppResources;
 using Common.ViewModels;
-using NordaTia.Resources.AppResources;
+using static NordaTia.Resources.AppResources;
 using Xamarin.Forms;
 
 namespace NordaTia.ViewModels.MyTime.Calendar
@@ -15,6 +15,6 @@ namespace NordaTia.ViewModels.MyTime.Calendar
         public string Name { get; set; }
         public Color Color { get; set; }
         public Color BorderColor { get; set; }
-        public LabelStyle Style { get; set; } = Styles.MyTime.CalendarDetailsMarkerStyle;
+        public LabelStyle Style { get; set; } = NordaTia.Resources.AppResources.Styles.MyTime.CalendarDetailsMarkerStyle;
     }
 }

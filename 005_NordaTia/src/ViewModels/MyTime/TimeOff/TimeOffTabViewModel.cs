@@ -10,7 +10,6 @@ using Common.Infrastructure.Extensions;
 using Common.Models;
 using Common.Services;
 using Core.Collections;
-using Core.Models.Person;
 using NordaTia.Infrastructure.DataServices;
 using NordaTia.Infrastructure.Helpers;
 using NordaTia.Models.MyTime;

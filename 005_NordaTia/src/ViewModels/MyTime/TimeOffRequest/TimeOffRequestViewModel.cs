@@ -6,7 +6,7 @@ using Common.Infrastructure;
 using Common.Infrastructure.Extensions;
 using Common.Models;
 using Common.Services;
-using Common.UI.CustomControls.InlineDatePicker;
+using static Common.UI.CustomControls.InlineDatePicker;
 using NordaTia.Models.MyTime;
 using NordaTia.ViewModels.MyProfile;
 using NordaTia.ViewModels.MyTime.TimeOff;
@@ -14,7 +14,7 @@ using Xamarin.Forms;
 using NordaTia.ViewModels.MyTime.Calendar;
 using NordaTia.Infrastructure.DataServices;
 using NordaTia.Infrastructure.Helpers;
-using NordaTia.Resources.AppResources.Colors;
+using static NordaTia.Resources.AppResources.Colors;
 
 namespace NordaTia.ViewModels.MyTime.TimeOffRequest
 {

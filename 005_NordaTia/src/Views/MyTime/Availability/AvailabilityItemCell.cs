@@ -3,7 +3,7 @@ using Common.Infrastructure.Extensions;
 using Common.UI.CustomControls;
 using NordaTia.Infrastructure.Extensions;
 using NordaTia.Models.Enums;
-using NordaTia.Resources.AppResources;
+using static NordaTia.Resources.AppResources;
 using NordaTia.ViewModels.MyTime.Availability;
 using NordaTia.Views.MyTime.Calendar;
 using Xamarin.Forms;

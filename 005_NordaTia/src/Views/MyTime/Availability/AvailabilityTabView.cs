@@ -4,7 +4,7 @@ using Common.UI.Converters;
 using Common.UI.CustomControls;
 using Common.UI.Views;
 using NordaTia.CustomControls;
-using NordaTia.Resources.AppResources;
+using static NordaTia.Resources.AppResources;
 using NordaTia.ViewModels.MyTime.Availability;
 using Xamarin.Forms;
 using static NordaTia.Resources.AppResources.Styles;

@@ -4,7 +4,7 @@ using Common.Resources;
 using Common.UI.CustomControls;
 using NordaTia.Infrastructure.Extensions;
 using NordaTia.Models.Enums;
-using NordaTia.Resources.AppResources;
+using static NordaTia.Resources.AppResources;
 using NordaTia.ViewModels.MyTime.Calendar;
 using Xamarin.Forms;
 

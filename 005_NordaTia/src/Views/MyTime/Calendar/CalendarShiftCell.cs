@@ -2,7 +2,7 @@ using Common.Infrastructure.Extensions;
 using Common.Resources;
 using Common.UI.Converters;
 using Common.UI.CustomControls;
-using NordaTia.Resources.AppResources;
+using static NordaTia.Resources.AppResources;
 using NordaTia.Resources.Multilingual;
 using NordaTia.ViewModels.MyTime;
 using Xamarin.Forms;

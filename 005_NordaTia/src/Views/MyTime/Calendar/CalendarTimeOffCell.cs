@@ -7,7 +7,7 @@ using NordaTia.ViewModels.MyTime;
 using Xamarin.Forms;
 using NordaTia.Infrastructure.Extensions;
 using NordaTia.Models.Enums;
-using NordaTia.Resources.AppResources;
+using static NordaTia.Resources.AppResources;
 
 namespace NordaTia.Views.MyTime.Calendar
 {

@@ -5,10 +5,9 @@ using Common.UI.CustomControls;
 using Common.UI.Extensions;
 using Common.UI.Views;
 using NordaTia.CustomControls;
-using NordaTia.Resources.AppResources;
+using static NordaTia.Resources.AppResources;
 using NordaTia.ViewModels.MyTime.Calendar;
 using Xamarin.Forms;
-using Extensions = NordaTia.Infrastructure.Extensions.Extensions;
 
 namespace NordaTia.Views.MyTime.CalendarDetails
 {

@@ -1,4 +1,3 @@
-using Common.Infrastructure.Base;
 using Common.Infrastructure.Converters;
 using Common.Infrastructure.Extensions;
 using Common.Infrastructure.PageRestore;
@@ -7,7 +6,7 @@ using Common.UI.CustomControls;
 using Common.UI.Extensions;
 using Common.UI.Views;
 using NordaTia.Resources;
-using NordaTia.Resources.AppResources;
+using static NordaTia.Resources.AppResources;
 using NordaTia.Resources.Multilingual;
 using NordaTia.ViewModels.MyTime.TimeOff;
 using Xamarin.Forms;

@@ -1,9 +1,9 @@
-using Common.Resources.AppResources;
+using static Common.Resources.AppResources;
 using Common.UI.Converters;
 using Common.UI.CustomControls;
 using Common.UI.Extensions;
 using NordaTia.CustomControls;
-using NordaTia.Resources.AppResources;
+using static NordaTia.Resources.AppResources;
 using NordaTia.ViewModels.Shared.Shifts;
 using Xamarin.Forms;
 using static NordaTia.CustomControls.SeparatorView;
@@ -11,7 +11,7 @@ using static NordaTia.Resources.AppResources.Constants;
 using static Common.Helpers.BindingHelper;
 using static Xamarin.Forms.BindingMode;
 using static Common.Infrastructure.Extensions.DeviceExtensions;
-using NordaTia.Resources.AppResources.Colors;
+using static NordaTia.Resources.AppResources.Colors;
 
 namespace NordaTia.Views.Shared.Shifts
 {
@@ -165,11 +165,11 @@ namespace NordaTia.Views.Shared.Shifts
         protected override void ApplyStyles()
         {
             base.ApplyStyles();
-            _startTimeLabel.SetStyle(Styles.TimeLabelStyle);
-            _endTimeLabel.SetStyle(Styles.TimeLabelStyle);
-            _shiftHoursLabel.SetStyle(Styles.HoursLabelStyle);
-            _positionLabel.SetStyle(Styles.PositionLabelStyle);
-            _stationLabel.SetStyle(Styles.StationLabelStyle);
+            _startTimeLabel.SetStyle(NordaTia.Resources.AppResources.Styles.TimeLabelStyle);
+            _endTimeLabel.SetStyle(NordaTia.Resources.AppResources.Styles.TimeLabelStyle);
+            _shiftHoursLabel.SetStyle(NordaTia.Resources.AppResources.Styles.HoursLabelStyle);
+            _positionLabel.SetStyle(NordaTia.Resources.AppResources.Styles.PositionLabelStyle);
+            _stationLabel.SetStyle(NordaTia.Resources.AppResources.Styles.StationLabelStyle);
         }
 
         protected override void SetBindings()

@@ -1,5 +1,5 @@
 using Xamarin.Forms;
-using Common.Resources.AppResources;
+using static Common.Resources.AppResources;
 using Common.UI.Extensions;
 
 namespace NordaTia.Views.MyTime.Calendar.Month
