@@ -117,7 +117,7 @@ namespace Common
 
 				// Login is pushed before the stack is cleared, so no page with emptied data is
 				// shown in between.
-				await Nav.Instance.RemoveAll(popSelf: true).ConfigureAwait(false);
+				await Nav.Instance.RemoveAll(removeRootPage: true).ConfigureAwait(false);
 			});
 		}
 

@@ -63,7 +63,7 @@ namespace Common
 
 		public bool IsTemperatureTypeFahrenheit { get; set; }
 
-		public TemperatureUnitType TemperatureUnitType => IsTemperatureTypeFahrenheit ? TemperatureUnitType.Fahrenheit : TemperatureUnitType.Celcius;
+		public TemperatureUnitType TemperatureUnitType => IsTemperatureTypeFahrenheit ? TemperatureUnitType.Fahrenheit : TemperatureUnitType.Celsius;
 
 		public bool NeedToCheckConnectionStatus { get; set; }
 

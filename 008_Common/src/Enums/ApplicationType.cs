@@ -10,6 +10,7 @@ namespace Common.Enums
 		Reconciler,
 		LineCheck,
 		KitchenSync,
-		SyroFen
+		SyroFen,
+		ESPMobile
 	}
 }

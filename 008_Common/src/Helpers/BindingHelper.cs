@@ -9,7 +9,7 @@ namespace Common.Helpers
         public delegate void BindingPropertyChangedDelegate<in TDeclaringType, in TPropertyType>(TDeclaringType bindable, TPropertyType oldValue, TPropertyType newValue);
 
         // Create BindingProperty
-        public static BindableProperty Create<TDeclaringType, TPropertyType>(string propertyName, TPropertyType defaultValue,
+        public static BindableProperty Create<TDeclaringType, TPropertyType>(string propertyName, TPropertyType defaultValue = default,
             BindingPropertyChangedDelegate<TDeclaringType, TPropertyType> propertyChanged = null, BindingMode defaultBindingMode = BindingMode.Default) where TDeclaringType : BindableObject
         {
             BindableProperty.BindingPropertyChangedDelegate propertyChangedDelegate = null;

@@ -12,7 +12,7 @@ namespace Common.Helpers
 
         public static string GetRalbeTiaLanguage(this Language language)
         {
-            return language == Language.EnUS ? string.Empty : language.ToString();
+            return language == Language.English ? string.Empty : language.ToString();
         }
 
         private static LanguageAttribute GetAttribute(Language language)

@@ -61,7 +61,7 @@ namespace Common.Helpers
             {
                 switch (BaseAppSettings.Instance.ApplicationType)
                 {
-                    case ApplicationType.Catering when BaseAppSettings.Instance.Permissions.HasFlag(PermissionType.C_Access):
+                    case ApplicationType.Counter when BaseAppSettings.Instance.Permissions.HasFlag(PermissionType.C_Access):
                     case ApplicationType.Impact when BaseAppSettings.Instance.Permissions.HasFlag(PermissionType.I_Access):
                     case ApplicationType.Reconciler when BaseAppSettings.Instance.Permissions.HasFlag(PermissionType.R_Access):
                     case ApplicationType.LineCheck when BaseAppSettings.Instance.Permissions.HasFlag(PermissionType.LC_Access):

@@ -1634,6 +1634,15 @@ namespace NordaTia.Resources.Multilingual {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Password.
+        /// </summary>
+        public static string Password {
+            get {
+                return ResourceManager.GetString("Password", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Password Requirements.
         /// </summary>
         public static string PasswordRequirements {

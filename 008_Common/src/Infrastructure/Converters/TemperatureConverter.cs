@@ -62,8 +62,8 @@ namespace Common.Infrastructure.Converters
             {
                 case "F": return TemperatureUnitType.Fahrenheit;
                 case "C": return TemperatureUnitType.Celsius;
-                // Matching is case-sensitive, so "f" returns None.
-                default: return TemperatureUnitType.None;
+                // Matching is case-sensitive, so "f" returns Unknown.
+                default: return TemperatureUnitType.Unknown;
             }
         }
 

@@ -20,7 +20,7 @@ namespace Common.Infrastructure.Extensions
             }
         }
 
-        public static void SetStaticProperty(Type type, string propertyName, object value)
+        public static void SetStaticProperty(this Type type, string propertyName, object value)
         {            
             // A null type yields no property, so the call does nothing.
             var propertyInfo = type?.GetProperty(propertyName, BindingFlags.Static | BindingFlags.Public);
