@@ -21,15 +21,15 @@ namespace Common.UI
 		{
 			// Each entry is a factory, so every navigation builds a fresh page instance rather
 			// than reusing one.
-			NavActionsBetweenCommonPages[CommonPageIndex.LogInPage] = () =>
+			NavActionsBetweenCommonPages[CommonPageIndex.Login] = () =>
 				new LoginPage<LoginViewModel>();
-			NavActionsBetweenCommonPages[CommonPageIndex.HostNamePage] = () =>
+			NavActionsBetweenCommonPages[CommonPageIndex.HostName] = () =>
 				new HostNamePage<HostNameViewModel>();
 			// The first-clinic variant passes true; the additional-clinic variant uses the
 			// constructor default.
-			NavActionsBetweenCommonPages[CommonPageIndex.SelectFirstClinicPage] = () => 
+			NavActionsBetweenCommonPages[CommonPageIndex.SelectLocationAfterLogin] = () => 
 				new SelectLocationPage(true);
-			NavActionsBetweenCommonPages[CommonPageIndex.SelectAdditionalClinicPage] = () => 
+			NavActionsBetweenCommonPages[CommonPageIndex.SelectLocation] = () => 
 				new SelectLocationPage();
 		}
 

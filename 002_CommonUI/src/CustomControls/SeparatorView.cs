@@ -1,4 +1,5 @@
 using Common.Infrastructure.Extensions;
+using Common.Resources;
 using static Common.Resources.AppResources;
 using Xamarin.Forms;
 

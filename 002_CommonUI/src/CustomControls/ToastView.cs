@@ -3,6 +3,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Common.Infrastructure.Extensions;
+using Common.Resources;
 using static Common.Resources.AppResources;
 using Common.Services;
 using Common.UI.Extensions;

@@ -38,7 +38,7 @@ namespace Common.UI.Extensions
 		{
 			switch (type)
 			{
-				case AppResources.FontType.Default:
+				case AppResources.FontType.Light:
 					return DeviceExtensions.OnPlatform("HelveticaNeue-Light", "sans-serif-light");
 				case AppResources.FontType.Regular:
 					return DeviceExtensions.OnPlatform("HelveticaNeue", "sans-serif");
@@ -46,7 +46,7 @@ namespace Common.UI.Extensions
 					return DeviceExtensions.OnPlatform("HelveticaNeue-Italic", "sans-serif");
 				case AppResources.FontType.Bold:
 					return DeviceExtensions.OnPlatform("HelveticaNeue-Bold", "sans-serif");
-				case AppResources.FontType.AppFont:
+				case AppResources.FontType.CondensedBold:
 					return DeviceExtensions.OnPlatform("AvenirNextCondensed-DemiBold", "sans-serif");
 				default:
 					return null;

@@ -370,26 +370,26 @@ namespace Common.UI.Pages
         {
             // Bindings are rebuilt on every OnAppearing and removed on every OnDisappearing, so
             // each appearance starts from one set of bindings.
-            SetBinding(IsBusyProperty, nameof(IsLoading));
+            this.SetBinding(IsBusyProperty, nameof(IsLoading));
 
             if (_hasLoadingIndicator)
             {
                 _loadingIndicatorMessage.SetBinding(Label.TextProperty, nameof(ViewModel.LoadingIndicatorText));
                 LoadingIndicatorRelativeLayout.SetBinding(IsVisibleProperty, nameof(ViewModel.IsLoading));
 
-                SetBinding(IsLoadingProperty, nameof(ViewModel.IsLoading));
+                this.SetBinding(IsLoadingProperty, nameof(ViewModel.IsLoading));
             }
 
             if (_hasNavigationBar)
             {
                 // These properties are bound to same-named paths on the view model;
                 // OnPropertyChanged turns their changes into row heights.
-                SetBinding(NavigationBarHeightProperty, nameof(NavigationBarHeight));
+                this.SetBinding(NavigationBarHeightProperty, nameof(NavigationBarHeight));
             }
 
             if (HasFooterBar)
             {
-                SetBinding(FooterBarHeightProperty, nameof(FooterBarHeight));
+                this.SetBinding(FooterBarHeightProperty, nameof(FooterBarHeight));
             }
 
             Subviews.ForEach(subview => subview.AddBindings());
@@ -492,7 +492,7 @@ namespace Common.UI.Pages
                 PageSize = pageSize;
 
                 // A square page counts as landscape, since only width below height is portrait.
-                var currentOrientation = width < height ? PageOrientation.Portrait : PageOrientation.Landscape;
+                var currentOrientation = width < height ? PageOrientation.Portrait : PageOrientation.LandscapeLeft;
 
                 if (ViewModel.Orientation != currentOrientation)
                 {

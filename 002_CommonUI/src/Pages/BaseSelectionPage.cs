@@ -53,7 +53,7 @@ namespace Common.UI.Pages
 
             // The list is created after base.Initialize, so base passes never see it; it uses cell
             // recycling and rows sized by content.
-            ListView = new ExtendedListView(ListViewCachingStrategy.RecycleElement, hasInterval: false)
+            ListView = new ExtendedListView(ListViewCachingStrategy.RecycleElement, useInfiniteScroll: false)
             {
                 ItemTemplate = new DataTemplate(typeof(SelectItemCell)),
                 HasUnevenRows = true

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Common.Helpers;
+using Core.Extensions;
 using Common.Infrastructure.Extensions;
 using Common.Resources;
 using Common.UI.Extensions;

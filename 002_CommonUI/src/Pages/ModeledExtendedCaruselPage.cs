@@ -34,7 +34,7 @@ namespace Common.UI.Pages
         protected override void AddBindings()
         {
             base.AddBindings();
-            SetBinding(IsLoadingProperty, nameof(ViewModel.IsLoading));
+            this.SetBinding(IsLoadingProperty, nameof(ViewModel.IsLoading));
         }
 
         protected override void RemoveBindings()
@@ -47,7 +47,7 @@ namespace Common.UI.Pages
         {
             base.OnSizeAllocated(width, height);
             // A square size counts as landscape; for 400 by 400 the orientation is Landscape.
-            var orientation = width < height ? PageOrientation.Portrait : PageOrientation.Landscape;
+            var orientation = width < height ? PageOrientation.Portrait : PageOrientation.LandscapeLeft;
             if (ViewModel.Orientation != orientation)
             {
                 OnOrientationChanged(orientation);

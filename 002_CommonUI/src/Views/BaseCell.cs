@@ -4,10 +4,11 @@ using Common.UI.Enums;
 using Common.Extensions;
 using System.Collections.Generic;
 using Common.UI.ViewModels;
+using Common.UI.Views;
 using Common.Resources;
 using Xamarin.Forms;
 
-namespace Common.UI.Views
+namespace Common.UI.CustomControls
 {
   /// <summary>
   /// Base table cell for MVVM UI patern. Exposes the binding context as a typed ViewModel.

@@ -3,7 +3,6 @@ using Core.Helpers;
 using Common.UI.Interfaces;
 using Common.ViewModels;
 using Xamarin.Forms;
-using Xamarin.Forms.Internals;
 using Common.Enums;
 using Common.UI.CustomControls;
 using static Common.Resources.AppResources;

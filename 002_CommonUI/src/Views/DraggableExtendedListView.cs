@@ -1,7 +1,7 @@
 using Common.Helpers;
 using Core.Extensions;
 
-namespace Common.UI.Views
+namespace Common.UI.CustomControls
 {
   public class DraggableExtendedListView : ExtendedListView
   {

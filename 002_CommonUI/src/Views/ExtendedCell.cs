@@ -8,7 +8,7 @@ using Xamarin.Forms;
 
 using Constants = Common.Resources.AppResources.Constants;
 
-namespace Common.UI.Views
+namespace Common.UI.CustomControls
 {
   /// <summary>
   /// Base cell with supported property bindings and properties lifecycle.
@@ -19,6 +19,11 @@ namespace Common.UI.Views
   public abstract class ExtendedCell : ViewCell, IDisposable
   {
     public static readonly BindableProperty OrientationProperty = BindingHelper.Create<ExtendedListView, PageOrientation>(nameof(Orientation), PageOrientation.Portrait);
+    /// <summary>
+    /// A cell is no VisualElement: these name the view properties that cells bind on their subviews.
+    /// </summary>
+    public static readonly BindableProperty IsVisibleProperty = VisualElement.IsVisibleProperty;
+    public static readonly BindableProperty OpacityProperty = VisualElement.OpacityProperty;
     protected readonly object Args;
 
     #region Bindable properties

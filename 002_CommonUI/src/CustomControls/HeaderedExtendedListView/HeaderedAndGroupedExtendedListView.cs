@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Common.UI.Extensions;
 
 namespace Common.UI.CustomControls.HeaderedExtendedListView
 {

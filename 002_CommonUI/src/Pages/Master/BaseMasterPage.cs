@@ -1,5 +1,6 @@
 using Common.Enums;
 using Common.Infrastructure.Extensions;
+using Common.Resources;
 using static Common.Resources.AppResources;
 using Common.UI.CustomControls;
 using Common.UI.Extensions;

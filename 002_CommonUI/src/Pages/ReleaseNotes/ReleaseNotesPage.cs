@@ -3,6 +3,7 @@ using System.Runtime.CompilerServices;
 using Common.Helpers;
 using Common.Infrastructure.Extensions;
 using Common.Infrastructure.PageRestore.Interfaces;
+using Common.Resources;
 using static Common.Resources.AppResources;
 using Common.Resources.Multilingual;
 using Common.UI.Views.ReleaseNotes;

@@ -10,7 +10,7 @@ namespace Common.UI.ViewModels.HostName
 	public class HostNameFormViewModel : BaseViewModel
 	{
 		public const string DefaultPrefix = "https://";
-		public static string DefaultPostfix => $".{(BaseAppSettings.Instance.ApplicationType == ApplicationType.Syrofen ? "alpha-portal" : "beta-portal")}.example";
+		public static string DefaultPostfix => $".{(BaseAppSettings.Instance.ApplicationType == ApplicationType.SyroFen ? "alpha-portal" : "beta-portal")}.example";
 
 		private string _hostName;
 		private string _hostUrlError;

@@ -94,7 +94,7 @@ namespace Common.UI.ViewModels.HostName
 				}
 				else
 				{
-					HostNameFormViewModel.HostNameError = BaseAppSettings.Instance.ApplicationType == ApplicationType.Syrofen
+					HostNameFormViewModel.HostNameError = BaseAppSettings.Instance.ApplicationType == ApplicationType.SyroFen
 						? CommonLabels.InvalidSyrofenUrlMessage
 						: CommonLabels.InvalidHostUrlMessage;
 				}

@@ -46,7 +46,7 @@ namespace Common.UI.ViewModels.Login
 		/// Gets signature text.
 		/// </summary>
 		/// <value>Signature text.</value>
-		public string SignatureText => $"{AllRightsReservedSign} {DateTime.Now.Year} {Resources.Multilingual.CommonLabels.Signature}";
+		public string SignatureText => $"{AllRightsReservedSign} {DateTime.Now.Year} {Common.Resources.Multilingual.CommonLabels.Signature}";
 
 		/// <summary>
 		/// Flag indicates if user is logged in
@@ -63,7 +63,7 @@ namespace Common.UI.ViewModels.Login
 			{
 				// Keeps the typed credentials when returning from the host name page.
 				ShouldResetCredentials = false;
-				await BaseApp.PushCommonPage(CommonPageIndex.HostNamePage).ConfigureAwait(false);
+				await BaseApp.PushCommonPage(CommonPageIndex.HostName).ConfigureAwait(false);
 			}));
 
 		/// <summary>
@@ -198,7 +198,7 @@ namespace Common.UI.ViewModels.Login
 			{
 				// With no stored location the user is sent to pick one, and is counted as logged
 				// in once that page is pushed.
-				await BaseApp.PushCommonPage(CommonPageIndex.SelectLocationPage).ConfigureAwait(false);
+				await BaseApp.PushCommonPage(CommonPageIndex.SelectLocationAfterLogin).ConfigureAwait(false);
 				IsLoggedIn = true;
 				return;
 			}
@@ -219,7 +219,7 @@ namespace Common.UI.ViewModels.Login
 			// generic dialog.
 			if (result.Error == WrongCredsServerErrorMessage)
 			{
-				LoginFormViewModel.UsernameError = Resources.Multilingual.CommonLabels.IncorrectUsernameOrPasswordError;
+				LoginFormViewModel.UsernameError = Common.Resources.Multilingual.CommonLabels.IncorrectUsernameOrPasswordError;
 				LoginFormViewModel.Password = string.Empty;
 				isHandled = true;
 			}

@@ -99,7 +99,7 @@ namespace Common.UI.ViewModels.Master
 		/// </summary>
 		/// <value>Show master command.</value>
 		protected ICommand ShowMasterCommand => _showMasterCommand
-			?? (_showMasterCommand = new ThreadSafeCommand(ShowMasterCommandHandler, withSpinner: true));
+			?? (_showMasterCommand = new ThreadSafeCommand(ShowMasterCommandHandler, shouldRunSynchronously: true));
 
 		/// <summary>
 		/// Gets close master page command.
@@ -113,14 +113,14 @@ namespace Common.UI.ViewModels.Master
 		/// </summary>
 		/// <value>Select location command.</value>
 		protected ICommand SelectLocationCommand => _selectLocationCommand
-			?? (_selectLocationCommand = new ThreadSafeCommand(SelectLocation, withSpinner: true));
+			?? (_selectLocationCommand = new ThreadSafeCommand(SelectLocation, shouldRunSynchronously: true));
 
 		/// <summary>
 		/// Logs out command.
 		/// </summary>
 		/// <value>Log out command.</value>
 		protected ICommand LogOutCommand => _logOutCommand
-			?? (_logOutCommand = new ThreadSafeCommand(async () => await LogOutCommandHandlerAsync().ConfigureAwait(false), withSpinner: true));
+			?? (_logOutCommand = new ThreadSafeCommand(async () => await LogOutCommandHandlerAsync().ConfigureAwait(false), shouldRunSynchronously: true));
 
 		/// <summary>
 		/// MasterDetailPageViewModel constructor.

@@ -19,7 +19,7 @@ namespace Common.UI.ViewModels.Master
 		/// Gets title of master page.
 		/// </summary>
 		/// <value>Title of master page.</value>
-		public virtual string TitleString => Resources.Multilingual.CommonLabels.MasterPageTitle;
+		public virtual string TitleString => Common.Resources.Multilingual.CommonLabels.MasterPageTitle;
 
 		/// <summary>
 		/// Gets user of master page.
@@ -91,7 +91,7 @@ namespace Common.UI.ViewModels.Master
 				// does not update this item.
 				Options.Add(new MasterOptionCellViewModel
 				{
-					Text = Resources.Multilingual.CommonLabels.ChangeLocationMenuItem,
+					Text = Common.Resources.Multilingual.CommonLabels.ChangeLocationMenuItem,
 					Command = SelectLocationCommand
 				});
 			}

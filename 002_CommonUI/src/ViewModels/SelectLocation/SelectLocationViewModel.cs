@@ -91,7 +91,7 @@ namespace Common.UI.ViewModels.SelectLocation
                 _searchResult = _allLocations
                 .Where(x => x.Name.Contains(SearchText, StringComparison.OrdinalIgnoreCase))
                 .ToList();
-            }), 500, onDebounced: LoadLocationItems);
+            }), 500, notifyCommandCompleted: LoadLocationItems);
 
         public bool ShowCancelButton => Device.Idiom == TargetIdiom.Phone && !string.IsNullOrEmpty(SearchText);
         /// <summary>

@@ -58,7 +58,7 @@ namespace Common.UI.Views.Master
         public override void AddBindings()
         {
             base.AddBindings();
-            _logoutTapGestureRecognizer.SetBinding(TapGestureRecognizer.CommandProperty, nameof(MasterContentViewModel.LogOutCommand));
+            _logoutTapGestureRecognizer.SetBinding(TapGestureRecognizer.CommandProperty, nameof(MasterPageViewModel.LogOutCommand));
         }
 
         /// <summary>

@@ -87,9 +87,9 @@ namespace Common.UI.Views.Master
         {
             base.AddBindings();
 
-            _userNameLabel.SetBinding(Label.TextProperty, nameof(MasterContentViewModel.UserName));
-            _locationNameLabel.SetBinding(Label.TextProperty, nameof(MasterContentViewModel.LocationName));
-            _locationImage.SetBinding(Image.SourceProperty, nameof(MasterContentViewModel.LocationImage));
+            _userNameLabel.SetBinding(Label.TextProperty, nameof(MasterPageViewModel.UserName));
+            _locationNameLabel.SetBinding(Label.TextProperty, nameof(MasterPageViewModel.LocationName));
+            _locationImage.SetBinding(Image.SourceProperty, nameof(MasterPageViewModel.LocationImage));
         }
 
         /// <summary>

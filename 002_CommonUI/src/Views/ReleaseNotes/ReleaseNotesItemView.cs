@@ -113,15 +113,15 @@ namespace Common.UI.Views.ReleaseNotes
 
         protected void AddBindings()
         {
-            _warningLabel.SetBinding(Label.TextProperty, nameof(Models.ReleaseNotes.Warning));
+            _warningLabel.SetBinding(Label.TextProperty, nameof(ViewModels.ReleaseNotes.ReleaseNotesItemViewModel.Warning));
             // Visibility comes from its own model flag, not from whether Warning has text.
-            _warningFrame.SetBinding(IsVisibleProperty, nameof(Models.ReleaseNotes.IsWarningVisible));
+            _warningFrame.SetBinding(IsVisibleProperty, nameof(ViewModels.ReleaseNotes.ReleaseNotesItemViewModel.IsWarningVisible));
 
-            _titleLabel.SetBinding(Label.TextProperty, nameof(Models.ReleaseNotes.Title));
+            _titleLabel.SetBinding(Label.TextProperty, nameof(ViewModels.ReleaseNotes.ReleaseNotesItemViewModel.Title));
 
-            _descriptionLabel.SetBinding(Label.TextProperty, nameof(Models.ReleaseNotes.Description));
+            _descriptionLabel.SetBinding(Label.TextProperty, nameof(ViewModels.ReleaseNotes.ReleaseNotesItemViewModel.Description));
 
-            _image.SetBinding(Image.SourceProperty, nameof(Models.ReleaseNotes.Image));
+            _image.SetBinding(Image.SourceProperty, nameof(ViewModels.ReleaseNotes.ReleaseNotesItemViewModel.Image));
         }
     }
 }
