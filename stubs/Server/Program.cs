@@ -14,14 +14,15 @@ public static class Program
 {
     public static void Main(string[] args) => Build(args).Run();
 
-    /// <summary>Builds the server over the given state (a fresh one from seed.json when null).</summary>
-    public static WebApplication Build(string[] args, ServerState state = null)
+    /// <summary>Builds the server over the given state (a fresh one from seed.json when null);
+    /// quiet leaves out the start-up lines.</summary>
+    public static WebApplication Build(string[] args, ServerState state = null, bool quiet = false)
     {
         state ??= ServerState.Load();
         var b = WebApplication.CreateBuilder(new WebApplicationOptions { Args = args, ContentRootPath = AppContext.BaseDirectory });
         if (string.IsNullOrEmpty(b.Configuration["urls"])) b.WebHost.UseUrls("http://127.0.0.1:5080");
         b.Logging.ClearProviders().AddSimpleConsole(o => o.SingleLine = true)
-            .SetMinimumLevel(LogLevel.Warning).AddFilter("Microsoft.Hosting.Lifetime", LogLevel.Information);
+            .SetMinimumLevel(LogLevel.Warning).AddFilter("Microsoft.Hosting.Lifetime", quiet ? LogLevel.Warning : LogLevel.Information);
         b.Services.AddSingleton(state);
 
         // Maintenance answers "HTTP/1.1 503 " with an empty reason phrase (the client looks for
@@ -89,14 +90,18 @@ public sealed class StubServer : IDisposable
     public static StubServer Start(int port = 0, ServerState state = null)
     {
         state ??= ServerState.Load();
-        var app = Program.Build(["--urls", $"http://127.0.0.1:{port}"], state);
+        var app = Program.Build(["--urls", $"http://127.0.0.1:{port}"], state, quiet: true);
         app.StartAsync().GetAwaiter().GetResult();
         var url = app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses.First().TrimEnd('/');
         return new StubServer(state, app, url);
     }
 
+    bool stopped;
+
     public void Stop()
     {
+        if (stopped) return;
+        stopped = true;
         App.StopAsync().GetAwaiter().GetResult();
         ((IDisposable)App).Dispose();
     }
