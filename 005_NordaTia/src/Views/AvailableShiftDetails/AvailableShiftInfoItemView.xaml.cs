@@ -124,7 +124,7 @@ namespace NordaTia.Views.AvailableShiftDetails
             _ = _rightValueTapGestureRecognizer.SetBinding(TapGestureRecognizer.CommandProperty, nameof(AvailableShiftInfoItemViewModel.SecondCommand));
             // A row marked as separated from the next gets a bottom gap of 16 (24 on the larger
             // device size); otherwise it gets no gap.
-            _ = SetBinding(
+            _ = this.SetBinding(
                 MarginProperty,
                 nameof(AvailableShiftInfoItemViewModel.IsSeparatedFromNext),
                 converter: new GenericValueConverter<bool, Thickness>(isSeparated => new Thickness { Bottom = isSeparated ? 16.OnDevice(24) : 0 }));

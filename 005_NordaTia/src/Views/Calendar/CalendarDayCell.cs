@@ -7,6 +7,7 @@ using Common.UI.Views;
 using Core.Extensions;
 using NordaTia.Infrastructure.Extensions;
 using NordaTia.Models.Enums;
+using NordaTia.Resources;
 using static NordaTia.Resources.AppResources;
 using NordaTia.ViewModels.Calendar;
 using NordaTia.Views.MyTime.Calendar.Month;

@@ -6,6 +6,7 @@ namespace NordaTia.Views.EmployeeDetails
 	using Common.UI.Views;
 	using static Common.Resources.AppResources;
 	using CustomControls;
+	using SeparatorView = NordaTia.CustomControls.SeparatorView;
 	using ViewModels.EmployeeDetails;
 	using Xamarin.Forms;
 	using static Resources.AppResources;

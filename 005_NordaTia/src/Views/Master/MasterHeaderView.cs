@@ -101,7 +101,7 @@ namespace NordaTia.Views.Master
 				Padding = new Thickness(DefaultPadding)
 				{
 					Top = DefaultPadding + StatusBarHeight,
-					Left = Constants.HorizontalPadding
+					Left = Common.Resources.AppResources.Constants.HorizontalPadding
 				},
 				GestureRecognizers = { _tapGestureRecognizer },
 			};
@@ -138,7 +138,7 @@ namespace NordaTia.Views.Master
 			_userImage.SetBinding(Image.SourceProperty, nameof(MasterPageViewModel.AvatarImageSource));
 			_tapGestureRecognizer.SetBinding(TapGestureRecognizer.CommandProperty, nameof(MasterPageViewModel.HeaderCommand));
 			// Binding IsSelected triggers OnPropertyChanged, which sets the name colours.
-			SetBinding(IsSelectedProperty, nameof(MasterPageViewModel.IsHeaderSelected));
+			this.SetBinding(IsSelectedProperty, nameof(MasterPageViewModel.IsHeaderSelected));
 		}
 
 		public override void RemoveBindings()

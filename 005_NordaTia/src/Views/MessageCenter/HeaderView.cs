@@ -10,6 +10,7 @@ using Common.UI.Views;
 using Common.Infrastructure.Extensions;
 using Common.Services;
 using NordaTia.Resources;
+using Multilingual = NordaTia.Resources.Multilingual;
 using Xamarin.Forms;
 using AppResources = Common.Resources.AppResources;
 

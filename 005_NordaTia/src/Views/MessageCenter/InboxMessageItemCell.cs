@@ -60,7 +60,7 @@ namespace NordaTia.Views.MessageCenter
 			_senderLabel.SetBinding(Label.TextProperty, "Model.SenderName");
 			// Binding IsRead drives OnPropertyChanged below, which restyles both labels whenever
 			// the model value changes.
-			SetBinding(IsReadProperty, "Model.IsRead");
+			this.SetBinding(IsReadProperty, "Model.IsRead");
 		}
 
 		protected override void RemoveBindings()
@@ -80,7 +80,7 @@ namespace NordaTia.Views.MessageCenter
 			{
 				// Unread messages use the bold font for subject and sender; read ones use the body
 				// font.
-				var fontType = IsRead ? FontType.Body : FontType.Bold;
+				var fontType = IsRead ? FontType.Regular : FontType.Bold;
 
 				// A new style copied from the shared one is set, so changing Font does not alter
 				// the shared style.

@@ -12,6 +12,7 @@ using Common.UI.Views;
 using NordaTia.Models.Enums;
 using NordaTia.Models.Message;
 using NordaTia.Resources;
+using Multilingual = NordaTia.Resources.Multilingual;
 using NordaTia.ViewModels.MessageDetails;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
@@ -294,8 +295,8 @@ namespace NordaTia.Views.MessageDetails
 
             _recipientsLayout.SetBinding(IsVisibleProperty, nameof(ViewModel.IsRecipientsVisible));
 
-            SetBinding(IsExpandedProperty, nameof(ViewModel.IsExpanded));
-            SetBinding(RecipientsProperty, nameof(ViewModel.Recipients));
+            this.SetBinding(IsExpandedProperty, nameof(ViewModel.IsExpanded));
+            this.SetBinding(RecipientsProperty, nameof(ViewModel.Recipients));
         }
 
         /// <summary>

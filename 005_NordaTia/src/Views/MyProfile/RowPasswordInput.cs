@@ -12,6 +12,8 @@ using AppStyles = NordaTia.Resources.AppResources.Styles.MyProfile;
 
 namespace NordaTia.Views.MyProfile
 {
+    using SeparatorView = Common.UI.CustomControls.SeparatorView;
+
     public class RowPasswordInput : LabeledLayout<RowPasswordInputModel>
     {
         private readonly int ImageSize = 25.OnDevice(37);
@@ -132,7 +134,7 @@ namespace NordaTia.Views.MyProfile
             // RemoveBindings so repeated add/remove cycles don't stack handlers.
             InputEntry.Unfocused += EntryUnfocusedHandler;
 
-            SetBinding(IsHighlightProperty, nameof(ViewModel.IsHighlight));
+            this.SetBinding(IsHighlightProperty, nameof(ViewModel.IsHighlight));
         }
 
         public override void RemoveBindings()

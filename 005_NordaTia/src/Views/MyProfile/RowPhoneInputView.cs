@@ -168,7 +168,7 @@ namespace NordaTia.Views.MyProfile
                 _maskLabel.SetBinding(Label.TextProperty, $"{nameof(ViewModel.UnfilledPartMask)}");
             }
 
-            SetBinding(PhoneMaskProperty, $"{nameof(ViewModel.Country)}.{nameof(ViewModel.Country.PhoneTemplate)}");
+            this.SetBinding(PhoneMaskProperty, $"{nameof(ViewModel.Country)}.{nameof(ViewModel.Country.PhoneTemplate)}");
         }
 
         public override void RemoveBindings()

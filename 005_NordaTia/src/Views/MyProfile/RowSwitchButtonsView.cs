@@ -173,7 +173,7 @@ namespace NordaTia.Views.MyProfile
                     IsEnabled = false,
                     AutomationId = $"PreferredMethodButton_{x.Key}"
                 };
-                button.SetStyle(Styles.MyProfile.SwitchButton);
+                button.SetStyle(NordaTia.Resources.AppResources.Styles.MyProfile.SwitchButton);
 
                 _buttonsLayout.Children.Add(button);
             });

@@ -78,7 +78,7 @@ namespace NordaTia.Views.MyProfile
         {
             base.ApplyStyles();
 
-            _label.SetStyle(Styles.MyProfile.ValueEntry);
+            _label.SetStyle(NordaTia.Resources.AppResources.Styles.MyProfile.ValueEntry);
         }
 
         /// <summary>

@@ -43,7 +43,7 @@ namespace NordaTia.Views.MyProfile
         {
             base.ApplyStyles();
 
-            InputEntry.SetStyle(Styles.MyProfile.ValueEntry);
+            InputEntry.SetStyle(NordaTia.Resources.AppResources.Styles.MyProfile.ValueEntry);
         }
 
         public override void AddBindings()

@@ -36,7 +36,7 @@ namespace NordaTia.Views.MyProfile
         {
             base.ApplyStyles();
 
-            _label.SetStyle(Styles.MyProfile.ValueLabel);
+            _label.SetStyle(NordaTia.Resources.AppResources.Styles.MyProfile.ValueLabel);
         }
 
         public override void AddBindings()

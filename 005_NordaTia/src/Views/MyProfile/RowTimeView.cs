@@ -141,9 +141,9 @@ namespace NordaTia.Views.MyProfile
         {
             base.ApplyStyles();
 
-            _nameLabel.SetStyle(Styles.MyProfile.ValueEntry);
-            _timeLabel.SetStyle(Styles.MyProfile.ValueEntry);
-            _errorLabel.SetStyle(Styles.MyProfile.ErrorLabel);
+            _nameLabel.SetStyle(NordaTia.Resources.AppResources.Styles.MyProfile.ValueEntry);
+            _timeLabel.SetStyle(NordaTia.Resources.AppResources.Styles.MyProfile.ValueEntry);
+            _errorLabel.SetStyle(NordaTia.Resources.AppResources.Styles.MyProfile.ErrorLabel);
         }
 
         public override void AddBindings()

@@ -1,3 +1,4 @@
+using Common.Infrastructure.Extensions;
 using Common.Resources;
 using Common.UI.CustomControls;
 using Common.UI.Enums;
@@ -84,8 +85,8 @@ namespace NordaTia.Views.MySchedule
          {
             BackgroundColor = Colors.Background.LightGray,
             CornerRadius = 0,
-            Padding = new Thickness(Constants.HorizontalPadding, 10.OnDevice(15), Constants.HorizontalPadding, 5),
-            CustomCorners = (ViewCorner.LeftBottom | ViewCorner.RightBottom, 10.OnDevice(20)),
+            Padding = new Thickness(AppResources.Constants.HorizontalPadding, 10.OnDevice(15), AppResources.Constants.HorizontalPadding, 5),
+            CustomCorners = (ViewCorner.BottomLeft | ViewCorner.BottomRight, 10.OnDevice(20)),
             Content = _contentGrid
          };
       }

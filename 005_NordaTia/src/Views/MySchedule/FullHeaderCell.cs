@@ -1,3 +1,4 @@
+using Common.Infrastructure.Extensions;
 using Common.Resources;
 using Common.UI.CustomControls;
 using Common.UI.Extensions;

@@ -121,10 +121,10 @@ namespace NordaTia.Views.MyShiftsWorked
 
             // Binds IsHighlighted to the view model's same-named property so highlighting comes
             // from data.
-            SetBinding(IsHighlightedProperty, nameof(IsHighlighted));
+            this.SetBinding(IsHighlightedProperty, nameof(IsHighlighted));
 
             // Adds a bottom gap after the item only when it is marked separated from the next one.
-            SetBinding(View.MarginProperty, nameof(DualShiftInfoItemViewModel.IsSeparatedFromNext), converter: new GenericValueConverter<bool, Thickness>(isSeparated => new Thickness
+            this.SetBinding(View.MarginProperty, nameof(DualShiftInfoItemViewModel.IsSeparatedFromNext), converter: new GenericValueConverter<bool, Thickness>(isSeparated => new Thickness
             {
                 Bottom = isSeparated ? 16.OnDevice(24) : 0
             }));

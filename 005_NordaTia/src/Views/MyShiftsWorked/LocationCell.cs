@@ -39,7 +39,7 @@ namespace NordaTia.Views.MyShiftsWorked
          var stackLayout = new ContentView
          {
             HeightRequest = Height,
-            Padding = new Thickness(Constants.HorizontalPadding, 0),            
+            Padding = new Thickness(AppResources.Constants.HorizontalPadding, 0),            
             BackgroundColor = Colors.Background.LightGray,
             Content = _label
          };

@@ -31,7 +31,7 @@ namespace NordaTia.Views.MyShiftsWorked
          // the same TimeAreaWidth column.
          _wageValueLabel = new ExtendedLabel
          {  
-            Margin = new Thickness { Left = Constants.HorizontalPadding },
+            Margin = new Thickness { Left = AppResources.Constants.HorizontalPadding },
             HorizontalOptions = LayoutOptions.End,
             LineBreakMode = LineBreakMode.WordWrap,
             Style = Styles.Labels.Gray13Light
@@ -60,7 +60,7 @@ namespace NordaTia.Views.MyShiftsWorked
          var stackLayout = new ContentView
          {
             HeightRequest = Height,
-            Padding = new Thickness(Constants.HorizontalPadding, 0) { Left = 0 },            
+            Padding = new Thickness(AppResources.Constants.HorizontalPadding, 0) { Left = 0 },            
             BackgroundColor = Colors.Background.LightGray
          };
 
@@ -68,7 +68,7 @@ namespace NordaTia.Views.MyShiftsWorked
          {
             VerticalOptions = LayoutOptions.Center,
             RowSpacing = 0,
-            ColumnSpacing = Constants.HorizontalPadding + SeparatorView.DefaultSize,
+            ColumnSpacing = AppResources.Constants.HorizontalPadding + SeparatorView.DefaultSize,
             RowDefinitions = new RowDefinitionCollection
             {
                new RowDefinition { Height = GridLength.Auto },

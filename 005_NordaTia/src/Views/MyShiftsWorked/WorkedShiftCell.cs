@@ -38,7 +38,7 @@ namespace NordaTia.Views.MyShiftsWorked
          // two times sit close together around the middle of the cell.
          _inTimeLabel = new ExtendedLabel
          {
-            Margin = new Thickness { Left = Constants.HorizontalPadding },
+            Margin = new Thickness { Left = AppResources.Constants.HorizontalPadding },
 
             VerticalOptions = LayoutOptions.End,
             HorizontalOptions = LayoutOptions.FillAndExpand,
@@ -48,7 +48,7 @@ namespace NordaTia.Views.MyShiftsWorked
          
          _outTimeLabel = new ExtendedLabel
          {
-            Margin = new Thickness { Left = Constants.HorizontalPadding },
+            Margin = new Thickness { Left = AppResources.Constants.HorizontalPadding },
             VerticalOptions = LayoutOptions.Start,
             HorizontalOptions = LayoutOptions.FillAndExpand,
             HorizontalTextAlignment = TextAlignment.End,
@@ -66,7 +66,7 @@ namespace NordaTia.Views.MyShiftsWorked
          {
             HeightRequest = DeviceExtensions.DeviceValue(22),
             VerticalOptions = LayoutOptions.Center,
-            Margin = new Thickness { Right = Constants.HorizontalPadding },
+            Margin = new Thickness { Right = AppResources.Constants.HorizontalPadding },
             Source = ImageSource.FromFile("attention")
          };
       }

@@ -1,4 +1,5 @@
 using Common.Infrastructure.Extensions;
+using Common.UI.Extensions;
 using NordaTia.CustomControls;
 using NordaTia.Resources;
 using NordaTia.ViewModels.MyTime;
@@ -76,9 +77,9 @@ namespace NordaTia.Views.MyTime
             _ = _timeIntervalView.SetBinding(TimeIntervalView.StartTimeProperty, nameof(BaseMyTimeItemViewModel.StartTime));
             _ = _timeIntervalView.SetBinding(TimeIntervalView.EndTimeProperty, nameof(BaseMyTimeItemViewModel.EndTime));
             _ = _timeIntervalView.SetBinding(TimeIntervalView.IsAllDayProperty, nameof(BaseMyTimeItemViewModel.IsAllDay));
-            _ = SetBinding(Cell.IsEnabledProperty, nameof(BaseMyTimeItemViewModel.IsEnabled));
+            _ = this.SetBinding(Cell.IsEnabledProperty, nameof(BaseMyTimeItemViewModel.IsEnabled));
             // Only the first item in a group draws a top separator; every row draws a bottom one.
-            _ = SetBinding(HasTopSeparatorProperty, nameof(BaseMyTimeItemViewModel.IsFirst));
+            _ = this.SetBinding(HasTopSeparatorProperty, nameof(BaseMyTimeItemViewModel.IsFirst));
         }
         protected override void RemoveBindings()
         {

@@ -1,5 +1,6 @@
 using Common.Infrastructure.Extensions;
 using Common.UI.CustomControls;
+using Common.UI.Extensions;
 using NordaTia.ViewModels.MyTime;
 using NordaTia.Resources;
 using Xamarin.Forms;

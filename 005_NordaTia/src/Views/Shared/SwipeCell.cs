@@ -90,9 +90,9 @@ namespace NordaTia.Views.Shared
         {
             base.AddBindings();
 
-            SetBinding(LeftActionProperty, nameof(ViewModel.LeftAction));
-            SetBinding(RightActionsProperty, nameof(ViewModel.RightActions));
-            SetBinding(TapCommandProperty, nameof(ViewModel.TapCommand));
+            this.SetBinding(LeftActionProperty, nameof(ViewModel.LeftAction));
+            this.SetBinding(RightActionsProperty, nameof(ViewModel.RightActions));
+            this.SetBinding(TapCommandProperty, nameof(ViewModel.TapCommand));
         }
 
         /// <summary>

@@ -83,7 +83,7 @@ namespace NordaTia.Views.MyTime.Calendar
 
             // Binds to the context's AvailabilityType by name; the view model must expose a
             // property with exactly that name.
-            SetBinding(AvailabilityTypeProperty, nameof(AvailabilityType));
+            this.SetBinding(AvailabilityTypeProperty, nameof(AvailabilityType));
         }
 
         protected override void RemoveBindings()

@@ -6,6 +6,7 @@ using NordaTia.ViewModels.Calendar;
 using NordaTia.Views.Calendar;
 using Xamarin.Forms;
 using Common.UI.Converters;
+using NordaTia.Resources;
 using static NordaTia.Resources.AppResources;
 using Common.UI.CustomControls;
 using Common.UI.Views;
