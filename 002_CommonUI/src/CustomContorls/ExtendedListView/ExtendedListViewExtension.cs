@@ -12,12 +12,12 @@ namespace Common.UI.CustomContorls.ExtendedListView
 			BindableProperty.Create(nameof(RowAnimationsEnabled), typeof(bool),
 			typeof(UI.CustomControls.ExtendedListView), true, BindingMode.OneWay);
 
-		public static bool GetRowAnimationsEnabled(BindableObject element)
+		public static bool GetRowAnimationsEnabled(this BindableObject element)
 		{
 			return (bool)element.GetValue(RowAnimationsEnabledProperty);
 		}
 
-		public static void SetRowAnimationsEnabled(BindableObject element, bool value)
+		public static void SetRowAnimationsEnabled(this BindableObject element, bool value)
 		{
 			element.SetValue(RowAnimationsEnabledProperty, value);
 		}
