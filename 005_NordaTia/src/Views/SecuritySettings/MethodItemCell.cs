@@ -98,7 +98,7 @@ namespace NordaTia.Views.SecuritySettings
                         }
                     }, 0, 1, 0, 2},
                     {_valueLabel, 0,1},
-                    {new SeparatorView(Orientation.Horizontal), 0, 2},
+                    {new SeparatorView(SeparatorView.Orientation.Horizontal), 0, 2},
                 }
             };
         }

@@ -3,6 +3,7 @@ using Common.UI.CustomControls;
 using Common.UI.Extensions;
 using NordaTia.Converters;
 using NordaTia.CustomControls;
+using NordaTia.Models;
 using static NordaTia.Resources.AppResources.Colors;
 using Xamarin.Forms;
 using static Common.Infrastructure.Extensions.DeviceExtensions;
@@ -100,11 +101,11 @@ namespace NordaTia.Views.Swap
 		{
 			base.AddBindings();
 
-			_employeeNameLabel.SetBinding(Label.TextProperty, nameof(EmployeeViewModel.Name));
+			_employeeNameLabel.SetBinding(Label.TextProperty, nameof(SwapEmployeeModel.Name));
 			// The name color reflects whether the employee has overlapping not-available time.
-			_employeeNameLabel.SetBinding(Label.TextColorProperty, nameof(EmployeeViewModel.HasOverlappingNotAvailableTime),
+			_employeeNameLabel.SetBinding(Label.TextColorProperty, nameof(SwapEmployeeModel.HasOverlappingNotAvailableTime),
 				converter: new TimeHighlightColorConverter());
-			_shiftCountLabel.SetBinding(Label.TextProperty, nameof(EmployeeViewModel.ShiftCount));
+			_shiftCountLabel.SetBinding(Label.TextProperty, nameof(SwapEmployeeModel.ShiftCount));
 		}
 
 		protected override void RemoveBindings()

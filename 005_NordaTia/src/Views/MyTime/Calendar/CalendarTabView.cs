@@ -214,8 +214,8 @@ namespace NordaTia.Views.MyTime.Calendar
             _calendarMonthView.SetBinding(CalendarMonthView.IsFilterUpdateRequiredProperty, nameof(CalendarTabViewModel.IsFilterUpdated), BindingMode.OneWayToSource);
 
             _dayEventsListView.SetBinding(BindingContextProperty, nameof(CalendarTabViewModel.SelectedDayViewModel));
-            _dayEventsListView.SetBinding(ListView.ItemsSourceProperty, nameof(CalendarDayViewModel.Items));
-            _dayEventsListView.SetBinding(ExtendedListView.ScrolledIndexPathProperty, nameof(CalendarTabViewModel.IndexPathModel));
+            _dayEventsListView.SetBinding(ListView.ItemsSourceProperty, nameof(DayEventsListViewModel.Items));
+            _dayEventsListView.SetBinding(ExtendedListView.ScrolledIndexPathProperty, nameof(DayEventsListViewModel.IndexPathModel));
 
             // A null date leaves the header text empty. Otherwise it shows the full month name.
             _listHeaderLabel.SetBinding(Label.TextProperty, 
@@ -308,7 +308,7 @@ namespace NordaTia.Views.MyTime.Calendar
         private void SetPageTitle(bool isCollapsed)
         {
             // When collapsed, the title shows the selected month and year instead of the tab name.
-            var title = isCollapsed ? CalendarViewModel.SelectedDate.ToString("MMMM yyyy") : Resources.Multilingual.Labels.MyTime;
+            var title = isCollapsed ? CalendarViewModel.SelectedDate.ToString("MMMM yyyy") : NordaTia.Resources.Multilingual.Labels.MyTime;
             SetPageTitleAction?.Invoke(title);
         }
 

@@ -118,12 +118,12 @@ namespace NordaTia.Views.MyTime.CalendarDetails
             _textLabel.SetBinding(Label.TextProperty, nameof(CalendarDetailsSelectableModel.Text));
             // The image follows IsChecked, so the command must update IsChecked for the tick to
             // change on screen.
-            _checkImage.SetBinding(Image.SourceProperty, nameof(CalendarDetailModel.IsChecked), converter: new GenericValueConverter<bool, ImageSource>(isChecked => ImageSource.FromFile(isChecked ? "checked" : "unchecked")));
+            _checkImage.SetBinding(Image.SourceProperty, nameof(CalendarDetailsSelectableModel.IsChecked), converter: new GenericValueConverter<bool, ImageSource>(isChecked => ImageSource.FromFile(isChecked ? "checked" : "unchecked")));
             // Bound to the selectable model; items without CheckCommand leave the tap with no
             // command.
             _checkRecognizer.SetBinding(TapGestureRecognizer.CommandProperty, nameof(CalendarDetailsSelectableModel.CheckCommand));
-            _markers.SetBinding(TemplatedStackLayout.ItemsSourceProperty, nameof(CalendarDetailModel.Markers));
-            _bottomSeparatorView.SetBinding(BoxView.ColorProperty, nameof(CalendarDetailModel.HasBottomSeparator), converter: new GenericValueConverter<bool, Color>(value => value ? SeparatorView.DefaultColor : Color.White));
+            _markers.SetBinding(TemplatedStackLayout.ItemsSourceProperty, nameof(CalendarDetailsSelectableModel.Markers));
+            _bottomSeparatorView.SetBinding(BoxView.ColorProperty, nameof(CalendarDetailsSelectableModel.HasBottomSeparator), converter: new GenericValueConverter<bool, Color>(value => value ? SeparatorView.DefaultColor : Color.White));
         }
     }
 }

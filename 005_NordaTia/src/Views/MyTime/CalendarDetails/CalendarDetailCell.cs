@@ -116,12 +116,12 @@ namespace NordaTia.Views.MyTime.CalendarDetails
         protected override void SetBindings()
         {
             base.SetBindings();
-            _textLabel.SetBinding(Label.TextProperty, nameof(CalendarDetailModel.Text));
-            _markers.SetBinding(TemplatedStackLayout.ItemsSourceProperty, nameof(CalendarDetailModel.Markers));
-            _description.SetBinding(Label.TextProperty, nameof(CalendarDetailModel.Description));
+            _textLabel.SetBinding(Label.TextProperty, nameof(CalendarDetailsNotSelectableModel.Text));
+            _markers.SetBinding(TemplatedStackLayout.ItemsSourceProperty, nameof(CalendarDetailsNotSelectableModel.Markers));
+            _description.SetBinding(Label.TextProperty, nameof(CalendarDetailsNotSelectableModel.Description));
             // The description is hidden when null, so a title-only entry centres vertically.
-            _description.SetBinding(IsVisibleProperty, nameof(CalendarDetailModel.Description), converter: new NotNullVisibilityConverter());
-            _bottomSeparatorView.SetBinding(BoxView.ColorProperty, nameof(CalendarDetailModel.HasBottomSeparator), converter: new GenericValueConverter<bool, Color>(value => value ? SeparatorView.DefaultColor : Color.White));
+            _description.SetBinding(IsVisibleProperty, nameof(CalendarDetailsNotSelectableModel.Description), converter: new NotNullVisibilityConverter());
+            _bottomSeparatorView.SetBinding(BoxView.ColorProperty, nameof(CalendarDetailsNotSelectableModel.HasBottomSeparator), converter: new GenericValueConverter<bool, Color>(value => value ? SeparatorView.DefaultColor : Color.White));
         }
     }
 }

@@ -137,6 +137,6 @@ namespace NordaTia.Views.MyTime.TimeOff
            BindingHelper.Create<TimeOffBalancesList, IEnumerable>(nameof(ItemsSource));
 
         public static readonly BindableProperty IsExpandedProperty =
-            BindingHelper.Create<TimeOffBalancesList, bool>(nameof(IsExpanded), false, propertyMode: BindingMode.TwoWay);
+            BindingHelper.Create<TimeOffBalancesList, bool>(nameof(IsExpanded), false, defaultBindingMode: BindingMode.TwoWay);
     }
 }

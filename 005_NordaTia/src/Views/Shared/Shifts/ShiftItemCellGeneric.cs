@@ -67,7 +67,7 @@ namespace NordaTia.Views.Shared.Shifts
                 VerticalOptions = LayoutOptions.Start,
                 AutomationId = GetType().Name + "__endTimeLabel" 
             };
-            TimeSeparator = new SeparatorView(Orientation.Vertical);
+            TimeSeparator = new SeparatorView(SeparatorView.Orientation.Vertical);
             _shiftHoursLabel = new ExtendedLabel
             {
                     Margin = new Thickness { Right = Common.Resources.AppResources.Constants.HorizontalPadding },
@@ -157,7 +157,7 @@ namespace NordaTia.Views.Shared.Shifts
             // Horizontal span is all columns and vertical span is only the last row, so the
             // separator always fills the DefaultSize row at the bottom, even if columns or rows
             // are added.
-            DataGrid.Children.Add(new SeparatorView(Orientation.Vertical), 0,
+            DataGrid.Children.Add(new SeparatorView(SeparatorView.Orientation.Vertical), 0,
                 DataGrid.ColumnDefinitions.Count, DataGrid.RowDefinitions.Count - 1, DataGrid.RowDefinitions.Count);
             RootLayout = DataGrid;
         }
@@ -177,10 +177,10 @@ namespace NordaTia.Views.Shared.Shifts
             base.SetBindings();
             _startTimeLabel.SetBinding(Label.TextProperty, nameof(BaseShiftItemViewModel.StartTime));
             _endTimeLabel.SetBinding(Label.TextProperty, nameof(BaseShiftItemViewModel.EndTime));
-            // Position and station bind through Item, while times, hours and the icon bind
+            // Position and station bind through Model, while times, hours and the icon bind
             // directly to the cell's view model.
-            _positionLabel.SetBinding(Label.TextProperty, $"{nameof(Item)}.{nameof(Item.PositionName)}");
-            _stationLabel.SetBinding(Label.TextProperty, $"{nameof(Item)}.{nameof(Item.StationName)}");
+            _positionLabel.SetBinding(Label.TextProperty, $"{nameof(ViewModel.Model)}.{nameof(ViewModel.Model.PositionName)}");
+            _stationLabel.SetBinding(Label.TextProperty, $"{nameof(ViewModel.Model)}.{nameof(ViewModel.Model.StationName)}");
             _shiftHoursLabel.SetBinding(Label.TextProperty, nameof(BaseShiftItemViewModel.Hours));
             _takeBackImage.SetBinding(Image.SourceProperty, nameof(BaseShiftItemViewModel.ShiftImageSource));
             // The take-back icon is hidden whenever ShiftImageSource is null, so a shift without
