@@ -9,6 +9,7 @@ using NordaTia.Enums;
 using NordaTia.Infrastructure.DataServices;
 using NordaTia.Infrastructure.Managers;
 using NordaTia.Infrastructure.PushNotification;
+using NordaTia.Pages.Clarification;
 using NordaTia.Pages.Login;
 using NordaTia.Pages.Master;
 using static NordaTia.Resources.AppResources.Colors;
@@ -124,10 +125,10 @@ namespace NordaTia
 
 			// These factories replace whatever the base set for the login and master pages, so
 			// navigation builds the app's own pages.
-			NavActionsBetweenCommonPages[CommonPageIndex.LoginPage] = () => new LoginPage();
+			NavActionsBetweenCommonPages[CommonPageIndex.Login] = () => new LoginPage();
 
-			NavActionsBetweenCommonPages[CommonPageIndex.MasterPage] =
-				() => new MasterDetailPage();
+			NavActionsBetweenCommonPages[CommonPageIndex.Home] =
+				() => new Pages.Master.MasterDetailPage();
 		}
 
 
@@ -146,10 +147,10 @@ namespace NordaTia
 			// A missing or unreadable setting falls back to an empty list, so the first run takes
 			// the registration branch.
 			var permissions = SettingsService.GetJsonSetting
-					<IList<MobilePermission>>(SettingType.AvailablePermissions)
+					<IList<MobilePermission>>(SettingType.RequestedPermissions)
 					?? new List<MobilePermission>();
 
-			var notificationServiceRegistered = permissions.Contains(MobilePermission.Notification);
+			var notificationServiceRegistered = permissions.Contains(MobilePermission.Notifications);
 
 			if (notificationServiceRegistered)
 			{
@@ -158,11 +159,11 @@ namespace NordaTia
 			else
 			{
 				//Show info that we want to register for PN
-				await Nav.Instance.Push(() => new RegisterForPushNotificationsPage()).ConfigureAwait(false);
+				await Nav.Instance.Push(() => new AllowNotificationsPage()).ConfigureAwait(false);
 				// After this, later launches go straight to InitializeNotificationService and the
 				// prompt is shown only once.
-				permissions.Add(MobilePermission.Notification);
-				SettingsService.SetJsonSetting(SettingType.AvailablePermissions, permissions);
+				permissions.Add(MobilePermission.Notifications);
+				SettingsService.SetJsonSetting(SettingType.RequestedPermissions, permissions);
 			}
 		}
 

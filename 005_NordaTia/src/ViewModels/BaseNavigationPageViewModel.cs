@@ -1,3 +1,5 @@
+using System.Threading.Tasks;
+using Common.Infrastructure.DataServices;
 using Common.Resources.Multilingual;
 using Common.ViewModels;
 using Xamarin.Forms;
@@ -41,5 +43,7 @@ namespace NordaTia.ViewModels
         {
             NavigationBarHeight = AppResources.Constants.NavigationBarHeight;
         }
+
+        protected static Task ShowError(ServiceResult result, string title = null) => Common.BaseApp.ShowError(result, title);
     }
 }

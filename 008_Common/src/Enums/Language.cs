@@ -11,5 +11,10 @@ namespace Common.Enums
 		English,
 		[Language(Code = "es-US", NativeName = "Español")]
 		Spanish,
+		/// <summary>
+		/// No language chosen yet; it has no code and no name.
+		/// </summary>
+		[Language(Code = "", NativeName = "")]
+		Unknown,
 	}
 }

@@ -65,6 +65,12 @@ namespace Common.Services
 			}, pageAction).ConfigureAwait(false);
 		}
 
+		public static async Task PushModal(Func<Page> pageAction)
+		{
+			var nav = Instance;
+			await nav.Navigate(page => nav._navigation.PushModalAsync(page), pageAction).ConfigureAwait(false);
+		}
+
 		public void InsertPageBefore(Page page, Page before)
 		{
 			Device.BeginInvokeOnMainThread(() =>

@@ -26,7 +26,7 @@ namespace NordaTia.ViewModels.Availability
             SelectCommand = new ThreadSafeCommand(() =>
             {
                 selectCommand?.Execute(this);
-            }, withTimer: false);
+            }, delay: 0);
 
             Value = value;
         }

@@ -213,7 +213,7 @@ namespace NordaTia.ViewModels.AvailableShiftDetails
                         else
                         {
                             await RunShiftAction(
-                                () => AvailableShiftsService.PickUpShiftAsync(_shiftModel.Id),
+                                () => AvailableShiftsService.PickUp(_shiftModel),
                                 Messages.Shift.Constants.ShiftRequestPickedUpMessage,
                                 () => AnalyticsService.TrackEvent(new PickUpEvent(RequestType, _shiftModel.Id, true))).ConfigureAwait(false);
                         }
@@ -240,7 +240,7 @@ namespace NordaTia.ViewModels.AvailableShiftDetails
                 // stale layout from a previous load off screen.
                 if (_shiftModel.SwapInfo == null)
                 {
-                    ShiftInfo.SetShiftModel(_shiftModel, showHighlight: true, _shiftModel.OverridesNaAvailability);
+                    ShiftInfo.SetShiftModel(_shiftModel, showCoworkers: true, _shiftModel.OverridesNaAvailability);
                     ShiftInfoWithSwap.InfoItems = null;
                 }
                 else

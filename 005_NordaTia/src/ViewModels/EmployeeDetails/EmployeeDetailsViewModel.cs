@@ -82,14 +82,14 @@ namespace NordaTia.ViewModels.EmployeeDetails
         public ICommand SmsComand =>
             _smsComand ?? (_smsComand = new Command(async () =>
             {
-                await ComunicationHelper.OpenSmsClientAsync(phoneNumber: EmployeeModel.PhoneNumber)
+                await ComunicationHelper.OpenSmsClientAsync(phone: EmployeeModel.PhoneNumber)
                                         .ConfigureAwait(continueOnCapturedContext: false);
             }));
 
         public ICommand PhoneCommand =>
             _phoneCommand ?? (_phoneCommand = new Command(() =>
             {
-                ComunicationHelper.OpenPhoneDialog(phoneNumber: EmployeeModel.PhoneNumber);
+                ComunicationHelper.OpenPhoneDialog(phone: EmployeeModel.PhoneNumber);
             }));
 
         public EmployeeDetailsViewModel()
@@ -112,7 +112,7 @@ namespace NordaTia.ViewModels.EmployeeDetails
         public async Task LoadUserAvatarAsync()
         {
             string base64AvatarImage = await EmployeeListService
-                .GetUserImage(user: EmployeeModel)
+                .GetUserImage(model: EmployeeModel)
                 .ConfigureAwait(continueOnCapturedContext: false);
 
             // A null or empty result keeps the current image (the placeholder at first); any other
@@ -163,7 +163,7 @@ namespace NordaTia.ViewModels.EmployeeDetails
 
             Positions = StyleHelper.CreateFormattedString(
 
-                            textList: new List<(string text, Common.Resources.AppResources.LabelStyle style)>
+                            models: new List<(string text, Common.Resources.AppResources.LabelStyle style)>
                             {
                                 (primaryPositionName + separator, AppResources.Styles.EmployeeDetails.EmployeePrimaryPositionStyle),
                                 (string.Join(" | ", otherPosition.Select(x => x.Name))

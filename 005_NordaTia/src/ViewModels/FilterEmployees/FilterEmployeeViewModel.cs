@@ -42,7 +42,7 @@ namespace NordaTia.ViewModels.FilterEmployees
         {
             _selectedPositions = _selectedPositions.Any()
                 ? new List<long>()
-                : EmployeeListService.Positions.Select(x => x.Id).ToList();
+                : EmployeeListService.Positions.Select(x => (long)x.Id).ToList();
 
             HasChanges = true;
             PrepareData();
@@ -53,7 +53,7 @@ namespace NordaTia.ViewModels.FilterEmployees
             // Rebuilds the selection from the checked rows and keeps only Ids that still exist in
             // EmployeeListService.Positions.
             var selectedItems = Items.Where(x => ((FilterEmployeesItemViewModel)x).IsChecked).Select(x => (FilterEmployeesItemViewModel)x);
-            _selectedPositions = EmployeeListService.Positions.Where(x => selectedItems.Any(t => t.Id == x.Id)).Select(x => x.Id).ToList();
+            _selectedPositions = EmployeeListService.Positions.Where(x => selectedItems.Any(t => t.Id == x.Id)).Select(x => (long)x.Id).ToList();
 
             ClearOrSelectTitle = _selectedPositions.Any() ? Labels.ClearAll : Labels.SelectAll;
 
@@ -92,7 +92,7 @@ namespace NordaTia.ViewModels.FilterEmployees
                 }
                 else
                 {
-                    _selectedPositions = EmployeeListService.PositionsForFilter.Select(x => x.Id).ToList();
+                    _selectedPositions = EmployeeListService.PositionsForFilter.Select(x => (long)x.Id).ToList();
                 }
 
                 PrepareData();

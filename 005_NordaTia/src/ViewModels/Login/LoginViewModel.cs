@@ -127,7 +127,7 @@ namespace NordaTia.ViewModels.Login
                 // the stack is never empty in between.
                 await DeviceExtensions.BeginInvokeOnMainThreadAsync(async () =>
                 {
-                    await BaseApp.PushCommonPage(CommonPageIndex.TabbedPage).ConfigureAwait(false);
+                    await BaseApp.PushCommonPage(CommonPageIndex.Home).ConfigureAwait(false);
                 }).ConfigureAwait(false);
 
                 await DeviceExtensions.BeginInvokeOnMainThreadAsync(async () =>

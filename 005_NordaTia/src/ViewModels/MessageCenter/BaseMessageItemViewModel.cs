@@ -62,7 +62,7 @@ namespace NordaTia.ViewModels.MessageCenter
 
             // The details page gets the message id and whether the message came from the inbox,
             // which is decided by the model type.
-            await Nav.Instance.Push(() => new MessageDetailsPage(Model.Id, Model is InboxMessageModel), disableSwipe: true).ConfigureAwait(false);
+            await Nav.Instance.Push(() => new MessageDetailsPage(Model.Id, Model is InboxMessageModel)).ConfigureAwait(false);
         }
     }
 }

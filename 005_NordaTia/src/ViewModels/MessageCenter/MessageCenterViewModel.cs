@@ -112,7 +112,7 @@ namespace NordaTia.ViewModels.MessageCenter
                         if (serviceResult.Data)
                         {
                             AnalyticsService.TrackEvent(new ButtonPressedEvent("CreateMessage"));
-                            await Nav.Instance.Push(() => new NewMessagePage(), disableSwipe: true).ConfigureAwait(false);
+                            await Nav.Instance.Push(() => new NewMessagePage()).ConfigureAwait(false);
                         }
                         else
                         {

@@ -65,7 +65,7 @@ namespace NordaTia.ViewModels.MyProfile
             // does nothing unless the choice was Delete.
             if (!string.IsNullOrEmpty(pickerChoice.Item2) &&
                 (pickerChoice.Item1 == MediaPickerChoice.Camera ||
-                 pickerChoice.Item1 == MediaPickerChoice.Gallery))
+                 pickerChoice.Item1 == MediaPickerChoice.Library))
             {
                 await Nav.Instance.Push(() => new ProfilePicturePage(pickerChoice.Item1, pickerChoice.Item2)).ConfigureAwait(false);
                 return;

@@ -23,7 +23,6 @@ using NordaTia.Resources.Multilingual;
 using NordaTia.ViewModels.Shared.Shifts;
 using Newtonsoft.Json;
 using Realms;
-using Realms.DataBinding;
 
 namespace NordaTia.ViewModels.MyShiftsWorked
 {

@@ -1,4 +1,3 @@
-using Acr.UserDialogs;
 using Common.Analytics;
 using Common.Infrastructure;
 using Common.Services;

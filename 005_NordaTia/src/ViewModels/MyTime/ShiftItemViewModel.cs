@@ -1,9 +1,9 @@
-using Acr.UserDialogs;
 using Autofac;
 using Common.Analytics;
 using Common.Extensions;
 using Common.Infrastructure;
 using Common.Models;
+using Common.Services;
 using Common.UI.CustomControls;
 using NordaTia.Analytics;
 using NordaTia.Enums;

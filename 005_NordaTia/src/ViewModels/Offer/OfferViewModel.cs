@@ -1,8 +1,10 @@
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Autofac;
+using Common;
 using Common.Analytics;
 using Common.Infrastructure;
+using Common.Infrastructure.Extensions;
 using Common.Resources.Multilingual;
 using Common.Services;
 using NordaTia.Analytics;

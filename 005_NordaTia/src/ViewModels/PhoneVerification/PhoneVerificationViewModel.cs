@@ -205,8 +205,8 @@ namespace NordaTia.ViewModels.PhoneVerification
 				if (result.Success || result.Error.ServerErrorCode == 211)
 				{
 					AnalyticsService.TrackEvent(new PhoneVerificationEvent(result.Success ?
-																		   PhoneVerificationEvent.Status.Completed :
-																		   PhoneVerificationEvent.Status.AlreadyVerified));
+																		   PhoneVerificationEvent.Status.Success :
+																		   PhoneVerificationEvent.Status.SuccessAlreadyVerified));
 
 					Success = true;
 					IsResultVisible = true;

@@ -65,13 +65,13 @@ namespace NordaTia.ViewModels.ProfilePicture
 					{
 						Title = Labels.ProfilePicture,
 						CameraDevice = CameraDevice.Front,
-						PresetChoice = IsFromCamera ? MediaPickerChoice.TakePhoto : MediaPickerChoice.PickPhoto
+						PresetChoice = IsFromCamera ? MediaPickerChoice.Camera : MediaPickerChoice.Library
 					}).ConfigureAwait(false);
 
 					// An empty path means the user cancelled, and the current image is kept.
-					if (!string.IsNullOrEmpty(result.Path))
+					if (!string.IsNullOrEmpty(result.FilePath))
 					{
-						ImagePath = result.Path;
+						ImagePath = result.FilePath;
 						// Forces PopulateDataAsync to load and crop the new file again.
 						IsFirstLoad = true;
 						PopulateData();

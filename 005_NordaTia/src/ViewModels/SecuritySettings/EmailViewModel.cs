@@ -1,4 +1,6 @@
 using System.Threading.Tasks;
+using Autofac;
+using Common;
 using Common.Analytics;
 using Common.Infrastructure;
 using Common.Infrastructure.DataServices;

@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using Autofac;
+using Common;
 using Common.Analytics;
 using Common.Infrastructure;
 using Common.Infrastructure.DataServices;

@@ -16,6 +16,7 @@ using NordaTia.Models.Profile;
 using NordaTia.Pages.ChangePassword;
 using NordaTia.Pages.MyProfile;
 using NordaTia.Pages.SecuritySettings;
+using NordaTia.Resources;
 using static NordaTia.Resources.AppResources;
 using NordaTia.Resources.Multilingual;
 using NordaTia.ViewModels.MyProfile;

@@ -65,7 +65,7 @@ namespace Common.Infrastructure.Extensions
         /// <summary>
         /// Unknown platforms get the iOS value.
         /// </summary>
-        public static T OnPlatform<T>(T iOS, T Android, T WinPhone = default(T))
+        public static T OnPlatform<T>(T iOS, T Android = default(T), T WinPhone = default(T))
         {
             switch (Device.RuntimePlatform)
             {

@@ -141,11 +141,11 @@ namespace NordaTia.ViewModels.MyTime.Availability
                 // replaces the list, which raises a property change.
                 DeviceExtensions.OnPlatform(() =>
                 {
-                    (Items as ExtendedObservableCollection<BaseViewModel>)?.ResetRange(AvailabilityHelper.GetAvailabilityItems(_availabilityData.Days));
+                    (Items as ExtendedObservableCollection<BaseViewModel>)?.ResetRange(AvailabilityHelper.GetAvailabilityItems(_availabilityData.Days, true));
                 },
                 () =>
                 {
-                    Items = AvailabilityHelper.GetAvailabilityItems(_availabilityData.Days);
+                    Items = AvailabilityHelper.GetAvailabilityItems(_availabilityData.Days, true);
                 });
 
                 // Scrolls back to the first row after every successful load.

@@ -7,6 +7,7 @@ using Common.Services;
 using Common.UI.CustomControls;
 using NordaTia.Infrastructure.DataServices;
 using NordaTia.ViewModels.MyProfile;
+using NordaTia.ViewModels.MyTime.Calendar;
 using System;
 using Xamarin.Forms;
 using Multilingual = NordaTia.Resources.Multilingual;

@@ -177,7 +177,7 @@ namespace NordaTia.ViewModels.MyTime.TimeOffRequest
                 case InlineDatePicker.DatePickerMode.Time:
                     return DateTime.ToString(format);
 
-                case InlineDatePicker.DatePickerMode.DateTime:
+                case InlineDatePicker.DatePickerMode.DateAndTime:
                     return DateTime.ToString("d") + ", " + DateTime.ToString(format);
 
                 default:
