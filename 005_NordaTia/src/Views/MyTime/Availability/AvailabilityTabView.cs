@@ -38,7 +38,7 @@ namespace NordaTia.Views.MyTime.Availability
 
             // RowHeight -1 with HasUnevenRows lets each row take its own Height, such as 60 for
             // items and 24 for spacers.
-            _listView = new ExtendedListView(ListViewCachingStrategy.RecycleElement, setupHeader: false)
+            _listView = new ExtendedListView(ListViewCachingStrategy.RecycleElement)
             {
                 ItemTemplate = new AvailabilityTemplateSelector(),
                 RowHeight = -1,
