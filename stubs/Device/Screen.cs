@@ -1,0 +1,301 @@
+// Stands in for the screen part of Xamarin.Forms' Android platform (Platform, the page renderers
+// and their containers): the pages in front get IsPlatformEnabled, Appearing and a layout at the
+// screen's size; pages that leave the front get Disappearing. This follows Application.MainPage,
+// the modal stack, NavigationPage's current page, FlyoutPage's flyout and detail and a tabbed
+// page's current page, as Android shows them after start, push, pop, modal push/pop and a detail
+// change. Alerts, action sheets and prompts are printed and answered as a user would: the accept
+// button, the first choice, the initial text (or the next of Replies, when a test queued one).
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+
+namespace NordaTia.StandIns
+{
+	public enum DialogKind
+	{
+		Alert,
+		ActionSheet,
+		Prompt
+	}
+
+	/// <summary>A dialog the screen showed, with the button or text the user answered.</summary>
+	public sealed class Dialog
+	{
+		public DialogKind Kind { get; internal set; }
+
+		public Page Page { get; internal set; }
+
+		public string Title { get; internal set; }
+
+		public string Message { get; internal set; }
+
+		/// <summary>The buttons as shown: for an alert cancel then accept; for an action sheet the choices, destruction, cancel.</summary>
+		public IReadOnlyList<string> Buttons { get; internal set; }
+
+		/// <summary>The button tapped (alert, action sheet) or the text entered (prompt).</summary>
+		public string Answer { get; internal set; }
+
+		public override string ToString() =>
+			$"[{Kind}] {Title} | {Message} | {string.Join(" / ", Buttons ?? new string[0])} -> {Answer}";
+	}
+
+	public sealed class Screen
+	{
+		private readonly MainQueue _main;
+		private readonly List<Dialog> _dialogs = new List<Dialog>();
+		private readonly ConditionalWeakTable<Page, object> _watched = new ConditionalWeakTable<Page, object>();
+		private List<Page> _shown = new List<Page>();
+		private Application _application;
+		private bool _refreshPosted;
+
+		internal Screen(MainQueue main)
+		{
+			_main = main;
+			MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, OnAlert);
+			MessagingCenter.Subscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName, OnActionSheet);
+			MessagingCenter.Subscribe<Page, PromptArguments>(this, Page.PromptSignalName, OnPrompt);
+		}
+
+		/// <summary>The app shown.</summary>
+		public Application Application => _application;
+
+		/// <summary>The pages in front, outermost first (e.g. NavigationPage, then its current page).</summary>
+		public IReadOnlyList<Page> ShownPages => _main.Invoke(() => _shown.ToArray());
+
+		/// <summary>The innermost page in front: what the user looks at.</summary>
+		public Page CurrentPage => _main.Invoke(() => Front(_shown));
+
+		/// <summary>Every dialog shown so far, oldest first.</summary>
+		public IReadOnlyList<Dialog> Dialogs
+		{
+			get { lock (_dialogs) return _dialogs.ToArray(); }
+		}
+
+		/// <summary>The last alert, action sheet or prompt shown.</summary>
+		public Dialog LastAlert
+		{
+			get { lock (_dialogs) return _dialogs.LastOrDefault(); }
+		}
+
+		/// <summary>Answers for the next dialogs (a button's text, or a prompt's text), used before the default answer.</summary>
+		public ConcurrentQueue<string> Replies { get; } = new ConcurrentQueue<string>();
+
+		/// <summary>Shows the app, as the Android activity does when it loads the application.</summary>
+		public void Show(Application application)
+		{
+			_application = application;
+			application.PropertyChanged += (sender, e) =>
+			{
+				if (e.PropertyName == nameof(Application.MainPage))
+					Refresh();
+			};
+			application.ModalPushed += (sender, e) => Refresh();
+			application.ModalPopped += (sender, e) => Refresh();
+			Refresh();
+		}
+
+		/// <summary>Brings the screen up to date on the main thread, soon (many changes make one update).</summary>
+		public void Refresh()
+		{
+			lock (_dialogs)
+			{
+				if (_refreshPosted)
+					return;
+				_refreshPosted = true;
+			}
+			_main.Post(Update);
+		}
+
+		private void Update()
+		{
+			lock (_dialogs)
+				_refreshPosted = false;
+			var app = _application;
+			if (app?.MainPage == null)
+				return;
+			var modals = app.NavigationProxy.ModalStack;
+			var top = modals.Count > 0 ? modals[modals.Count - 1] : app.MainPage;
+			var shown = new List<Page>();
+			Collect(top, shown);
+
+			var hidden = _shown.Where(page => !shown.Contains(page)).Reverse().ToList();
+			var front = Front(_shown);
+			_shown = shown;
+			foreach (var page in hidden)
+			{
+				Log("hidden", page);
+				((IPageController)page).SendDisappearing();
+			}
+			foreach (var page in shown)
+			{
+				Watch(page);
+				Enable(page);
+			}
+			foreach (var page in shown)
+				((IPageController)page).SendAppearing();
+			if (Front(shown) != front)
+				Log("shown", Front(shown));
+
+			// Android lays the page out after it has appeared.
+			_main.Post(() =>
+			{
+				if (_shown.Count == 0 || _shown[0] != top)
+					return;
+				var screen = Device.Info.ScaledScreenSize;
+				var bounds = new Rectangle(0, 0, screen.Width, screen.Height);
+				if (top.Bounds != bounds)
+					top.Layout(bounds);
+				else
+					top.ForceLayout();
+			});
+		}
+
+		private static void Collect(Page page, List<Page> shown)
+		{
+			shown.Add(page);
+			switch (page)
+			{
+				case NavigationPage navigation:
+					if (navigation.CurrentPage != null)
+						Collect(navigation.CurrentPage, shown);
+					break;
+				case FlyoutPage flyout:
+					if (flyout.Flyout != null)
+						Collect(flyout.Flyout, shown);
+					if (flyout.Detail != null)
+						Collect(flyout.Detail, shown);
+					break;
+				case IPageContainer<Page> container:
+					if (container.CurrentPage != null)
+						Collect(container.CurrentPage, shown);
+					break;
+			}
+		}
+
+		private static Page Front(List<Page> shown)
+		{
+			var front = shown.FirstOrDefault();
+			while (front != null)
+			{
+				Page inner = front is FlyoutPage flyout ? flyout.Detail : (front as IPageContainer<Page>)?.CurrentPage;
+				if (inner == null || !shown.Contains(inner))
+					break;
+				front = inner;
+			}
+			return front;
+		}
+
+		private void Watch(Page page)
+		{
+			if (_watched.TryGetValue(page, out _))
+				return;
+			_watched.Add(page, null);
+			if (page is NavigationPage || page is FlyoutPage || page is IPageContainer<Page>)
+				page.PropertyChanged += OnContainerChanged;
+			page.DescendantAdded += (sender, e) =>
+			{
+				if (e.Element is VisualElement visual && !(visual is Page))
+					visual.IsPlatformEnabled = true;
+			};
+		}
+
+		private void OnContainerChanged(object sender, PropertyChangedEventArgs e)
+		{
+			if (e.PropertyName == nameof(NavigationPage.CurrentPage) || e.PropertyName == nameof(FlyoutPage.Detail) || e.PropertyName == nameof(FlyoutPage.Flyout))
+				Refresh();
+		}
+
+		// As each Android renderer does for its element: the page and every view on it.
+		private static void Enable(Page page)
+		{
+			page.IsPlatformEnabled = true;
+			foreach (var element in ((IElementController)page).LogicalChildren.SelectMany(Descendants))
+			{
+				if (element is VisualElement visual && !(visual is Page))
+					visual.IsPlatformEnabled = true;
+			}
+		}
+
+		private static IEnumerable<Element> Descendants(Element element)
+		{
+			if (element is Page)
+				yield break;
+			yield return element;
+			foreach (var child in ((IElementController)element).LogicalChildren)
+			foreach (var descendant in Descendants(child))
+				yield return descendant;
+		}
+
+		private static void Log(string what, Page page) =>
+			Console.WriteLine($"[screen] {what}: {page.GetType().FullName}{(string.IsNullOrEmpty(page.Title) ? "" : " \"" + page.Title + "\"")}");
+
+		private string NextReply()
+		{
+			return Replies.TryDequeue(out var reply) ? reply : null;
+		}
+
+		private void Record(Dialog dialog)
+		{
+			lock (_dialogs)
+				_dialogs.Add(dialog);
+			Console.WriteLine("[dialog] " + dialog);
+		}
+
+		private void OnAlert(Page page, AlertArguments args)
+		{
+			var reply = NextReply();
+			var accept = args.Accept != null && (reply == null || reply == args.Accept);
+			var dialog = new Dialog
+			{
+				Kind = DialogKind.Alert,
+				Page = page,
+				Title = args.Title,
+				Message = args.Message,
+				Buttons = new[] { args.Cancel, args.Accept }.Where(b => b != null).ToArray(),
+				Answer = accept ? args.Accept : args.Cancel
+			};
+			Record(dialog);
+			// The user taps after the dialog has shown.
+			_main.Post(() => args.SetResult(accept));
+		}
+
+		private void OnActionSheet(Page page, ActionSheetArguments args)
+		{
+			var buttons = (args.Buttons ?? Enumerable.Empty<string>()).Where(b => b != null).ToList();
+			if (args.Destruction != null)
+				buttons.Add(args.Destruction);
+			if (args.Cancel != null)
+				buttons.Add(args.Cancel);
+			var answer = NextReply() ?? buttons.FirstOrDefault();
+			Record(new Dialog
+			{
+				Kind = DialogKind.ActionSheet,
+				Page = page,
+				Title = args.Title,
+				Buttons = buttons,
+				Answer = answer
+			});
+			_main.Post(() => args.SetResult(answer));
+		}
+
+		private void OnPrompt(Page page, PromptArguments args)
+		{
+			var answer = NextReply() ?? args.InitialValue ?? string.Empty;
+			Record(new Dialog
+			{
+				Kind = DialogKind.Prompt,
+				Page = page,
+				Title = args.Title,
+				Message = args.Message,
+				Buttons = new[] { args.Cancel, args.Accept }.Where(b => b != null).ToArray(),
+				Answer = answer
+			});
+			_main.Post(() => args.SetResult(answer));
+		}
+	}
+}
