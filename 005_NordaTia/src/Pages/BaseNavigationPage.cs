@@ -102,13 +102,10 @@ namespace NordaTia.Pages
 			TitleLabel.SetBinding(Label.TextProperty, nameof(BaseNavigationPageViewModel.PageTitle));
 			_backTapGestureRecognizer.SetBinding(TapGestureRecognizer.CommandProperty,
 				nameof(BaseNavigationPageViewModel.BackCommand));
-			// Binds by BaseShiftPageViewModel member names while the constraint is
-			// BaseNavigationPageViewModel; bindings resolve by name at runtime, so view models
-			// without these members leave the back text and image unset.
-			BackButton.SetBinding(Button.TextProperty, nameof(BaseShiftPageViewModel.BackButtonText));
-			BackImage.SetBinding(Image.SourceProperty, nameof(BaseShiftPageViewModel.BackButtonImage));
+			BackButton.SetBinding(Button.TextProperty, nameof(BaseNavigationPageViewModel.BackButtonText));
+			BackImage.SetBinding(Image.SourceProperty, nameof(BaseNavigationPageViewModel.BackButtonImage));
 			// Image is hidden whenever no back image source is set, leaving only the text.
-			BackImage.SetBinding(IsVisibleProperty, nameof(BaseShiftPageViewModel.BackButtonImage),
+			BackImage.SetBinding(IsVisibleProperty, nameof(BaseNavigationPageViewModel.BackButtonImage),
 				converter: new NotNullVisibilityConverter());
 		}
 	}

@@ -90,7 +90,7 @@ namespace NordaTia.Pages
 			Content = new StackLayout
 			{
 				BackgroundColor = AppResources.Colors.Background.LightGray,
-				Spacing = SeparatorView.DefaultHeight,
+				Spacing = Common.UI.CustomControls.SeparatorView.DefaultHeight,
 				Children =
 				{
 					ListView,

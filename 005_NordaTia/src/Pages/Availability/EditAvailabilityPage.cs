@@ -75,7 +75,7 @@ namespace NordaTia.Pages.Availability
         {
             base.BuildLayout();
 
-            NavigationBar.AddItems(right: _nextButton);
+            NavigationBar.AddItems(rightItem: _nextButton);
 
             RootRelativeLayout.Children.Add(_listView,
                 widthConstraint: Constraint.RelativeToParent(layout => layout.Width),

@@ -58,11 +58,11 @@ namespace NordaTia.Pages.AvailableShifts
         }
 
         /// <summary>
-        /// Restores through ViewModel.Date, the same property that SetContext sets to today.
+        /// Restores through the date range view model, the same way SetContext sets it to today.
         /// </summary>
         public void RestoreState(State state)
         {
-            ViewModel.Date = state.CurrentDate;
+            ViewModel.DateRangeViewModel.Initialize(state.CurrentDate, ViewModel.PopulateData);
         }
 
         #endregion
@@ -87,7 +87,7 @@ namespace NordaTia.Pages.AvailableShifts
 
             _noShiftsLabel = new ExtendedLabel
             {
-                Text = Resources.Multilingual.Labels.NoAvailableShifts,
+                Text = NordaTia.Resources.Multilingual.Labels.NoAvailableShifts,
                 HorizontalTextAlignment = TextAlignment.Center,
                 VerticalTextAlignment = TextAlignment.Center,
                 IsVisible = false,
@@ -196,7 +196,7 @@ namespace NordaTia.Pages.AvailableShifts
             base.SetContext();
 
             ViewModel.DateRangeViewModel = _dateRangeView.ViewModel;
-            ViewModel.Date = System.DateTime.Today;
+            ViewModel.DateRangeViewModel.Initialize(System.DateTime.Today, ViewModel.PopulateData);
         }
 
         protected override void SetBindings()

@@ -163,7 +163,7 @@ namespace NordaTia.Pages.ChangePassword
                 UseCustomDisableTextColor = true,
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 VerticalOptions = LayoutOptions.End,
-                ContentInsets = Resources.AppResources.SafeAreaResources.ButtonMainContentInsets
+                ContentInsets = NordaTia.Resources.AppResources.SafeAreaResources.ButtonMainContentInsets
             };
         }
 

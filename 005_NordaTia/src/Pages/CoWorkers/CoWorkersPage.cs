@@ -7,6 +7,7 @@ using NordaTia.ViewModels.CoWorkers;
 using NordaTia.Views.Shared;
 using Xamarin.Forms;
 using static Common.Infrastructure.Extensions.DeviceExtensions;
+using NordaTia.Resources;
 using static NordaTia.Resources.AppResources;
 using NordaTia.Views.Coworkers;
 
@@ -87,7 +88,7 @@ namespace NordaTia.Pages.CoWorkers
             };
             _emptyListLabel = new ExtendedLabel
             {
-                Margin = new Thickness(AppResources.Constants.HorizontalPadding, DeviceValue(60)),
+                Margin = new Thickness(Common.Resources.AppResources.Constants.HorizontalPadding, DeviceValue(60)),
                 HorizontalTextAlignment = TextAlignment.Center,
                 VerticalTextAlignment = TextAlignment.Start,
                 LineBreakMode = LineBreakMode.WordWrap,

@@ -8,6 +8,7 @@ using Common.UI.Validators;
 using NordaTia.Models.Profile;
 using NordaTia.ViewModels.EmergencyContactInformation;
 using NordaTia.Views.MyProfile;
+using NordaTia.Resources;
 using static NordaTia.Resources.AppResources;
 using Xamarin.Forms;
 using static Common.Infrastructure.Extensions.DeviceExtensions;
@@ -92,7 +93,7 @@ namespace NordaTia.Pages.EmergencyContactInformation
                     ReturnType = ReturnType.Done
                 }
             };
-            Subviews.AddRange(_nameInput, _relationshipInput, _phoneInput);
+            Subviews.AddRange(new[] { _nameInput, _relationshipInput, _phoneInput });
             _nameInput.InputEntry.ReturnCommand = new ThreadSafeCommand(_relationshipInput.Focus);
             _relationshipInput.InputEntry.ReturnCommand = new ThreadSafeCommand(_phoneInput.Focus);
             base.Initialize();

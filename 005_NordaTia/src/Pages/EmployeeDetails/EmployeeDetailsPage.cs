@@ -11,6 +11,7 @@ using NordaTia.ViewModels;
 using NordaTia.ViewModels.EmployeeDetails;
 using NordaTia.Views.EmployeeDetails;
 using NordaTia.Views.MyProfile;
+using NordaTia.Resources;
 using static NordaTia.Resources.AppResources;
 using Xamarin.Forms;
 using static Common.Infrastructure.Extensions.DeviceExtensions;

@@ -115,7 +115,7 @@ namespace NordaTia.Pages.EmployeeList
 
             _filterCountFrame = new Frame
             {
-                BackgroundColor = Resources.AppResources.Colors.AppColors.MainOrange,
+                BackgroundColor = NordaTia.Resources.AppResources.Colors.AppColors.MainOrange,
                 HasShadow = false,
                 HeightRequest = _filterCountFrameRadius * 2,
                 HorizontalOptions = LayoutOptions.Start,
@@ -161,7 +161,7 @@ namespace NordaTia.Pages.EmployeeList
                         _searchBar,
                         new StackLayout
                         {
-                            BackgroundColor = Resources.AppResources.Colors.Background.LightGray,
+                            BackgroundColor = NordaTia.Resources.AppResources.Colors.Background.LightGray,
                             Spacing = 0,
                             Children =
                             {

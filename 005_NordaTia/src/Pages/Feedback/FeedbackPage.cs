@@ -149,7 +149,7 @@ namespace NordaTia.Pages.Feedback
 
             Content = new StackLayout
             {
-                BackgroundColor = Resources.AppResources.Colors.Background.LightGray,
+                BackgroundColor = NordaTia.Resources.AppResources.Colors.Background.LightGray,
                 Children =
                 {
                     new StackLayout

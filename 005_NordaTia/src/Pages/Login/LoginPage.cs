@@ -17,7 +17,7 @@ namespace NordaTia.Pages.Login
   /// Sign-in page that adds forgot-password and create-account links under the form; the links run
   /// commands bound from LoginViewModel.
   /// </summary>
-  public class LoginPage : BaseLoginPage<LoginViewModel, LoginForm, LoginFooter>
+  public class LoginPage : BaseLoginPage<NordaTia.ViewModels.Login.LoginViewModel, LoginForm, LoginFooter>
   {
     readonly TapGestureRecognizer _forgotPasswordGestureRecognizer = new TapGestureRecognizer();
     readonly TapGestureRecognizer _createAccountGestureRecognizer = new TapGestureRecognizer();
@@ -78,8 +78,8 @@ namespace NordaTia.Pages.Login
     protected override void AddBindings()
     {
       base.AddBindings();
-      _createAccountGestureRecognizer.SetBinding(TapGestureRecognizer.CommandProperty, $"{nameof(LoginViewModel.CreateAccountCommand)}");
-      _forgotPasswordGestureRecognizer.SetBinding(TapGestureRecognizer.CommandProperty, $"{nameof(LoginViewModel.ForgotPasswordCommand)}");
+      _createAccountGestureRecognizer.SetBinding(TapGestureRecognizer.CommandProperty, $"{nameof(NordaTia.ViewModels.Login.LoginViewModel.CreateAccountCommand)}");
+      _forgotPasswordGestureRecognizer.SetBinding(TapGestureRecognizer.CommandProperty, $"{nameof(NordaTia.ViewModels.Login.LoginViewModel.ForgotPasswordCommand)}");
     }
 
     protected override void RemoveBindings()

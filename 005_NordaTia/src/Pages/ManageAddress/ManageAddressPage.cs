@@ -3,6 +3,7 @@ using Common.UI.CustomControls;
 using Common.UI.Extensions;
 using Common.UI.Pages;
 using Common.UI.Pages.Master;
+using NordaTia.Resources;
 using static NordaTia.Resources.AppResources;
 using NordaTia.Resources.Multilingual;
 using NordaTia.ViewModels.ManageAddress;

@@ -87,7 +87,7 @@ namespace NordaTia.Pages.Master
         {
             base.ApplyStyles();
 
-            BackgroundColor = NordaTia.Resources.AppResources.Colors.GradientStartBackground;
+            BackgroundColor = Common.Resources.AppResources.Colors.GradientStartBackground;
 
             _verifyLabel.SetStyle(NordaTia.Resources.AppResources.Styles.SlideMenu.VerifyLabel);
         }

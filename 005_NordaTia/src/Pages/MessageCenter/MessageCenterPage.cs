@@ -1,3 +1,4 @@
+using NordaTia.Resources;
 using static NordaTia.Resources.AppResources;
 using NordaTia.ViewModels.MessageCenter;
 using NordaTia.Views.MessageCenter;

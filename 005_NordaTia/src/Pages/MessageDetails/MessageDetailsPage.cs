@@ -89,7 +89,7 @@ namespace NordaTia.Pages.MessageDetails
         private readonly Dictionary<long, MessageItemView> _messageViews = new Dictionary<long, MessageItemView>();
         private readonly TapGestureRecognizer _archiveGestureRecognizer = new TapGestureRecognizer();
 
-        public MessageDetailsPage() : base(applyUansettPadding: true, useKeyboardOffset: true, applySafeArea: false)
+        public MessageDetailsPage() : base(adjustNothing: true)
         {
         }
 
@@ -98,7 +98,7 @@ namespace NordaTia.Pages.MessageDetails
         /// the state comes from RestoreState.
         /// </summary>
         public MessageDetailsPage(long messageThreadId, bool isFromInbox)
-            : base(applyUansettPadding: true, useKeyboardOffset: true, applySafeArea: false)
+            : base(adjustNothing: true)
         {
             ViewModel.MessageThreadId = messageThreadId;
             ViewModel.IsFromInbox = isFromInbox;
@@ -381,7 +381,7 @@ namespace NordaTia.Pages.MessageDetails
                 _refreshLayoyut.ScrollView.SizeChanged += OnScrollViewSizeChanged;
             }
 
-            SetBinding(MessagesProperty, nameof(Messages));
+            this.SetBinding(MessagesProperty, nameof(Messages));
         }
 
         protected override void OnSizeAllocated(double width, double height)

@@ -42,7 +42,7 @@ namespace NordaTia.Pages.MyProfile
 
 			// Recycled cells mean OptionItemCell must fully rebind from its context, since cell
 			// instances are reused across items.
-			_listView = new ExtendedListView(ListViewCachingStrategy.RecycleElement, forceSetIsRefreshing: false)
+			_listView = new ExtendedListView(ListViewCachingStrategy.RecycleElement)
 			{
 				BackgroundColor = AppResources.Colors.Background.LightGray,
 				ItemTemplate = new DataTemplate(typeof(OptionItemCell)),
@@ -62,7 +62,7 @@ namespace NordaTia.Pages.MyProfile
 			Content = new StackLayout
 			{
 				BackgroundColor = AppResources.Colors.Background.LightGray,
-				Spacing = SeparatorView.DefaultHeight,
+				Spacing = Common.UI.CustomControls.SeparatorView.DefaultHeight,
 				Children =
 				{
 					_listView,

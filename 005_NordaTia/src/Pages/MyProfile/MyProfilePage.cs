@@ -19,9 +19,9 @@ namespace NordaTia.Pages.MyProfile
         /// Sizes are resolved once per process from the device type; the tablet values are 1.5
         /// times the phone values.
         /// </summary>
-        private static readonly int AvatarHeight = DeviceExtensions.OnDevice(phoneValue: 200, tabletValue: 300);
-        private static readonly int ChangePhotoButtonSize = DeviceExtensions.OnDevice(phoneValue: 38, tabletValue: 57);
-        private static readonly int ChangePhotoButtonPadding = DeviceExtensions.OnDevice(phoneValue: 8, tabletValue: 12);
+        private static readonly int AvatarHeight = DeviceExtensions.OnDevice(phone: 200, tablet: 300);
+        private static readonly int ChangePhotoButtonSize = DeviceExtensions.OnDevice(phone: 38, tablet: 57);
+        private static readonly int ChangePhotoButtonPadding = DeviceExtensions.OnDevice(phone: 8, tablet: 12);
 
         private RelativeLayout _avatarLayout;
         private Image _avatarImage;
@@ -67,7 +67,7 @@ namespace NordaTia.Pages.MyProfile
                 WidthRequest = ChangePhotoButtonSize - (2 * ChangePhotoButtonPadding),
                 HeightRequest = ChangePhotoButtonSize - (2 * ChangePhotoButtonPadding),
                 Padding = ChangePhotoButtonPadding,
-                Margin = DeviceExtensions.OnDevice(phoneValue: 14, tabletValue: 21),
+                Margin = DeviceExtensions.OnDevice(phone: 14, tablet: 21),
                 CornerRadius = ChangePhotoButtonSize / 2f,
                 BackgroundColor = Color.White.MultiplyAlpha(0.6),
                 BorderColor = Color.White.MultiplyAlpha(0.6),
@@ -92,7 +92,7 @@ namespace NordaTia.Pages.MyProfile
             {
                 Spacing = 0,
                 HorizontalOptions = LayoutOptions.FillAndExpand,
-                BackgroundColor = Background.LightGray
+                BackgroundColor = NordaTia.Resources.AppResources.Colors.Background.LightGray
             };
         }
 
@@ -125,7 +125,7 @@ namespace NordaTia.Pages.MyProfile
                     _nameLabel,
                     _optionsLayout,
                     new SeparatorView(SeparatorView.Orientation.Horizontal) { Color = AppColors.AdditionalGray },
-                    new SeparatorView(SeparatorView.Orientation.Horizontal) { Color = Background.LightGray, HeightRequest = SafeArea.Bottom }
+                    new SeparatorView(SeparatorView.Orientation.Horizontal) { Color = NordaTia.Resources.AppResources.Colors.Background.LightGray, HeightRequest = SafeArea.Bottom }
                 }
             },
                 null,

@@ -55,7 +55,7 @@ namespace NordaTia.Pages.MyShiftsWorked
             // kept.
             if (state.CurrentDate != default)
             {
-                ViewModel.Date = state.CurrentDate;
+                ViewModel.DateRangeViewModel.Initialize(state.CurrentDate, ViewModel.PopulateData);
             }
         }
 
@@ -146,7 +146,7 @@ namespace NordaTia.Pages.MyShiftsWorked
             // Links the date-range view's model before setting Date, so the change to today can
             // reach the range view.
             ViewModel.DateRangeViewModel = _dateRangeView.ViewModel;
-            ViewModel.Date = DateTime.Today;
+            ViewModel.DateRangeViewModel.Initialize(DateTime.Today, ViewModel.PopulateData);
         }
 
         protected override void SetBindings()

@@ -100,7 +100,7 @@ namespace NordaTia.Pages.MyShiftsWorked
         {
             base.SetBindings();
 
-            SetBinding(ItemsProperty, nameof(ViewModel.Items));
+            this.SetBinding(ItemsProperty, nameof(ViewModel.Items));
             _listView.SetBinding(ItemsView<Cell>.ItemsSourceProperty, nameof(ViewModel.Items));
             _listView.SetBinding(ListView.RefreshCommandProperty, nameof(ViewModel.RefreshCommand));
             _listView.SetBinding(ListView.IsRefreshingProperty, nameof(ViewModel.IsRefreshing));

@@ -6,6 +6,7 @@ using System.Windows.Input;
 using NordaTia.Views.MyShiftsWorked;
 using Common.Infrastructure.Extensions;
 using NordaTia.Resources;
+using Multilingual = NordaTia.Resources.Multilingual;
 using Common.Infrastructure.PageRestore.Interfaces;
 using NordaTia.Models.MyShiftsWorked;
 using Common.Helpers;

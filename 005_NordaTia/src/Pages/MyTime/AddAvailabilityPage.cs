@@ -88,9 +88,9 @@ namespace NordaTia.Pages.MyTime
             ViewModel.EndTimeViewModel.DateTime = state.EndTime;
             ViewModel.AvalabilityTypeRowViewModel.AvalabilityType = state.SelectedAvailabilityType;
 
-            // autoUpdateEndTime is false so the restored end time is kept as saved rather than
+            // isStartDate is false so the restored end time is kept as saved rather than
             // recalculated from the start time.
-            ViewModel.CheckTime(autoUpdateEndTime: false);
+            ViewModel.CheckTime(isStartDate: false);
         }
 
         protected override State SaveStateImpl()
@@ -224,7 +224,7 @@ namespace NordaTia.Pages.MyTime
                 converter: new DisableOpacityConverter());
             _doneButton.SetBinding(Button.CommandProperty, nameof(ViewModel.DoneCommand));
             // Binds the page to the view model so that selecting a time field scrolls to it.
-            SetBinding(SelectedTimeIndexProperty, nameof(ViewModel.SelectedTimeIndex));
+            this.SetBinding(SelectedTimeIndexProperty, nameof(ViewModel.SelectedTimeIndex));
         }
 
         protected override void OnPropertyChanged([CallerMemberName] string propertyName = null)

@@ -38,11 +38,11 @@ namespace NordaTia.Pages.MyTime
         ExtendedButton _submitButton;
         StackLayout _mainLayout;
 
-        public AddAvailableTimePage() : base(enableClearConnectivityStatus: true, hasTextInWindow: false, hasGradientView: false, isTitleBarTransparent: true)
+        public AddAvailableTimePage() : base(hasGradient: false)
         {
         }
 
-        public AddAvailableTimePage(DateTime? startTime, DateTime? endTime)  : base(enableClearConnectivityStatus: true, hasTextInWindow: false, hasGradientView: false, isTitleBarTransparent: true)
+        public AddAvailableTimePage(DateTime? startTime, DateTime? endTime)  : base(hasGradient: false)
         {
             // Both times may be null; the view model decides how a missing start or end is filled.
             ViewModel.InitTimes(startTime, endTime);

@@ -12,7 +12,7 @@ namespace NordaTia.Pages.MyTime
     /// </summary>
     public class CalendarDetailsPage : MultiSelectPage<CalendarDetailsViewModel>
     {
-        public CalendarDetailsPage() : base(enableClearConnectivityStatus: true)
+        public CalendarDetailsPage() : base()
         {
         }
 

@@ -194,9 +194,9 @@ namespace NordaTia.Pages.MyTime
             // 375-wide phone, x = 375 - 255 - 4 = 116. Its top sits below the time-off anchor,
             // measured from the segmented control, plus room for the triangle and a 5-unit gap.
             RootRelativeLayout.Children.Add(_hintFrame,
-                Constraint.FromExpression(() => RootRelativeLayout.Width - HintFrameWidth - TriangleHeight, null),
-                Constraint.FromExpression(() => _pageModeControl.Bounds.Bottom + _timeOffTabView.HintPopupAnchor.Bounds.Bottom + TriangleHeight + PopupYOffset, null),
-                Constraint.FromExpression(() => HintFrameWidth, null)
+                Constraint.FromExpression(() => RootRelativeLayout.Width - HintFrameWidth - TriangleHeight),
+                Constraint.FromExpression(() => _pageModeControl.Bounds.Bottom + _timeOffTabView.HintPopupAnchor.Bounds.Bottom + TriangleHeight + PopupYOffset),
+                Constraint.FromExpression(() => HintFrameWidth)
             );
            
             // Centres the triangle under the hint icon at the right edge. With an 18 icon and a 16

@@ -7,6 +7,7 @@ using Common.UI.Converters;
 using Common.UI.CustomControls;
 using Common.UI.Extensions;
 using NordaTia.Resources;
+using Multilingual = NordaTia.Resources.Multilingual;
 using NordaTia.ViewModels.MyTime.TimeOffRequest;
 using NordaTia.Views.MyProfile;
 using NordaTia.Views.MyTime.TimeOffRequest;
@@ -184,7 +185,7 @@ namespace NordaTia.Pages.MyTime
             _messageTextInput.SetBinding(Editor.TextProperty, nameof(TimeOffRequestViewModel.Message));
             // Binding to the page's own property lets OnPropertyChanged react when the view model
             // changes the selected time row.
-            SetBinding(SelectedTimeIndexProperty, nameof(ViewModel.SelectedTimeIndex));
+            this.SetBinding(SelectedTimeIndexProperty, nameof(ViewModel.SelectedTimeIndex));
         }
 
         protected override void OnPropertyChanged([CallerMemberName] string propertyName = null)

@@ -49,7 +49,7 @@ namespace NordaTia.Pages.NewMessage
         private ScrollView _scrollView;
         private ContentView _editorView;
 
-        public NewMessagePage() : base(true, false, false, padBottom: true, padHorizontally: false) { }
+        public NewMessagePage() : base(true, false, false) { }
 
         /// <summary>
         /// While the keyboard is up and the body editor has focus, the body box is sized to the

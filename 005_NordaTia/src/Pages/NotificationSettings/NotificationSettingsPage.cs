@@ -398,9 +398,9 @@ namespace NordaTia.Pages.NotificationSettings
         {
             base.ApplyStyles();
 
-            _statusLabel.SetStyle(MyProfile.StatusLabelStyle);
-            _preferredMethodLabel.SetStyle(MyProfile.SectionNameLabel);
-            _receiveNotificationLabel.SetStyle(MyProfile.SectionNameLabel);
+            _statusLabel.SetStyle(NordaTia.Resources.AppResources.Styles.MyProfile.StatusLabelStyle);
+            _preferredMethodLabel.SetStyle(NordaTia.Resources.AppResources.Styles.MyProfile.SectionNameLabel);
+            _receiveNotificationLabel.SetStyle(NordaTia.Resources.AppResources.Styles.MyProfile.SectionNameLabel);
             _hintLabel.SetStyle(Common.Resources.AppResources.Styles.HintLabel);
             _saveButton.SetStyle(Buttons.ButtonMain);
         }
@@ -425,8 +425,8 @@ namespace NordaTia.Pages.NotificationSettings
             _popupRecognizer.SetBinding(TapGestureRecognizer.CommandProperty, nameof(ViewModel.HidePopupsCommand));
             _preferredMethodLabel.SetBinding(IsVisibleProperty, nameof(ViewModel.IsPreferredLabelVisible));
             _receiveNotificationStack.SetBinding(IsVisibleProperty, nameof(ViewModel.IsNotificationLabelVisible));
-            SetBinding(SelectedTimeIndexProperty, nameof(ViewModel.SelectedTimeIndex));
-            SetBinding(IsHintVisibleProperty, nameof(ViewModel.IsHintVisible));
+            this.SetBinding(SelectedTimeIndexProperty, nameof(ViewModel.SelectedTimeIndex));
+            this.SetBinding(IsHintVisibleProperty, nameof(ViewModel.IsHintVisible));
         }
 
         protected override void OnAppearing()

@@ -7,6 +7,7 @@ using Common.UI.Extensions;
 using NordaTia.CustomControls;
 using NordaTia.Enums;
 using NordaTia.Models;
+using NordaTia.Resources;
 using static NordaTia.Resources.AppResources;
 using NordaTia.Resources.Multilingual;
 using NordaTia.ViewModels.Offer;
@@ -27,11 +28,7 @@ namespace NordaTia.Pages.Offer
         private ExtendedButton _submitButton;
 
         public OfferPage()
-        : base(hasBackButton: true,
-                 hasOfflineLabel: false,
-                 hasPersistentIndicatorLabel: false,
-                 hasRequestIndicatorLabel: true,
-                 skipTranzitionLoading: false)
+        : base(hasNavigationBar: true, hasLoadingIndicator: true)
         { }
 
         /// <summary>

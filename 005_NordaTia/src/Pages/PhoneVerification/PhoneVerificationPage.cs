@@ -6,6 +6,7 @@ using Common.UI.CustomControls;
 using Common.UI.Extensions;
 using Common.UI.Validators;
 using NordaTia.CustomControls;
+using NordaTia.Resources;
 using static NordaTia.Resources.AppResources;
 using NordaTia.Resources.Multilingual;
 using NordaTia.ViewModels.PhoneVerification;
@@ -47,11 +48,7 @@ namespace NordaTia.Pages.PhoneVerification
         public PhoneVerificationPage() : this(false) { }
 
         public PhoneVerificationPage(bool isChangesSavedVisible)
-        : base(hasBackButton: true,
-                 hasOfflineLabel: false,
-                 hasPersistentIndicatorLabel: false,
-                 hasRequestIndicatorLabel: true,
-                 skipTranzitionLoading: false)
+        : base(hasNavigationBar: true, hasLoadingIndicator: true)
         {
             // Set after the base constructor has run, because ViewModel is only reached through
             // the base page.

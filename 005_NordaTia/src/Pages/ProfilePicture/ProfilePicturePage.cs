@@ -169,7 +169,7 @@ namespace NordaTia.Pages.ProfilePicture
             _submitButton.SetBinding(Button.CommandProperty, nameof(ViewModel.SubmitCommand));
 
             // Binding the page's ImageSize is what drives the overlay update in OnPropertyChanged.
-            SetBinding(ImageSizeProperty, nameof(ViewModel.ImageSize));
+            this.SetBinding(ImageSizeProperty, nameof(ViewModel.ImageSize));
         }
 
         protected override void RemoveBindings()

@@ -6,6 +6,7 @@ using Common.UI.Converters;
 using Common.UI.CustomControls;
 using Common.UI.Extensions;
 using Common.UI.Pages;
+using NordaTia.Resources;
 using static NordaTia.Resources.AppResources;
 using NordaTia.ViewModels.SecuritySettings;
 using NordaTia.Views.MyProfile;

@@ -7,6 +7,7 @@ using Common.UI.CustomControls;
 using Common.UI.Extensions;
 using Common.UI.Pages;
 using NordaTia.Models.Enums;
+using NordaTia.Resources;
 using static NordaTia.Resources.AppResources;
 using NordaTia.Resources.Multilingual;
 using NordaTia.ViewModels.SecuritySettings;

@@ -8,6 +8,7 @@ using Common.UI.CustomControls;
 using Common.UI.Extensions;
 using Common.UI.Views;
 using NordaTia.Models.Enums;
+using NordaTia.Resources;
 using static NordaTia.Resources.AppResources;
 using NordaTia.Resources.Multilingual;
 using NordaTia.ViewModels.SecuritySettings;

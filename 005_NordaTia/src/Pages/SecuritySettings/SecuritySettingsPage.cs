@@ -8,6 +8,7 @@ using Common.UI.CustomControls;
 using Common.UI.Extensions;
 using Common.UI.Views;
 using NordaTia.Models.Enums;
+using NordaTia.Resources;
 using static NordaTia.Resources.AppResources;
 using NordaTia.Resources.Multilingual;
 using NordaTia.ViewModels.SecuritySettings;
@@ -101,7 +102,7 @@ namespace NordaTia.Pages.SecuritySettings
 
             // Both question headers share this margin: a horizontal inset on the left, section
             // spacing on top, and 5 below.
-            var questionLabelMargin = new Thickness(AppResources.Constants.HorizontalPadding, SectionVerticalPadding, 0, 5);
+            var questionLabelMargin = new Thickness(Common.Resources.AppResources.Constants.HorizontalPadding, SectionVerticalPadding, 0, 5);
             _question1Label = new ExtendedLabel { Text = Labels.FirstSecurityQuestion, Margin = questionLabelMargin };
             _question2Label = new ExtendedLabel { Text = Labels.SecondSecurityQuestion, Margin = questionLabelMargin };
             _saveButton = new ExtendedButton { HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.End, Text = CommonLabels.Save, DisableTextColor = Color.White, UseCustomDisableTextColor = true, ContentInsets = AppResources.SafeAreaResources.ButtonMainContentInsets };

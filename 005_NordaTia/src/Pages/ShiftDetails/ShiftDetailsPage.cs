@@ -7,6 +7,7 @@ using NordaTia.Converters;
 using NordaTia.CustomControls;
 using NordaTia.Enums;
 using NordaTia.Models;
+using NordaTia.Resources;
 using static NordaTia.Resources.AppResources;
 using NordaTia.Resources.Multilingual;
 using NordaTia.ViewModels.ShiftDetails;
