@@ -51,17 +51,13 @@ public static class Api
     {
         app.MapMethods("/json/mobile/" + route, [verb], async (HttpContext ctx, ServerState state) =>
         {
-            JsonNode body = null;
             Stream s = ctx.Request.Body;
             if (ctx.Request.Headers.ContentEncoding.ToString().Contains("gzip", StringComparison.OrdinalIgnoreCase))
                 s = new GZipStream(s, CompressionMode.Decompress);
             else if (ctx.Request.Headers.ContentEncoding.ToString().Contains("deflate", StringComparison.OrdinalIgnoreCase))
                 s = new DeflateStream(s, CompressionMode.Decompress);
-            using (var ms = new MemoryStream())
-            {
-                await s.CopyToAsync(ms);
-                if (ms.Length > 0) body = JsonNode.Parse(ms.ToArray());
-            }
+            var bytes = new MemoryStream();
+            await s.CopyToAsync(bytes);
             string json;
             lock (state.Sync)
             {
@@ -72,9 +68,13 @@ public static class Api
                 else if (auth && !state.MobileSubscription) reply = Err(14, "Your employer has no subscription for the mobile app");
                 else
                 {
-                    try { reply = handler(new Call { Http = ctx, Body = body, Me = me, S = state }); }
+                    try
+                    {
+                        var body = bytes.Length > 0 ? JsonNode.Parse(bytes.ToArray()) : null;
+                        reply = handler(new Call { Http = ctx, Body = body, Me = me, S = state });
+                    }
                     catch (Fail f) { reply = f.Reply; }
-                    catch (Exception e) when (e is FormatException or NullReferenceException or InvalidOperationException or KeyNotFoundException or ArgumentException or JsonException)
+                    catch (Exception e)
                     {
                         Console.WriteLine($"[server] {verb} {ctx.Request.Path}: {e.GetType().Name}: {e.Message}");
                         reply = Err(400, "Bad request: " + e.Message);

@@ -244,8 +244,14 @@ public static partial class Routes
         Map(app, "POST", "verification/phone/token/validate", c =>
         {
             var (S, me) = (c.S, c.Me);
+            if (me.PhoneVerified) throw Fail(211, "Phone number is already verified", me.Phone);
             if (me.SmsCode == null || S.Now - me.SmsSentAt > SmsLife) throw Fail(215, "The code has expired");
-            if (c.Str("tokenValue")?.Trim() != me.SmsCode) throw Fail(214, "Invalid code");
+            if (c.Str("tokenValue")?.Trim() != me.SmsCode)
+            {
+                if (++me.SmsFailures < 3) throw Fail(214, "Invalid code");
+                me.SmsCode = null;
+                throw Fail(213, "Too many attempts, request a new code", "0");
+            }
             me.PhoneVerified = true; me.SmsCode = null;
             return Ok(new { phoneNumber = me.Phone });
         });
@@ -276,8 +282,9 @@ public static partial class Routes
 
     static SmsResult SendSms(ServerState S, Employee me, bool limit)
     {
-        if (limit && me.SmsCode != null && S.Now - me.SmsSentAt < TimeSpan.FromSeconds(30)) throw Fail(212, "Wait before requesting a new code", "1");
-        me.SmsCode = Random.Shared.Next(100000, 1000000).ToString();
+        if (limit && me.SmsCode != null && S.Now - me.SmsSentAt < TimeSpan.FromSeconds(30)) throw Fail(212, "Wait before requesting a new code", me.Phone, "1");
+        me.SmsCode = Random.Shared.Next(1000, 10000).ToString();
+        me.SmsFailures = 0;
         me.SmsSentAt = S.Now;
         Console.WriteLine($"[server] SMS to {me.Phone} ({me.Login}): your NordaTia verification code is {me.SmsCode}");
         return new SmsResult { phoneNumber = me.Phone, minutesNeedToWaitBeforeResending = "1" };

@@ -36,7 +36,7 @@ public class Employee
     public long Q1 = 1, Q2 = 2; public string A1, A2;
     public List<Pto> Pto = []; public List<Slot> Default = []; public DateTime? DefaultFrom;
     // runtime only
-    public string SmsCode; public DateTime SmsSentAt; public int EmailSends; public HashSet<DateTime> Acknowledged = [];
+    public string SmsCode; public DateTime SmsSentAt; public int SmsFailures, EmailSends; public HashSet<DateTime> Acknowledged = [];
     public string Name => FirstName + " " + LastName;
     public string AvatarHash => Avatar == null ? null : Convert.ToHexString(System.Security.Cryptography.SHA1.HashData(Convert.FromBase64String(Avatar)))[..16];
 }
