@@ -121,7 +121,7 @@ public static partial class Routes
         {
             long id = Call.Long(x, "accountId") ?? 0;
             var e = c.S.Emp(id) ?? throw Fail(400, "Unknown account " + id);
-            bool changed = e.AvatarHash != Call.Str(x, "hash");
+            bool changed = (e.AvatarHash ?? "") != (Call.Str(x, "hash") ?? "");
             return new { accountId = id, hash = e.AvatarHash ?? "", avatar = changed ? e.Avatar : null, changed };
         }).ToList()));
     }
