@@ -206,9 +206,8 @@ namespace NordaTia.ViewModels.AvailableShiftDetails
                         if (!_shiftModel.IsRendered && !_shiftModel.IsNotesEntryOptional)
                         {
                             await Nav.PushModal(() => new ShiftNotesPage(
-                                ShiftNoteTypes.ShiftPickup,
-                                _shiftModel.Id,
-                                true)).ConfigureAwait(false);
+                                _shiftModel.ShiftStartDate,
+                                false)).ConfigureAwait(false);
                         }
                         else
                         {
