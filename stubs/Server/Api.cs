@@ -57,7 +57,9 @@ public static class Api
             else if (ctx.Request.Headers.ContentEncoding.ToString().Contains("deflate", StringComparison.OrdinalIgnoreCase))
                 s = new DeflateStream(s, CompressionMode.Decompress);
             var bytes = new MemoryStream();
-            await s.CopyToAsync(bytes);
+            string unreadable = null;
+            try { await s.CopyToAsync(bytes); }
+            catch (InvalidDataException e) { unreadable = e.Message; }
             string json;
             lock (state.Sync)
             {
@@ -66,6 +68,7 @@ public static class Api
                 Reply reply;
                 if (auth && me == null) reply = Err(20, "Session expired");
                 else if (auth && !state.MobileSubscription) reply = Err(14, "Your employer has no subscription for the mobile app");
+                else if (unreadable != null) reply = Err(400, "Bad request body: " + unreadable);
                 else
                 {
                     try
