@@ -382,6 +382,13 @@ namespace Common
 			if (!alreadyInitialized)
 			{
 				Mapper.Initialize(config => {
+					// AutoMapper 8 tries Enumerable's extension methods, private ones included, on
+					// source types; since .NET 7 those hold generic methods whose constraints it does
+					// not check (MaxInteger, MaxFloat), and Initialize throws. Only the public ones
+					// are meant for mapping.
+					((List<System.Reflection.MethodInfo>)typeof(AutoMapper.Profile).GetField("_sourceExtensionMethods", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+						.GetValue(config)).RemoveAll(method => !method.IsPublic);
+
 					// Adds every Profile subclass outside AutoMapper's own assembly.
 					typeof(AutoMapper.Profile).GetAllDerivedTypes().Where(t => t.Assembly != typeof(AutoMapper.Profile).Assembly).ForEach(config.AddProfile);
 				});

@@ -25,7 +25,7 @@ namespace NordaTia.Api.Services
         /// Never throws for request or parse failures; each is turned into a result with Success
         /// false or a message added.
         /// </summary>
-        protected async Task<TResultModel> GetApiResultAsync<TResultModel>(ApiParams apiParams, Action<TResultModel> errorHandler = null, ErrorHandling errorHandling = ~ErrorHandling.Serices)
+        protected async Task<TResultModel> GetApiResultAsync<TResultModel>(ApiParams apiParams, Action<TResultModel> errorHandler = null, ErrorHandling errorHandling = ~ErrorHandling.EmulateError)
           where TResultModel : ResultApiModel, new()
             {
             try
@@ -40,9 +40,9 @@ namespace NordaTia.Api.Services
                     {
                     var result = SerializationHelper.DeserializeObject<TResultModel>(response.ResponseString);
 
-                    // If the handling flags include Serices, the result is forced to failure even
+                    // If the handling flags include EmulateError, the result is forced to failure even
                     // when the server reported success.
-                    result.Success &= !errorHandling.HasFlag(ErrorHandling.Serices);
+                    result.Success &= !errorHandling.HasFlag(ErrorHandling.EmulateError);
                     if ( result.Success )
                         {
                         // Cookies from the response are kept only on success, so a failed call

@@ -34,7 +34,7 @@ namespace NordaTia.Api.Services
             // Both sides are evaluated because of the non-short-circuit '&'. The rewrite applies
             // only when the request reached the server but failed, and some message code mentions
             // 404 or a reset connection.
-            if ((!result.Success && result.NetworkStatus == Common.Enums.NetworkStatus.Success) &
+            if ((!result.Success && result.NetworkStatus == Common.Enums.NetworkStatus.Online) &
                 result.MessageList.Any(x => x.Code.Contains(NOT_FOUND_EXCEPTION) || x.Code.Contains(RESET_CONNECTION_EXCEPTION)))
             {
                 // Replaces every server message with one version message, so callers only ever see

@@ -8,15 +8,21 @@ using NordaTia.Api.Models.Availability;
 using NordaTia.Api.Models.Coworkers;
 using NordaTia.Api.Models.EmployeeList;
 using NordaTia.Api.Models.Message;
+using NordaTia.Api.Models.MyShiftsWorked;
+using NordaTia.Api.Models.MyTime;
 using NordaTia.Api.Models.Profile;
 using NordaTia.Api.Models.Shift;
+using NordaTia.Api.Models.ShiftNotes;
 using NordaTia.Models;
 using NordaTia.Models.Availability;
 using NordaTia.Models.Enums;
 using NordaTia.Models.EmployeeList;
 using NordaTia.Models.Message;
+using NordaTia.Models.MyShiftsWorked;
+using NordaTia.Models.MyTime;
 using NordaTia.Models.Profile;
 using NordaTia.Models.Shift;
+using NordaTia.Models.ShiftNotes;
 
 namespace NordaTia.Infrastructure.AutoMapperProfiles
 {
@@ -47,7 +53,10 @@ namespace NordaTia.Infrastructure.AutoMapperProfiles
 
             CreateMap<AvailableShiftApiModel, AvailableShiftModel>();
 
-            CreateMap<AvailableShiftDetailsApiModel, AvailableShiftDetailsModel>();
+            // The server sends no notes flags; the model's defaults stand.
+            CreateMap<AvailableShiftDetailsApiModel, AvailableShiftDetailsModel>()
+                .Ignore(d => d.IsRendered)
+                .Ignore(d => d.IsNotesEntryOptional);
 
             CreateMap<BaseMessageApiModel, BaseMessageModel>()
                 .Ignore(d => d.Subject);
@@ -143,13 +152,25 @@ namespace NordaTia.Infrastructure.AutoMapperProfiles
 
             CreateMap<VerificationApiModel, VerificationModel>();
 
+            CreateMap<EmailVerificationApiModel, EmailVerificationResultModel>();
+
+            CreateMap<SMSVerificationApiModel, SMSVerificationResultModel>();
+
             CreateMap<VerificationSendResponseApiModel, VerificationSendResultModel>();
+
+            CreateMap<AvatarUpdateResultApiModel, AvatarUpdateResultModel>();
 
             CreateMap<CodeVerificationResponseApiModel, string>()
                 .ConstructUsing(api => api.PhoneNumber);
 
             CreateMap<PhoneResponseApiModel, bool>()
                 .ConstructUsing(api => api.VerificationSMSSent);
+
+            CreateMap<PositionApiModel, PositionModel>();
+
+            CreateMap<EmployeePositionApiModel, PositionModel>();
+
+            CreateMap<CoworkerShiftApiModel, CoworkerShiftModel>();
 
             CreateMap<EmployeeApiModel, EmployeeModel>()
                 .ForMember(m => m.PrimaryPosition, api => AutoMapper.Mapper.Map<PositionModel>(api.Positions.FirstOrDefault(p => p.IsPrimary)));
@@ -162,6 +183,48 @@ namespace NordaTia.Infrastructure.AutoMapperProfiles
             CreateMap<CoworkersResponseApiModel, (IList<CoworkerShiftModel>, IList<CoworkerModel>)>()
                 .ForMember(m => m.Item1, api => AutoMapper.Mapper.Map<IList<CoworkerShiftModel>>(api.CoworkersShifts))
                 .ForMember(m => m.Item2, api => AutoMapper.Mapper.Map<IList<CoworkerModel>>(api.NotScheduledCoworkers));
+
+            CreateMap<ShiftNoteApiModel, ShiftNoteModel>();
+
+            // My time. IsEmpty marks the stand-in day the calendar makes for a month without data.
+            CreateMap<CalendarApiModel, CalendarModel>();
+
+            CreateMap<CalendarDayApiModel, CalendarDayModel>()
+                .Ignore(d => d.IsEmpty);
+
+            CreateMap<AvailabilityApiModel, AvailabilityModel>();
+
+            CreateMap<TimeOffApiModel, TimeOffModel>();
+
+            CreateMap<TimeOffBalanceApiModel, TimeOffBalanceModel>();
+
+            CreateMap<TimeOffDataApiModel, TimeOffDataModel>();
+
+            CreateMap<TimeOffCancelApiModel, TimeOffCancelModel>();
+
+            CreateMap<BlackoutApiInterval, BlackoutInterval>();
+
+            CreateMap<SubmitTimeOffResponceApiModel, TimeOffRequestDataModel>();
+
+            CreateMap<DefaultAvailabilityApiModel, DefaultAvailabilityModel>();
+
+            CreateMap<AvailabilityDayApiModel, AvailabilityDayModel>();
+
+            CreateMap<DefaultAvailabilityWeekApiModel, DefaultAvailabilityWeekModel>();
+
+            // My shifts worked. MyShiftsWorkedService sets each shift's Date from its day.
+            CreateMap<FeedbackApiModel, FeedbackModel>();
+
+            CreateMap<WorkedShiftApiModel, WorkedShiftModel>()
+                .Ignore(d => d.Date);
+
+            CreateMap<SupplementalWageApiModel, SupplementalWageModel>();
+
+            CreateMap<LocationWorkedApiModel, LocationWorkedModel>();
+
+            CreateMap<MyShiftsWorkedDayApiModel, MyShiftsWorkedDayModel>();
+
+            CreateMap<MyShiftsWorkedApiModel, MyShiftsWorkedModel>();
 
             CreateMap<SubmitDefaultAvailabilityResponseModel, SubmitDefaultAvailabilityResult>()
                 .ForMember(d => d.AvailabilityInConflictWithShift, s => s.MapFrom(x => x.AvailabilityInConflictWithShift.Equals("true")));

@@ -20,6 +20,10 @@ namespace NordaTia.Infrastructure.AutoMapperProfiles
             CreateMap<CreateMessageModel, CreateMessageApiModel>()
                 .ForMember(d => d.Subject, s => s.MapFrom(y => (y.Subject ?? string.Empty).Trim()));
             CreateMap<BaseAddressModel, BaseAddressApiModel>();
+            CreateMap<ContactInformationModel, ContactInformationApiModel>();
+            CreateMap<EmergencyContactInformationModel, EmergencyContactInformationApiModel>();
+            CreateMap<SecuirityQuestionModel, SecuirityQuestionApiModel>();
+            CreateMap<SecuritySettingsModel, SecuritySettingsApiModel>();
             CreateMap<NotificationSettingsModel, NotificationSettingsApiModel>()
                 .ForMember(d => d.NotificationDays, s => s.NotificationDays.Select(x => (WeekDay)x));
         }

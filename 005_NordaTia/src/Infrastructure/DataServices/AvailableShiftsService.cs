@@ -57,6 +57,24 @@ namespace NordaTia.Infrastructure.DataServices
         }
 
         /// <summary>
+        /// The list's actions, each with its confirmation and error alert (ShiftExtensions):
+        /// (success, needtoReload).
+        /// </summary>
+        public Task<(bool success, bool needtoReload)> PickUp(AvailableShiftModel shift) => shift.PickUp();
+
+        public Task<(bool success, bool needtoReload)> CancelPickUp(AvailableShiftModel shift) => shift.CancelPickUp();
+
+        public Task<(bool success, bool needtoReload)> DenyAvailableShift(AvailableShiftModel shift) => shift.DenySwap();
+
+        /// <summary>
+        /// The same actions by shift id, for the details page, which reads the pair as
+        /// (needCallAction, needBack).
+        /// </summary>
+        public Task<(bool success, bool needtoReload)> CancelShiftAsync(long shiftId) => new AvailableShiftModel { Id = shiftId }.CancelPickUp();
+
+        public Task<(bool success, bool needtoReload)> DenyShiftAsync(long shiftId) => new AvailableShiftModel { Id = shiftId }.DenySwap();
+
+        /// <summary>
         /// The non-short-circuit &amp; gives the same result as &amp;&amp; here, because both
         /// operands are plain bools.
         /// </summary>

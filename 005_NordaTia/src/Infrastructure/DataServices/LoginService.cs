@@ -163,7 +163,7 @@ namespace NordaTia.Infrastructure.DataServices
 
         private void ApplyServerSettings(LoginDataApiModel loginDataApiModel)
         {
-            SettingsService.SetJsonSetting(SettingType.SessionCookies, BaseApiService.Cookies);
+            SettingsService.SetJsonSetting(SettingType.Cookies, BaseApiService.Cookies);
 
             BaseAppSettings.Instance.CurrentUser = new System.Collections.Generic.KeyValuePair<long, string>(loginDataApiModel.AccountId, $"{loginDataApiModel.FirstName} {loginDataApiModel.LastName}");
             BaseAppSettings.Instance.CurrentLocation = new System.Collections.Generic.KeyValuePair<long, string>(loginDataApiModel.LocationId, loginDataApiModel.LocationName);

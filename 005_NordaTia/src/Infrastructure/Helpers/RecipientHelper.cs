@@ -31,8 +31,8 @@ namespace NordaTia.Infrastructure.Helpers
                 // half the style size and plain bold, for example 28 becomes 14.
                 if (Device.RuntimePlatform == Device.iOS)
                 {
-                    // Read recipients show medium weight and unread ones bold.
-                    span.Font = recipient.IsRead ? FontType.Medium.GetFont(fontSize) : FontType.Bold.GetFont(fontSize);
+                    // Read recipients show regular weight and unread ones bold.
+                    span.Font = recipient.IsRead ? FontType.Regular.GetFont(fontSize) : FontType.Bold.GetFont(fontSize);
                 }
                 else
                 {

@@ -11,10 +11,10 @@ namespace NordaTia.Infrastructure.PushNotification
     public class MyScheduleShiftDetailsNavigationAttribute : NavigationPageAttribute
     {
         /// <summary>
-        /// Shift details open on the schedule tab, with the schedule given as the source of the
-        /// action.
+        /// Shift details open over the schedule, on the shift of SCHEDULE_SHIFT_ID, with the
+        /// schedule given as the source of the action.
         /// </summary>
-        public MyScheduleShiftDetailsNavigationAttribute() : base(typeof(ShiftDetailsPage), (int) MasterPageNavigationItem.ShiftDetails, (int) TabBarNavigationItem.MySchedule)
+        public MyScheduleShiftDetailsNavigationAttribute() : base(typeof(ShiftDetailsPage), (int) MasterPageNavigationItem.ShiftDetails, (int) PushNotificationArgument.SCHEDULE_SHIFT_ID)
         {
             // The first argument may come as a string or a number; invariant culture keeps parsing
             // the same on every device locale.

@@ -8,5 +8,13 @@ namespace NordaTia.Models.Shift
         public string CreatorFirstName { get; set; }
 
         public string CreatorLastName { get; set; }
+
+        /// <summary>
+        /// The server sends neither flag (a pick-up takes no body), so a pick-up needs no notes
+        /// unless these are set: the details page then picks the shift up at once.
+        /// </summary>
+        public bool IsRendered { get; set; }
+
+        public bool IsNotesEntryOptional { get; set; } = true;
     }
 }
