@@ -44,6 +44,9 @@ namespace NordaTia.StandIns
 				Device.SetIdiom(TargetIdiom.Phone);
 				Device.SetFlags(new string[0]);
 				Device.SetFlowDirection(FlowDirection.LeftToRight);
+				Color.SetAccent(Color.FromHex("#ff33b5e5"));
+				if (ExpressionSearch.Default == null)
+					ExpressionSearch.Default = new ClosureSearch();
 				DependencyService.Register<ISystemResourcesProvider, SystemResourcesProvider>();
 
 				DependencyService.Register<Common.Services.AnalyticsService, AnalyticsService>();

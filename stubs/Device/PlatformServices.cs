@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Linq.Expressions;
 using System.Net.Http;
 using System.Reflection;
 using System.Security.Cryptography;
@@ -230,6 +231,38 @@ namespace NordaTia.StandIns
 		}
 	}
 
+	/// <summary>
+	/// Finds the objects of a type that an expression reads from its closure, as RelativeLayout's
+	/// expression constraints need (the Android platform's expression search).
+	/// </summary>
+	public sealed class ClosureSearch : ExpressionVisitor, IExpressionSearch
+	{
+		private readonly List<object> _found = new List<object>();
+		private Type _type;
+
+		public List<T> FindObjects<T>(Expression expression) where T : class
+		{
+			lock (_found)
+			{
+				_found.Clear();
+				_type = typeof(T);
+				Visit(expression);
+				return _found.OfType<T>().ToList();
+			}
+		}
+
+		protected override Expression VisitMember(MemberExpression node)
+		{
+			if (node.Expression is ConstantExpression closure && node.Member is FieldInfo field)
+			{
+				var value = field.GetValue(closure.Value);
+				if (_type.IsInstanceOfType(value))
+					_found.Add(value);
+			}
+			return base.VisitMember(node);
+		}
+	}
+
 	/// <summary>A phone screen, the same as Xamarin.Essentials' DeviceDisplay stand-in: portrait.</summary>
 	public sealed class PhoneDeviceInfo : DeviceInfo
 	{
@@ -245,6 +278,8 @@ namespace NordaTia.StandIns
 		public override Size ScaledScreenSize => new Size(Display.Width / Display.Density, Display.Height / Display.Density);
 
 		public override double ScalingFactor => Display.Density;
+
+		public override double DisplayRound(double value) => Math.Round(ScalingFactor * value) / ScalingFactor;
 	}
 
 	/// <summary>The system styles the Android platform gives the app's resources.</summary>

@@ -82,6 +82,9 @@ namespace NordaTia.StandIns
 			get { lock (_dialogs) return _dialogs.LastOrDefault(); }
 		}
 
+		/// <summary>Raised on the main thread when another page comes in front.</summary>
+		public event Action<Page> FrontChanged;
+
 		/// <summary>Answers for the next dialogs (a button's text, or a prompt's text), used before the default answer.</summary>
 		public ConcurrentQueue<string> Replies { get; } = new ConcurrentQueue<string>();
 
@@ -139,7 +142,10 @@ namespace NordaTia.StandIns
 			foreach (var page in shown)
 				((IPageController)page).SendAppearing();
 			if (Front(shown) != front)
+			{
 				Log("shown", Front(shown));
+				FrontChanged?.Invoke(Front(shown));
+			}
 
 			// Android lays the page out after it has appeared.
 			_main.Post(() =>
@@ -231,8 +237,19 @@ namespace NordaTia.StandIns
 				yield return descendant;
 		}
 
-		private static void Log(string what, Page page) =>
-			Console.WriteLine($"[screen] {what}: {page.GetType().FullName}{(string.IsNullOrEmpty(page.Title) ? "" : " \"" + page.Title + "\"")}");
+		private static void Log(string what, Page page) => Console.WriteLine($"[screen] {what}: {Name(page)}");
+
+		/// <summary>The page's type, e.g. Common.UI.Pages.Login.LoginPage&lt;LoginViewModel&gt;, and its title.</summary>
+		public static string Name(Page page) => TypeName(page.GetType(), true) + (string.IsNullOrEmpty(page.Title) ? "" : " \"" + page.Title + "\"");
+
+		private static string TypeName(Type type, bool full)
+		{
+			var name = full ? type.FullName ?? type.Name : type.Name;
+			if (!type.IsGenericType)
+				return name;
+			name = (full ? type.Namespace + "." : "") + type.Name;
+			return name.Substring(0, name.IndexOf('`')) + "<" + string.Join(", ", type.GetGenericArguments().Select(t => TypeName(t, false))) + ">";
+		}
 
 		private string NextReply()
 		{
