@@ -49,7 +49,7 @@ namespace NordaTia.StandIns
 
 		public override SynchronizationContext CreateCopy() => this;
 
-		public override void Post(SendOrPostCallback d, object state) => Enqueue(new WorkItem(d, state, true));
+		public override void Post(SendOrPostCallback d, object state) => Enqueue(new WorkItem(d, state, true, null));
 
 		public override void Send(SendOrPostCallback d, object state)
 		{
@@ -77,7 +77,7 @@ namespace NordaTia.StandIns
 		public Task<T> InvokeAsync<T>(Func<T> func)
 		{
 			var result = new TaskCompletionSource<T>(TaskCreationOptions.RunContinuationsAsynchronously);
-			Post(() =>
+			Enqueue(new WorkItem(_ =>
 			{
 				try
 				{
@@ -87,7 +87,7 @@ namespace NordaTia.StandIns
 				{
 					result.SetException(e);
 				}
-			});
+			}, null, true, () => result.TrySetException(new InvalidOperationException("The phone's main thread has stopped."))));
 			return result.Task;
 		}
 
@@ -191,20 +191,24 @@ namespace NordaTia.StandIns
 			var limit = timeout ?? TimeSpan.FromSeconds(30);
 			while (true)
 			{
+				if (IsStopped)
+					return false;
 				if (Invoke(condition))
 					return true;
-				if (clock.Elapsed >= limit || IsStopped)
+				if (clock.Elapsed >= limit)
 					return false;
 				Thread.Sleep(20);
 			}
 		}
 
-		/// <summary>Stops the main thread: queued work is dropped, timers end.</summary>
+		/// <summary>Stops the main thread: queued work is dropped (an Invoke waiting on it fails), timers end.</summary>
 		public void Stop()
 		{
 			lock (_gate)
 			{
 				_stopped = true;
+				foreach (var item in _queue)
+					item.Dropped?.Invoke();
 				_queue.Clear();
 				foreach (var timer in _timers)
 					timer.Dispose();
@@ -220,14 +224,17 @@ namespace NordaTia.StandIns
 				_thread.Join();
 		}
 
-		internal void PostFrame(Action action) => Enqueue(new WorkItem(_ => action(), null, false));
+		internal void PostFrame(Action action) => Enqueue(new WorkItem(_ => action(), null, false, null));
 
 		private void Enqueue(WorkItem item)
 		{
 			lock (_gate)
 			{
 				if (_stopped)
+				{
+					item.Dropped?.Invoke();
 					return;
+				}
 				_queue.Enqueue(item);
 				Monitor.PulseAll(_gate);
 			}
@@ -277,11 +284,12 @@ namespace NordaTia.StandIns
 
 		private readonly struct WorkItem
 		{
-			public WorkItem(SendOrPostCallback callback, object state, bool counts)
+			public WorkItem(SendOrPostCallback callback, object state, bool counts, Action dropped)
 			{
 				Callback = callback;
 				State = state;
 				Counts = counts;
+				Dropped = dropped;
 			}
 
 			public SendOrPostCallback Callback { get; }
@@ -290,6 +298,8 @@ namespace NordaTia.StandIns
 
 			// Animation frames don't count as work for WaitIdle's quiet period.
 			public bool Counts { get; }
+
+			public Action Dropped { get; }
 		}
 	}
 }
