@@ -6,6 +6,7 @@
 //   type N text     type the text into field N (replaces what is there)
 //   enter N         the keyboard's return key on field N
 //   back            the back key
+//   sleep, resume   the app to the background and back (home key, then the app's icon)
 //   quit            stop the app
 using System;
 using System.Collections;
@@ -23,6 +24,7 @@ namespace NordaTia.StandIns
 		private static readonly List<Action> Inputs = new List<Action>();
 		private static readonly List<InputView> Fields = new List<InputView>();
 		private static int _shownVersion;
+		private const string Commands = "[phone] commands: look, tap N, type N text, enter N, back, sleep, resume, quit";
 
 		/// <summary>Prints the page in front whenever it changes, and reads commands from the console.</summary>
 		public static void Start()
@@ -30,7 +32,7 @@ namespace NordaTia.StandIns
 			Phone.Screen.FrontChanged += page => LookSoon();
 			LookSoon();
 			new Thread(ReadCommands) { IsBackground = true, Name = "console user" }.Start();
-			Console.WriteLine("[phone] commands: look, tap N, type N text, enter N, back, quit");
+			Console.WriteLine(Commands);
 		}
 
 		// Prints once the page in front has had a moment to load, unless another came in front.
@@ -78,11 +80,17 @@ namespace NordaTia.StandIns
 						case "back":
 							Phone.MainQueue.Invoke(Back);
 							break;
+						case "sleep":
+							Phone.Sleep();
+							break;
+						case "resume":
+							Phone.Resume();
+							break;
 						case "quit":
 							Phone.MainQueue.Stop();
 							return;
 						default:
-							Console.WriteLine("[phone] commands: look, tap N, type N text, enter N, back, quit");
+							Console.WriteLine(Commands);
 							break;
 					}
 				}

@@ -48,6 +48,7 @@ namespace NordaTia.StandIns
 				if (ExpressionSearch.Default == null)
 					ExpressionSearch.Default = new ClosureSearch();
 				DependencyService.Register<ISystemResourcesProvider, SystemResourcesProvider>();
+				DependencyService.Register<IDeserializer, Deserializer>();
 
 				DependencyService.Register<Common.Services.AnalyticsService, AnalyticsService>();
 				DependencyService.Register<IDeviceInfoService, DeviceInfoService>();
@@ -78,6 +79,17 @@ namespace NordaTia.StandIns
 				return application;
 			});
 		}
+
+		/// <summary>The app goes to the background (home key): OnSleep, as the activity's OnStop sends it.</summary>
+		public static void Sleep() => MainQueue.Invoke(() => Screen.Application.SendSleep());
+
+		/// <summary>The app comes back to the front: OnResume, then the resume's time format.</summary>
+		public static void Resume() => MainQueue.Invoke(() =>
+		{
+			var application = Screen.Application;
+			application.SendResume();
+			(application as Common.BaseApp)?.UpdateTimeFormat(DependencyService.Get<IDeviceInfoService>().Is24HourFormat);
+		});
 
 		internal static void RecordOpenedUrl(string url, string how)
 		{
