@@ -1,5 +1,17 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using Autofac;
+using Common.Api.Abstract;
 using Common.Helpers;
+using Common.Infrastructure;
+using Common.Resources.Multilingual;
 using Core.Extensions;
+using NordaTia.Api.Services;
+using NordaTia.Infrastructure.DataServices;
 using Xunit;
 
 namespace NordaTia.Tests
@@ -34,6 +46,83 @@ namespace NordaTia.Tests
         public void EmailAddressesAreCheckedByTheirShape(string address, bool valid)
         {
             Assert.Equal(valid, address.IsEmail());
+        }
+    }
+
+    /// <summary>
+    /// BaseApiService's reading of a failed HTTP answer, as the app's API services and their
+    /// ToServiceResult hand it on.
+    /// </summary>
+    [Collection(AppStateCollection.Name)]
+    public class CommonRequestRulesTests
+    {
+        public CommonRequestRulesTests()
+        {
+            RunningApp.Ensure();
+        }
+
+        /// <summary>
+        /// Runs call against a loopback server that gives every request the same raw answer;
+        /// returns the result and how many requests came.
+        /// </summary>
+        private static async Task<(T Result, int Requests)> AgainstServerAnswering<T>(string answer, Func<Task<T>> call)
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var requests = 0;
+            _ = Task.Run(async () =>
+            {
+                while (true)
+                {
+                    TcpClient client;
+                    try { client = await listener.AcceptTcpClientAsync(); }
+                    catch (Exception) { return; }
+                    using (client)
+                    {
+                        var stream = client.GetStream();
+                        var buffer = new byte[8192];
+                        var request = string.Empty;
+                        while (!request.Contains("\r\n\r\n"))
+                        {
+                            var read = await stream.ReadAsync(buffer, 0, buffer.Length);
+                            if (read == 0)
+                                break;
+                            request += Encoding.ASCII.GetString(buffer, 0, read);
+                        }
+                        Interlocked.Increment(ref requests);
+                        var bytes = Encoding.ASCII.GetBytes(answer);
+                        await stream.WriteAsync(bytes, 0, bytes.Length);
+                    }
+                }
+            });
+            var serverUrl = BaseApiService.ServerUrl;
+            BaseApiService.ServerUrl = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port;
+            try
+            {
+                var result = await call();
+                return (result, requests);
+            }
+            finally
+            {
+                BaseApiService.ServerUrl = serverUrl;
+                listener.Stop();
+            }
+        }
+
+        [Theory]
+        // A 401 with the empty reason phrase is an expired session: one try, then log out.
+        [InlineData("HTTP/1.1 401 \r\nContent-Length: 0\r\nConnection: close\r\n\r\n", 1, true)]
+        // An empty body is tried three times, then shown as the empty-response error.
+        [InlineData("HTTP/1.1 200 OK\r\nContent-Length: 0\r\nConnection: close\r\n\r\n", 3, false)]
+        public async Task AFailedAnswerBecomesAFailedResult(string answer, int tries, bool logsOut)
+        {
+            var (result, requests) = await AgainstServerAnswering(answer,
+                async () => (await IoC.Container.Resolve<SideMenuApiService>().GetSideMenuInfoAsync()).ToServiceResult());
+
+            Assert.False(result.Success);
+            Assert.Equal(tries, requests);
+            Assert.Equal(logsOut, result.Error.IsLogOutNecessary);
+            Assert.Equal(logsOut ? CommonLabels.SessionExpiredError : CommonLabels.NullResponseError, result.Error.Message);
         }
     }
 }
