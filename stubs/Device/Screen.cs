@@ -11,6 +11,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 
@@ -51,6 +52,9 @@ namespace NordaTia.StandIns
 		private readonly ConditionalWeakTable<Page, object> _watched = new ConditionalWeakTable<Page, object>();
 		private List<Page> _shown = new List<Page>();
 		private Application _application;
+		private readonly List<TaskCompletionSource<bool>> _waiting = new List<TaskCompletionSource<bool>>();
+		private readonly Dictionary<NavigationPage, Page> _popping = new Dictionary<NavigationPage, Page>();
+		private Page _front;
 		private bool _refreshPosted;
 
 		internal Screen(MainQueue main)
@@ -68,7 +72,7 @@ namespace NordaTia.StandIns
 		public IReadOnlyList<Page> ShownPages => _main.Invoke(() => _shown.ToArray());
 
 		/// <summary>The innermost page in front: what the user looks at.</summary>
-		public Page CurrentPage => _main.Invoke(() => Front(_shown));
+		public Page CurrentPage => _main.Invoke(() => _front);
 
 		/// <summary>Every dialog shown so far, oldest first.</summary>
 		public IReadOnlyList<Dialog> Dialogs
@@ -114,21 +118,51 @@ namespace NordaTia.StandIns
 			_main.Post(Update);
 		}
 
+		// Like the Android renderer, a NavigationPage's push or pop finishes once the page has
+		// appeared (so after `await PushAsync(page)` the page has had its Appearing).
+		private Task<bool> AfterUpdate()
+		{
+			var done = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+			lock (_dialogs)
+				_waiting.Add(done);
+			Refresh();
+			return done.Task;
+		}
+
 		private void Update()
 		{
+			List<TaskCompletionSource<bool>> waiting;
 			lock (_dialogs)
+			{
 				_refreshPosted = false;
+				waiting = _waiting.ToList();
+				_waiting.Clear();
+			}
+			try
+			{
+				Show();
+			}
+			finally
+			{
+				foreach (var done in waiting)
+					done.SetResult(true);
+			}
+		}
+
+		private void Show()
+		{
 			var app = _application;
 			if (app?.MainPage == null)
 				return;
 			var modals = app.NavigationProxy.ModalStack;
 			var top = modals.Count > 0 ? modals[modals.Count - 1] : app.MainPage;
 			var shown = new List<Page>();
-			Collect(top, shown);
+			var newFront = Collect(top, shown);
 
 			var hidden = _shown.Where(page => !shown.Contains(page)).Reverse().ToList();
-			var front = Front(_shown);
+			var front = _front;
 			_shown = shown;
+			_front = newFront;
 			foreach (var page in hidden)
 			{
 				Log("hidden", page);
@@ -141,10 +175,10 @@ namespace NordaTia.StandIns
 			}
 			foreach (var page in shown)
 				((IPageController)page).SendAppearing();
-			if (Front(shown) != front)
+			if (newFront != front)
 			{
-				Log("shown", Front(shown));
-				FrontChanged?.Invoke(Front(shown));
+				Log("shown", newFront);
+				FrontChanged?.Invoke(newFront);
 			}
 
 			// Android lays the page out after it has appeared.
@@ -161,39 +195,28 @@ namespace NordaTia.StandIns
 			});
 		}
 
-		private static void Collect(Page page, List<Page> shown)
+		/// <summary>Adds the page and the pages it shows; returns the innermost page in front.</summary>
+		private Page Collect(Page page, List<Page> shown)
 		{
 			shown.Add(page);
 			switch (page)
 			{
 				case NavigationPage navigation:
-					if (navigation.CurrentPage != null)
-						Collect(navigation.CurrentPage, shown);
-					break;
+					var current = navigation.CurrentPage;
+					var stack = navigation.Navigation.NavigationStack;
+					// A page being popped has already left the screen, though it is still on the stack.
+					if (_popping.TryGetValue(navigation, out var popped) && popped == current && stack.Count > 1)
+						current = stack[stack.Count - 2];
+					return current != null ? Collect(current, shown) : page;
 				case FlyoutPage flyout:
 					if (flyout.Flyout != null)
 						Collect(flyout.Flyout, shown);
-					if (flyout.Detail != null)
-						Collect(flyout.Detail, shown);
-					break;
+					return flyout.Detail != null ? Collect(flyout.Detail, shown) : page;
 				case IPageContainer<Page> container:
-					if (container.CurrentPage != null)
-						Collect(container.CurrentPage, shown);
-					break;
+					return container.CurrentPage != null ? Collect(container.CurrentPage, shown) : page;
+				default:
+					return page;
 			}
-		}
-
-		private static Page Front(List<Page> shown)
-		{
-			var front = shown.FirstOrDefault();
-			while (front != null)
-			{
-				Page inner = front is FlyoutPage flyout ? flyout.Detail : (front as IPageContainer<Page>)?.CurrentPage;
-				if (inner == null || !shown.Contains(inner))
-					break;
-				front = inner;
-			}
-			return front;
 		}
 
 		private void Watch(Page page)
@@ -203,6 +226,17 @@ namespace NordaTia.StandIns
 			_watched.Add(page, null);
 			if (page is NavigationPage || page is FlyoutPage || page is IPageContainer<Page>)
 				page.PropertyChanged += OnContainerChanged;
+			if (page is NavigationPage navigation)
+			{
+				var controller = (INavigationPageController)navigation;
+				controller.PushRequested += (sender, e) => e.Task = AfterUpdate();
+				controller.PopToRootRequested += (sender, e) => e.Task = AfterUpdate();
+				controller.PopRequested += (sender, e) =>
+				{
+					_popping[navigation] = e.Page;
+					e.Task = AfterUpdate();
+				};
+			}
 			page.DescendantAdded += (sender, e) =>
 			{
 				if (e.Element is VisualElement visual && !(visual is Page))
@@ -213,7 +247,11 @@ namespace NordaTia.StandIns
 		private void OnContainerChanged(object sender, PropertyChangedEventArgs e)
 		{
 			if (e.PropertyName == nameof(NavigationPage.CurrentPage) || e.PropertyName == nameof(FlyoutPage.Detail) || e.PropertyName == nameof(FlyoutPage.Flyout))
+			{
+				if (sender is NavigationPage navigation)
+					_popping.Remove(navigation);
 				Refresh();
+			}
 		}
 
 		// As each Android renderer does for its element: the page and every view on it.
