@@ -1,11 +1,6 @@
 using System;
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
-using System.Threading;
 using System.Threading.Tasks;
 using Autofac;
-using Common.Api.Abstract;
 using Common.Helpers;
 using Common.Infrastructure;
 using Common.Resources.Multilingual;
@@ -61,54 +56,6 @@ namespace NordaTia.Tests
             RunningApp.Ensure();
         }
 
-        /// <summary>
-        /// Runs call against a loopback server that gives every request the same raw answer;
-        /// returns the result and how many requests came.
-        /// </summary>
-        private static async Task<(T Result, int Requests)> AgainstServerAnswering<T>(string answer, Func<Task<T>> call)
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var requests = 0;
-            _ = Task.Run(async () =>
-            {
-                while (true)
-                {
-                    TcpClient client;
-                    try { client = await listener.AcceptTcpClientAsync(); }
-                    catch (Exception) { return; }
-                    using (client)
-                    {
-                        var stream = client.GetStream();
-                        var buffer = new byte[8192];
-                        var request = string.Empty;
-                        while (!request.Contains("\r\n\r\n"))
-                        {
-                            var read = await stream.ReadAsync(buffer, 0, buffer.Length);
-                            if (read == 0)
-                                break;
-                            request += Encoding.ASCII.GetString(buffer, 0, read);
-                        }
-                        Interlocked.Increment(ref requests);
-                        var bytes = Encoding.ASCII.GetBytes(answer);
-                        await stream.WriteAsync(bytes, 0, bytes.Length);
-                    }
-                }
-            });
-            var serverUrl = BaseApiService.ServerUrl;
-            BaseApiService.ServerUrl = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port;
-            try
-            {
-                var result = await call();
-                return (result, requests);
-            }
-            finally
-            {
-                BaseApiService.ServerUrl = serverUrl;
-                listener.Stop();
-            }
-        }
-
         [Theory]
         // A 401 with the empty reason phrase is an expired session: one try, then log out.
         [InlineData("HTTP/1.1 401 \r\nContent-Length: 0\r\nConnection: close\r\n\r\n", 1, true)]
@@ -116,7 +63,7 @@ namespace NordaTia.Tests
         [InlineData("HTTP/1.1 200 OK\r\nContent-Length: 0\r\nConnection: close\r\n\r\n", 3, false)]
         public async Task AFailedAnswerBecomesAFailedResult(string answer, int tries, bool logsOut)
         {
-            var (result, requests) = await AgainstServerAnswering(answer,
+            var (result, requests) = await RunningApp.AgainstServerAnswering(answer,
                 async () => (await IoC.Container.Resolve<SideMenuApiService>().GetSideMenuInfoAsync()).ToServiceResult());
 
             Assert.False(result.Success);

@@ -1,6 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using Common.Api.Abstract;
 using System.Linq;
 using AutoMapper;
 using Autofac;
@@ -26,6 +32,7 @@ using NordaTia.StandIns;
 using NordaTia.ViewModels.AvailableShifts;
 using NordaTia.ViewModels.ChangePassword;
 using NordaTia.ViewModels.MyTime.TimeOffRequest;
+using NordaTia.ViewModels.Shared;
 using Xamarin.Forms;
 using Xunit;
 using CommonLabels = Common.Resources.Multilingual.CommonLabels;
@@ -65,6 +72,54 @@ namespace NordaTia.Tests
                 DependencyService.Register<IWebWorkerService, WebWorkerService>();
                 DependencyService.Register<IFileManagerService, FileManagerService>();
                 Phone.Start(() => new App());
+            }
+        }
+
+        /// <summary>
+        /// Runs call against a loopback server that gives every request the same raw answer;
+        /// returns the result and how many requests came.
+        /// </summary>
+        public static async Task<(T Result, int Requests)> AgainstServerAnswering<T>(string answer, Func<Task<T>> call)
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var requests = 0;
+            _ = Task.Run(async () =>
+            {
+                while (true)
+                {
+                    TcpClient client;
+                    try { client = await listener.AcceptTcpClientAsync(); }
+                    catch (Exception) { return; }
+                    using (client)
+                    {
+                        var stream = client.GetStream();
+                        var buffer = new byte[8192];
+                        var request = string.Empty;
+                        while (!request.Contains("\r\n\r\n"))
+                        {
+                            var read = await stream.ReadAsync(buffer, 0, buffer.Length);
+                            if (read == 0)
+                                break;
+                            request += Encoding.ASCII.GetString(buffer, 0, read);
+                        }
+                        Interlocked.Increment(ref requests);
+                        var bytes = Encoding.ASCII.GetBytes(answer);
+                        await stream.WriteAsync(bytes, 0, bytes.Length);
+                    }
+                }
+            });
+            var serverUrl = BaseApiService.ServerUrl;
+            BaseApiService.ServerUrl = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port;
+            try
+            {
+                var result = await call();
+                return (result, requests);
+            }
+            finally
+            {
+                BaseApiService.ServerUrl = serverUrl;
+                listener.Stop();
             }
         }
     }
@@ -272,6 +327,29 @@ namespace NordaTia.Tests
             Assert.Equal(4, result.Data.UnreadMessagesCount);
             Assert.Equal("abc", result.Data.AvatarHash);
             Assert.Null(result.Error.Code);
+        }
+
+        [Theory]
+        // Shifts worked (no future weeks): this week goes back only; last week goes forward again.
+        [InlineData(0, true, false, true, false)]
+        [InlineData(-7, true, false, true, true)]
+        // Swap (no past weeks): this week goes forward only; next week goes back again.
+        [InlineData(0, false, true, false, true)]
+        [InlineData(7, false, true, true, true)]
+        public async Task WeekArrowsStopAtTodaysWeekWhereNoFurtherWeeksAreAllowed(int weekDays, bool pastWeeks, bool futureWeeks, bool back, bool forward)
+        {
+            var start = DateTime.Today.AddDays(weekDays - (int)DateTime.Today.DayOfWeek);
+            var body = $"{{\"success\":true,\"data\":{{\"start\":\"{start:yyyy-MM-dd}\",\"end\":\"{start.AddDays(6):yyyy-MM-dd}\"}}}}";
+            var answer = $"HTTP/1.1 200 OK\r\nContent-Type: application/json\r\nContent-Length: {body.Length}\r\nConnection: close\r\n\r\n{body}";
+            var viewModel = new DateRangeViewModel { IsPastDatesAvailable = pastWeeks, IsFutureDatesAvailable = futureWeeks };
+            viewModel.Initialize(start, null);
+
+            var (loaded, _) = await RunningApp.AgainstServerAnswering(answer, () => viewModel.LoadDateRange());
+
+            Assert.True(loaded);
+            Assert.Equal(start, viewModel.InDate);
+            Assert.Equal(back, viewModel.IsLeftArrowEnabled);
+            Assert.Equal(forward, viewModel.IsRightArrowEnabled);
         }
 
         [Theory]
