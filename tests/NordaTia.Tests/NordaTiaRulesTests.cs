@@ -25,6 +25,7 @@ using NordaTia.Infrastructure.DataServices;
 using NordaTia.Infrastructure.Helpers;
 using NordaTia.Models;
 using NordaTia.Models.MyShiftsWorked;
+using NordaTia.Models.Enums;
 using NordaTia.Models.MyTime;
 using NordaTia.Models.Shift;
 using NordaTia.Resources.Multilingual;
@@ -389,6 +390,24 @@ namespace NordaTia.Tests
 
             Assert.Equal(enabled, viewModel.IsSubmitButtonEnabled);
             Assert.Equal(confirmation == "Abcdef12" ? null : Labels.ConfirmPasswordError, viewModel.ConfirmPasswordViewModel.ErrorText);
+        }
+
+        [Theory]
+        [InlineData(false, new[] { AvailabilityType.NotAvailable, AvailabilityType.Available })]
+        [InlineData(true, new[] { AvailabilityType.NotAvailable, AvailabilityType.Available, AvailabilityType.Preferred })]
+        public void PreferredTimeIsOfferedOnlyWhereTheServerAllowsIt(bool preferredTimeEnabled, AvailabilityType[] offered)
+        {
+            var controls = AppSettings.Instance.UserControls;
+            var saved = controls.PreferredTimeEnabled;
+            controls.PreferredTimeEnabled = preferredTimeEnabled;
+            try
+            {
+                Assert.Equal(offered, AvalabilityHelper.GetAvalabilityTypes(null).Select(type => type.AvailabilityType));
+            }
+            finally
+            {
+                controls.PreferredTimeEnabled = saved;
+            }
         }
 
         [Theory]
