@@ -34,7 +34,7 @@ namespace NordaTia.StandIns
 					using (var upright = Rotate(scaled, codec.EncodedOrigin))
 					using (var data = upright.Encode(SKEncodedImageFormat.Png, 100))
 					{
-						if (scaled != decoded && scaled != upright)
+						if (scaled != decoded)
 							scaled.Dispose();
 						var stream = new MemoryStream();
 						data.SaveTo(stream);
