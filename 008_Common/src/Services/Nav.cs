@@ -38,9 +38,14 @@ namespace Common.Services
 
 		public async Task Pop(Func<Task> action = null)
 		{
-			// pageAction returns null, so Navigate treats this as going back; a null action throws
-			// inside the call.
-			await Navigate(page => action(), () => null).ConfigureAwait(false);
+			// No page factory, so Navigate treats this as going back; the action, if any, runs after
+			// the pop.
+			await Navigate(async page =>
+			{
+				await _navigation.PopAsync().ConfigureAwait(false);
+				if (action != null)
+					await action().ConfigureAwait(false);
+			}).ConfigureAwait(false);
 		}
 
 		public async Task Pop(bool animate)

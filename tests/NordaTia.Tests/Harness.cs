@@ -1,0 +1,114 @@
+using System;
+using System.IO;
+using System.Threading;
+using System.Windows.Input;
+using Common;
+using Common.Api.Concreate;
+using Common.Api.Interfaces;
+using Common.Infrastructure.Interfaces;
+using Common.Services;
+using NordaTia.Server;
+using NordaTia.StandIns;
+using Xamarin.Forms;
+using Xunit;
+
+// The app and the stand-in phone are one per process: tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace NordaTia.Tests
+{
+    /// <summary>
+    /// One run of the app as host/Program.cs starts it, in its own local folder, against the stub
+    /// server started in-process on a free loopback port. A test drives the page in front the way
+    /// taps and typing do: it sets bound properties and executes bound commands.
+    /// </summary>
+    public sealed class AppRun : IDisposable
+    {
+        private AppRun(StubServer server, string home)
+        {
+            Server = server;
+            Home = home;
+        }
+
+        public StubServer Server { get; }
+
+        public string Home { get; }
+
+        public Page Page
+        {
+            get
+            {
+                Settle();
+                return Phone.Screen.CurrentPage;
+            }
+        }
+
+        public Dialog LastAlert => Phone.Screen.LastAlert;
+
+        /// <summary>A new app in a new local folder; the employer subscribed unless told otherwise.</summary>
+        public static AppRun Start(bool subscribed = true)
+        {
+            var server = StubServer.Start();
+            server.State.SetMobileSubscription(subscribed);
+            var run = new AppRun(server, Path.Combine(Path.GetTempPath(), "nordatia-test-" + Guid.NewGuid().ToString("N")));
+            run.Launch();
+            return run;
+        }
+
+        /// <summary>What host/Program.cs does before and at the start.</summary>
+        public void Launch()
+        {
+            Environment.SetEnvironmentVariable("NORDATIA_HOME", Home);
+            Directory.CreateDirectory(Home);
+            BaseApp.LocalDirectory = Home;
+            Phone.Install();
+            DependencyService.Register<IWebWorkerService, WebWorkerService>();
+            DependencyService.Register<IFileManagerService, FileManagerService>();
+            Phone.Start(() => new App());
+            Settle();
+        }
+
+        /// <summary>The page in front, once its view model is of type T.</summary>
+        public T Screen<T>() where T : class
+        {
+            Assert.True(Phone.MainQueue.WaitUntil(() => Phone.Screen.CurrentPage?.BindingContext is T, TimeSpan.FromSeconds(20)),
+                $"expected {typeof(T).Name} in front, saw {Phone.Screen.CurrentPage?.GetType().Name}");
+            return Page.BindingContext as T;
+        }
+
+        /// <summary>Runs on the main thread, as a touch does, and waits until the app settles.</summary>
+        public void Do(Action action)
+        {
+            Phone.MainQueue.Invoke(action);
+            Settle();
+        }
+
+        /// <summary>
+        /// A tap on a control bound to the command. ThreadSafeCommand ignores a second tap within
+        /// 300 ms, so a tap waits that long first.
+        /// </summary>
+        public void Tap(ICommand command, object parameter = null)
+        {
+            Thread.Sleep(350);
+            Do(() => command.Execute(parameter));
+        }
+
+        public void Settle() => Phone.MainQueue.WaitIdle();
+
+        /// <summary>First launch: Continue on the push-permission page, then the server address.</summary>
+        public void EnterServerAddress()
+        {
+            Tap(Screen<NordaTia.ViewModels.Clarification.AllowNotificationsViewModel>().ButtonCommand);
+            Tap(Screen<NordaTia.ViewModels.Login.LoginViewModel>().OpenHostNamePageCommand);
+            var form = Screen<Common.UI.ViewModels.HostName.HostNameViewModel>().HostNameFormViewModel;
+            Tap(form.ChangeModeCommand);
+            Do(() => form.HostName = Server.Url);
+            Tap(form.SaveCommand);
+        }
+
+        public void Dispose()
+        {
+            Server.Dispose();
+        }
+    }
+}
