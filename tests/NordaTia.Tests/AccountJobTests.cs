@@ -16,5 +16,16 @@ namespace NordaTia.Tests
             run.Screen<LoginViewModel>();
             Assert.Equal(run.Server.Url, BaseApiService.ServerUrl);
         }
+
+        [Fact]
+        public void RightPasswordLandsOnTheSideMenuWithMySchedule()
+        {
+            using var run = AppRun.Start();
+            run.EnterServerAddress();
+
+            run.LogIn();
+
+            run.Screen<NordaTia.ViewModels.MySchedule.MyScheduleViewModel>();
+        }
     }
 }

@@ -106,6 +106,18 @@ namespace NordaTia.Tests
             Tap(form.SaveCommand);
         }
 
+        /// <summary>Types the user name and password on the login page and taps Log In.</summary>
+        public void LogIn(string user = "anna", string password = "Anna-2026")
+        {
+            var form = Screen<NordaTia.ViewModels.Login.LoginViewModel>().LoginFormViewModel;
+            Do(() =>
+            {
+                form.Username = user;
+                form.Password = password;
+            });
+            Tap(form.LoginCommand);
+        }
+
         public void Dispose()
         {
             Server.Dispose();
