@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using NordaTia.StandIns;
 using NordaTia.ViewModels.EmployeeList;
+using NordaTia.ViewModels.FilterEmployees;
 using NordaTia.ViewModels.Master;
 using Xamarin.Forms;
 using Xunit;
@@ -51,6 +52,43 @@ namespace NordaTia.Tests
             run.Do(() => list.SearchText = "Zorro");
             Assert.Empty(list.FilteredEmployeeItems);
             Assert.Contains("No results for \"Zorro\"", ShownTexts(run.Page));
+            Assert.Empty(Phone.MainQueue.Errors);
+        }
+
+        [Fact]
+        public void ChoosingPositionsNarrowsTheListAndClearingThemRestoresIt()
+        {
+            using var run = AppRun.Start();
+            var list = OpenEmployeeList(run);
+
+            run.Tap(list.OpenFilterCommand);
+            var filter = run.Screen<FilterEmployeeViewModel>();
+            Assert.Equal(new[] { "Barista", "Cashier", "Cook", "Supervisor" }, filter.Items.Select(i => i.Text));
+            Assert.Equal("Select All", filter.ClearOrSelectTitle);
+            Assert.False(filter.HasChanges);
+
+            run.Tap(filter.Items.Single(i => i.Text == "Cook").CheckCommand);
+            run.Tap(filter.Items.Single(i => i.Text == "Supervisor").CheckCommand);
+            Assert.Equal("Clear All", filter.ClearOrSelectTitle);
+            Assert.True(filter.HasChanges);
+            run.Tap(filter.SaveCommand);
+
+            Assert.Same(list, run.Screen<EmployeeListViewModel>());
+            Assert.Equal(new[] { "Maria Holm", "Jonas Lind", "Erik Sand" }, Names(list));
+            Assert.Equal(2, list.FilterCounter);
+            Assert.Contains("2", ShownTexts(run.Page));
+
+            run.Tap(list.OpenFilterCommand);
+            filter = run.Screen<FilterEmployeeViewModel>();
+            Assert.Equal(new[] { "Cook", "Supervisor" }, filter.Items.Where(i => i.IsChecked).Select(i => i.Text));
+            run.Tap(filter.RightButtonCommand);
+            Assert.DoesNotContain(filter.Items, i => i.IsChecked);
+            Assert.Equal("Select All", filter.ClearOrSelectTitle);
+            run.Tap(filter.SaveCommand);
+
+            run.Screen<EmployeeListViewModel>();
+            Assert.Equal(new[] { "Anna Berg", "Maria Holm", "Jonas Lind", "Erik Sand" }, Names(list));
+            Assert.Equal(0, list.FilterCounter);
             Assert.Empty(Phone.MainQueue.Errors);
         }
     }
