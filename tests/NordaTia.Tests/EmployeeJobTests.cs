@@ -1,6 +1,9 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using NordaTia.StandIns;
+using NordaTia.ViewModels.EmployeeDetails;
 using NordaTia.ViewModels.EmployeeList;
 using NordaTia.ViewModels.FilterEmployees;
 using NordaTia.ViewModels.Master;
@@ -33,6 +36,8 @@ namespace NordaTia.Tests
         private static IEnumerable<Element> Shown(Element e) =>
             e is VisualElement v && !v.IsVisible ? Enumerable.Empty<Element>()
             : new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(Shown));
+
+        private static Image[] Images(Element root) => Phone.MainQueue.Invoke(() => Shown(root).OfType<Image>().ToArray());
 
         private static string[] Names(EmployeeListViewModel list) => list.FilteredEmployeeItems.Select(i => i.Name).ToArray();
 
@@ -90,6 +95,51 @@ namespace NordaTia.Tests
             Assert.Equal(new[] { "Anna Berg", "Maria Holm", "Jonas Lind", "Erik Sand" }, Names(list));
             Assert.Equal(0, list.FilterCounter);
             Assert.Empty(Phone.MainQueue.Errors);
+        }
+    
+        [Fact]
+        public void EmployeeDetailsShowNamePositionsPictureAndOpenDialerMessagingAndMail()
+        {
+            using var run = AppRun.Start();
+            var list = OpenEmployeeList(run);
+            var console = Console.Out;
+            var printed = new StringWriter();
+            Console.SetOut(printed);
+            try
+            {
+                run.Tap(list.FilteredEmployeeItems.Single(i => i.Name == "Maria Holm").ItemSelectedCommand);
+                var details = run.Screen<EmployeeDetailsViewModel>();
+                Assert.True(Phone.MainQueue.WaitUntil(() => details.AvatarImage != null, TimeSpan.FromSeconds(10)));
+                run.Settle();
+                Assert.Equal(new[] { "Maria Holm ", "Home: Harbour Café", "Barista | Supervisor", "Phone", "46701234567", "Email", "maria.holm@nordatia.test" },
+                    ShownTexts(run.Page).Take(7));
+                Assert.Equal(Convert.FromBase64String(run.Server.State.Emp(1003).Avatar), details.AvatarImage);
+                Assert.Contains(Images(run.Page), i => i.Source is StreamImageSource);
+
+                var phone = details.ContactsSource.OfType<PhoneContactViewModel>().Single();
+                run.Tap(phone.PhoneCommand);
+                run.Tap(phone.SmsCommand);
+                run.Tap(details.ContactsSource.OfType<EmailContactViewModel>().Single().SentEmailCommand);
+                Assert.True(Phone.MainQueue.WaitUntil(() => printed.ToString().Contains("[Phone] e-mail"), TimeSpan.FromSeconds(5)));
+                Assert.Equal(new[] { "[Phone] dial 46701234567", "[Phone] SMS to 46701234567: ", "[Phone] e-mail to maria.holm@nordatia.test" },
+                    printed.ToString().Split(Environment.NewLine).Where(l => l.StartsWith("[Phone]")));
+
+                // Jonas hides his phone number: no phone row, so nothing to call or text; no picture: the placeholder.
+                run.Tap(details.BackCommand);
+                Assert.Same(list, run.Screen<EmployeeListViewModel>());
+                run.Tap(list.FilteredEmployeeItems.Single(i => i.Name == "Jonas Lind").ItemSelectedCommand);
+                details = run.Screen<EmployeeDetailsViewModel>();
+                Assert.Equal(new[] { "Jonas Lind ", "Home: Harbour Café", "Cook", "Email", "jonas.lind@nordatia.test" }, ShownTexts(run.Page).Take(5));
+                Assert.IsType<EmailContactViewModel>(Assert.Single(details.ContactsSource));
+                var page = run.Page;
+                Assert.True(Phone.MainQueue.WaitUntil(() => Images(page).Any(i => i.Source is FileImageSource f && f.File == "user"), TimeSpan.FromSeconds(5)));
+                Assert.Null(details.AvatarImage);
+                Assert.Empty(Phone.MainQueue.Errors);
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
         }
     }
 }
