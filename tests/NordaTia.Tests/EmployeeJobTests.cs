@@ -20,11 +20,22 @@ namespace NordaTia.Tests
             run.EnterServerAddress();
             run.LogIn();
             run.Screen<NordaTia.ViewModels.MySchedule.MyScheduleViewModel>();
+            OpenMenuItem(run);
+            return ReadList(run);
+        }
+
+        private static void OpenMenuItem(AppRun run, string classId = "MenuItem_EmployeeList")
+        {
             var menu = (MasterPageViewModel)Phone.Screen.ShownPages.First(p => p.BindingContext is MasterPageViewModel).BindingContext;
-            var item = menu.Options.Single(o => o.ClassId == "MenuItem_EmployeeList");
+            var item = menu.Options.Single(o => o.ClassId == classId);
             run.Tap(item.Command, item);
+        }
+
+        /// <summary>The employee list in front, once its first load has filled it.</summary>
+        private static EmployeeListViewModel ReadList(AppRun run)
+        {
             var list = run.Screen<EmployeeListViewModel>();
-            Assert.True(Phone.MainQueue.WaitUntil(() => list.EmployeeItems?.Count > 0, System.TimeSpan.FromSeconds(10)));
+            Assert.True(Phone.MainQueue.WaitUntil(() => list.EmployeeItems?.Count > 0, TimeSpan.FromSeconds(10)));
             run.Settle();
             return list;
         }
@@ -140,6 +151,59 @@ namespace NordaTia.Tests
             {
                 Console.SetOut(console);
             }
+        }
+    
+        [Fact]
+        public void AFilterAndASearchTogetherNarrowTheListAndTheSideMenuItemClearsTheFilter()
+        {
+            using var run = AppRun.Start();
+            var list = OpenEmployeeList(run);
+            run.Tap(list.OpenFilterCommand);
+            var filter = run.Screen<FilterEmployeeViewModel>();
+            run.Tap(filter.Items.Single(i => i.Text == "Barista").CheckCommand);
+            run.Tap(filter.SaveCommand);
+            run.Screen<EmployeeListViewModel>();
+            Assert.Equal(new[] { "Anna Berg", "Maria Holm" }, Names(list));
+
+            run.Do(() => list.SearchText = "aN");
+            Assert.Equal(new[] { "Anna Berg" }, Names(list));
+            run.Do(() => list.SearchText = "  ");
+            Assert.Equal(new[] { "Anna Berg", "Maria Holm" }, Names(list));
+
+            OpenMenuItem(run, "MenuItem_MySchedule");
+            run.Screen<NordaTia.ViewModels.MySchedule.MyScheduleViewModel>();
+            OpenMenuItem(run);
+            Assert.NotSame(list, run.Screen<EmployeeListViewModel>());
+            list = ReadList(run);
+            Assert.Equal(4, list.FilteredEmployeeItems.Count);
+            Assert.Equal(0, list.FilterCounter);
+            Assert.Empty(Phone.MainQueue.Errors);
+        }
+
+        [Fact]
+        public void AFailedRefreshKeepsTheListAndAPictureThatCannotBeFetchedLeavesThePlaceholder()
+        {
+            using var run = AppRun.Start();
+            var list = OpenEmployeeList(run);
+            var shown = Phone.Screen.Dialogs.Count;
+
+            // Maria left the company after the list was loaded: the server refuses her picture.
+            run.Server.State.Employees.RemoveAll(e => e.Id == 1003);
+            run.Tap(list.FilteredEmployeeItems.Single(i => i.Name == "Maria Holm").ItemSelectedCommand);
+            var details = run.Screen<EmployeeDetailsViewModel>();
+            var page = run.Page;
+            Assert.True(Phone.MainQueue.WaitUntil(() => Images(page).Any(i => i.Source is FileImageSource f && f.File == "user" && i.Opacity == 1), TimeSpan.FromSeconds(5)));
+            Assert.Null(details.AvatarImage);
+            Assert.Equal(shown, Phone.Screen.Dialogs.Count);
+
+            run.Tap(details.BackCommand);
+            run.Screen<EmployeeListViewModel>();
+            run.Server.Dispose();
+            run.Tap(list.RefreshCommand);
+            Assert.True(Phone.MainQueue.WaitUntil(() => Phone.Screen.Dialogs.Count > shown, TimeSpan.FromSeconds(10)));
+            Assert.Equal("Something went wrong. Please try again later.", run.LastAlert.Message);
+            Assert.Equal(new[] { "Anna Berg", "Maria Holm", "Jonas Lind", "Erik Sand" }, Names(list));
+            Assert.False(list.IsRefreshing);
         }
     }
 }
