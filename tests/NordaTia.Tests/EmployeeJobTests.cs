@@ -107,7 +107,7 @@ namespace NordaTia.Tests
             Assert.Equal(0, list.FilterCounter);
             Assert.Empty(Phone.MainQueue.Errors);
         }
-    
+
         [Fact]
         public void EmployeeDetailsShowNamePositionsPictureAndOpenDialerMessagingAndMail()
         {
@@ -152,7 +152,7 @@ namespace NordaTia.Tests
                 Console.SetOut(console);
             }
         }
-    
+
         [Fact]
         public void AFilterAndASearchTogetherNarrowTheListAndTheSideMenuItemClearsTheFilter()
         {
