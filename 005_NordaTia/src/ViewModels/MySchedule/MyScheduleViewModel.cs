@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Autofac;
+using Common;
 using Common.Analytics;
 using Common.Extensions;
 using Common.Helpers;
@@ -107,6 +108,55 @@ namespace NordaTia.ViewModels.MySchedule
         public string RefreshedAtTime
         {
             get { return string.Format(Labels.RefreshedAt, _refreshTime.ToString("t")); }
+        }
+
+        protected override async Task PopulateDataAsync()
+        {
+            PageTitle = Labels.MySchedule;
+
+            // Runs once: the range starts at Date (today, or the restored date), with PopulateData
+            // as the callback when the arrows change the week.
+            if (IsFirstLoad)
+            {
+                DateRangeViewModel.Initialize(Date, PopulateData);
+            }
+
+            // A toast set by take-back, offer or swap is shown once on the reload that follows it.
+            if (!string.IsNullOrEmpty(ToastMessage))
+            {
+                ToastView.ShowToast(ToastMessage, NordaTia.Resources.AppResources.Styles.ToastViewStyle, 3000);
+                ToastMessage = null;
+            }
+
+            await base.PopulateDataAsync().ConfigureAwait(false);
+
+            // Shifts are only fetched when the date range loads, so a failed range load leaves
+            // the list as it was.
+            if (await DateRangeViewModel.LoadDateRange().ConfigureAwait(false))
+            {
+                var result = await MyScheduleService.GetMyScheduleForDateRangeAsync(DateRangeViewModel.InDate, DateRangeViewModel.OutDate).ConfigureAwait(false);
+                if (result.Success)
+                {
+                    _totalHours = result.Data.Sum(x => x.Hours);
+
+                    // The location header shows only when every shift is at one location.
+                    var locationNames = result.Data.Select(x => x.LocationName).Distinct();
+                    LocationName = locationNames.FirstOrDefault();
+                    IsLocationHeaderVisible = locationNames.Count() == 1;
+
+                    // TakeBackCommand is set before Model, because setting Model builds the swipe
+                    // actions from it.
+                    Items = ShiftGroupHelper.CreateGroups(result.Data, AppSettings.Instance.UserControls.MessageCenterEnabled, shiftModel => new ShiftItemViewModel
+                    {
+                        TakeBackCommand = TakeBackCommand,
+                        Model = shiftModel
+                    }, LoadShiftNote);
+                }
+                else
+                {
+                    await BaseApp.ShowError(result, null).ConfigureAwait(false);
+                }
+            }
         }
 
         private async Task LoadShiftNote(DateTime date)
