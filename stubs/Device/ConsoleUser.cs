@@ -68,7 +68,7 @@ namespace NordaTia.StandIns
 							break;
 						case "type":
 							var text = parts.Length > 2 ? parts[2] : string.Empty;
-							Phone.MainQueue.Invoke(() => Input(number, Fields).Text = text);
+							Phone.Type(Phone.MainQueue.Invoke(() => Input(number, Fields)), text);
 							break;
 						case "enter":
 							Phone.MainQueue.Invoke(() =>

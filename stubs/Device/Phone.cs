@@ -80,6 +80,13 @@ namespace NordaTia.StandIns
 			});
 		}
 
+		/// <summary>
+		/// Typing into a field: the Android renderer's EditText keeps at most the field's MaxLength
+		/// characters (its length filter), and the rest of the typed text is not taken.
+		/// </summary>
+		public static void Type(InputView field, string text) => MainQueue.Invoke(() =>
+			field.Text = text != null && text.Length > field.MaxLength ? text.Substring(0, field.MaxLength) : text);
+
 		/// <summary>The app goes to the background (home key): OnSleep, as the activity's OnStop sends it.</summary>
 		public static void Sleep() => MainQueue.Invoke(() => Screen.Application.SendSleep());
 

@@ -72,6 +72,6 @@ namespace NordaTia.ViewModels.ShiftNotes
             IsSubjectEmpty ? AppResources.Styles.ShiftNotesEmptySubjectStyle : AppResources.Styles.ShiftNotesSubjectStyle;
 
         public LabelStyle MessageStyle =>
-            IsSubjectEmpty ? AppResources.Styles.ShiftNotesEmptyMessageStyle : AppResources.Styles.ShiftNotesMessageStyle;
+            IsMessageTextEmpty ? AppResources.Styles.ShiftNotesEmptyMessageStyle : AppResources.Styles.ShiftNotesMessageStyle;
     }
 }
