@@ -1571,7 +1571,7 @@ namespace NordaTia.Resources.Multilingual {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Open for Switch.
+        ///   Looks up a localized string similar to Open for Switch {0}.
         /// </summary>
         public static string OfferedBy {
             get {
@@ -1841,7 +1841,7 @@ namespace NordaTia.Resources.Multilingual {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Posted by.
+        ///   Looks up a localized string similar to Posted by {0}.
         /// </summary>
         public static string PostedBy {
             get {
@@ -1949,7 +1949,7 @@ namespace NordaTia.Resources.Multilingual {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Refreshed at.
+        ///   Looks up a localized string similar to Refreshed at {0}.
         /// </summary>
         public static string RefreshedAt {
             get {

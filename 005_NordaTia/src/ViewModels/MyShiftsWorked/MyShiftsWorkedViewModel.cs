@@ -181,7 +181,7 @@ namespace NordaTia.ViewModels.MyShiftsWorked
             var isApprove = false;
             await DeviceExtensions.BeginInvokeOnMainThreadAsync(async () =>
             {
-                isApprove = await BaseApp.NavPage.DisplayAlert(Labels.ReviewWeek, 
+                isApprove = await BaseApp.NavPage.DisplayAlert(string.Format(Labels.ReviewWeek, DateRangeViewModel.InDate.ToString("M"), DateRangeViewModel.OutDate.ToString("M")), 
                     ShiftWorkHelper.GetAllDaysReviewText(totalHours, totalLumpSum), Labels.Approve, CommonLabels.Cancel).ConfigureAwait(false);
             }).ConfigureAwait(false);
 
