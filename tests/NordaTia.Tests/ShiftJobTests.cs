@@ -259,6 +259,126 @@ namespace NordaTia.Tests
             Assert.Contains(Routes.AvailableFor(state, state.Emp(Maria)), r => r.Shift == mine.Id && r.With == theirs.Id);
         }
 
+        // ---- rules and error paths the jobs rest on ----
+
+        [Fact]
+        public void ShiftDetailsOfAShiftNoLongerMineAlertAndCloseAndTheListDropsIt()
+        {
+            using var run = AppRun.Start();
+            var vm = OpenMySchedule(run);
+            var state = run.Server.State;
+            var shift = ShowWeekOf(run, vm, FutureShiftWithCoworkerOff(state));
+            // The manager gives the shift to Jonas while the list is open.
+            lock (state.Sync)
+                shift.Emp = 1002;
+
+            run.Tap(Row(vm, shift.Id).TapCommand);
+            Assert.Equal((Labels.Alert, Labels.YourScheduleChangedError), (run.LastAlert.Title, run.LastAlert.Message));
+            vm = run.Screen<MyScheduleViewModel>();
+            Until(() => vm.Items.SelectMany(g => g).All(r => r.Model.Id != shift.Id));
+        }
+
+        [Fact]
+        public void TakingBackAnOfferTheManagerApprovedMeanwhileAlertsAndReloads()
+        {
+            using var run = AppRun.Start();
+            var state = run.Server.State;
+            var shift = FutureShiftWithCoworkerOff(state);
+            lock (state.Sync)
+            {
+                state.Requests[shift.Id] = new ShiftRequest { Shift = shift.Id, Type = 1, Creator = Anna, Requesters = { 1002 } };
+                shift.Status = 3;
+            }
+            var vm = OpenMySchedule(run);
+            ShowWeekOf(run, vm, shift);
+            var toasts = Toasts(run.Page);
+            var takeBack = Row(vm, shift.Id).RightActions.Single(a => a.Text == Labels.TakeBack);
+            Assert.True(state.ApproveRequest(shift.Id));
+
+            run.Tap(takeBack.Command, takeBack.CommandParameter);
+            Assert.Equal((Labels.Alert, Labels.YourScheduleChangedError), (run.LastAlert.Title, run.LastAlert.Message));
+            Until(() => vm.Items.SelectMany(g => g).All(r => r.Model.Id != shift.Id));
+            Assert.DoesNotContain(Labels.TakeBackSuccess, toasts);
+            Assert.Equal(1002, shift.Emp);
+        }
+
+        [Fact]
+        public void OfferingAShiftAlreadyOfferedElsewhereAlertsAndClosesWithoutAToast()
+        {
+            using var run = AppRun.Start();
+            var vm = OpenMySchedule(run);
+            var state = run.Server.State;
+            var shift = ShowWeekOf(run, vm, FutureShiftWithCoworkerOff(state));
+            var toasts = Toasts(run.Page);
+            run.Tap(Row(vm, shift.Id).OfferCommand);
+            var offer = run.Screen<OfferViewModel>();
+            // Anna offered it from another phone meanwhile.
+            lock (state.Sync)
+            {
+                state.Requests[shift.Id] = new ShiftRequest { Shift = shift.Id, Type = 1, Creator = Anna, Message = "first" };
+                shift.Status = 3;
+            }
+
+            Phone.Type(Field<Editor>(run.Page), "second");
+            run.Tap(offer.SubmitCommand);
+            Assert.Equal((Labels.Alert, Labels.ScheduleChangedError), (run.LastAlert.Title, run.LastAlert.Message));
+            vm = run.Screen<MyScheduleViewModel>();
+            Assert.Equal("first", state.Requests[shift.Id].Message);
+            Assert.DoesNotContain(Labels.OfferSuccess, toasts);
+        }
+
+        [Fact]
+        public void SwappingForAShiftTakenMeanwhileAlertsAndLeavesTheFlow()
+        {
+            using var run = AppRun.Start();
+            var vm = OpenMySchedule(run);
+            var state = run.Server.State;
+            var mine = ShowWeekOf(run, vm, FutureShiftWithCoworkerOff(state));
+            run.Tap(Row(vm, mine.Id).SwapCommand);
+            var with = run.Screen<SwapWithViewModel>();
+            run.Tap(with.SelectEmployeeCommand, with.Items.Single(e => e.Id == Maria));
+            var forShift = run.Screen<SwapForShiftViewModel>();
+            Until(() => forShift.Items != null);
+            var range = forShift.DateRangeViewModel;
+            while (!forShift.Items.SelectMany(g => g).Any(i => i.Model.Id > 0))
+            {
+                var week = range.InDate;
+                Tap(run, range.NextCommand, () => range.InDate == week.AddDays(7) && forShift.Items.All(g => g.Date >= range.InDate));
+            }
+            var item = forShift.Items.SelectMany(g => g).First(i => i.Model.Id > 0);
+            run.Tap(forShift.OnItemTapCommand, item);
+            var swap = run.Screen<SwapViewModel>();
+            // Maria offers that shift before Anna sends.
+            lock (state.Sync)
+                state.Shift(item.Model.Id).Status = 3;
+
+            run.Tap(swap.SubmitCommand);
+            Assert.Equal((Labels.Alert, Labels.ScheduleChangedError), (run.LastAlert.Title, run.LastAlert.Message));
+            run.Screen<MyScheduleViewModel>();
+            Assert.False(state.Requests.ContainsKey(mine.Id));
+            Assert.Equal(0, mine.Status);
+        }
+
+        [Theory]
+        [InlineData("Delivery", "Milk at 7", "Delivery", false, "Milk at 7", false)]
+        [InlineData("  ", "Milk at 7", "No Subject", true, "Milk at 7", false)]
+        [InlineData("Delivery", " ", "Delivery", false, "No shift notes are available", true)]
+        public void ABlankNoteSubjectOrTextShowsItsPlaceholderInGray(string subject, string text, string shownSubject, bool graySubject, string shownText, bool grayText)
+        {
+            Phone.Install();
+            var note = new NordaTia.Models.ShiftNotes.ShiftNoteModel
+            {
+                BusinessDate = "2026-03-02", LocationName = "Harbour Café", Subject = subject, MessageText = text,
+                SenderName = "Erik Sand", SendDateTime = new DateTimeOffset(2026, 3, 2, 6, 0, 0, TimeSpan.Zero)
+            };
+
+            var shown = NordaTia.Infrastructure.Helpers.ShiftNotesHelper.GetShiftNotesGroups(new[] { note }).OfType<ShiftNoteViewModel>().Single();
+
+            Assert.Equal((shownSubject, shownText), (shown.Subject, shown.MessageText));
+            var gray = NordaTia.Resources.AppResources.Colors.AppColors.Gray;
+            Assert.Equal((graySubject, grayText), (shown.SubjectStyle.Text == gray, shown.MessageStyle.Text == gray));
+        }
+
         // ---- helpers ----
 
         private static MyScheduleViewModel OpenMySchedule(AppRun run)
