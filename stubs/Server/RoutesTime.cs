@@ -70,7 +70,7 @@ public static partial class Routes
                 var avail = S.Availability.Where(a => a.Emp == me.Id && a.From.Date == d).OrderBy(a => a.From).ToList();
                 return new
                 {
-                    date = Dt(d), dayBlackout = blackout, dayEditable = editable, showAddAvailableTimeBtn = editable && !blackout,
+                    date = Dt(d), dayBlackout = blackout, dayEditable = editable, showAddAvailableTimeBtn = editable && !blackout && avail.Any(a => a.Type == "NOT_AVAILABLE_APPROVED"),
                     showAddTimeOffBtn = editable && !blackout, wholeDayAvailabilityType = avail.FirstOrDefault(a => a.AllDay)?.Type,
                     availabilities = avail.Select(a => new
                     {

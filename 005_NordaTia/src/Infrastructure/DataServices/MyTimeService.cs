@@ -75,14 +75,10 @@ namespace NordaTia.Infrastructure.DataServices
             return result.ToServiceResult();
         }
 
-        /// <summary>
-        /// Unlike the other calls this one reports only success, so any error detail from the API
-        /// is dropped.
-        /// </summary>
-        public async Task<bool> AddAvailableTimeAsync(DateTime startTime, DateTime endTime)
+        public async Task<ServiceResult> AddAvailableTimeAsync(DateTime startTime, DateTime endTime)
         {
             var result = await MyTimeApiService.AddAvailableTimeAsync(startTime, endTime).ConfigureAwait(false);
-            return result.Success;
+            return result.ToServiceResult();
         }
 
         public async Task<ServiceResult<DefaultAvailabilityWeekModel>> GetDefaultAvailabilityWeekAsync()

@@ -102,6 +102,10 @@ namespace NordaTia.Infrastructure.Helpers
                 {
                     viewModel.ToastMessage = Labels.TimeOffRequestCancelled;
                 }
+                else
+                {
+                    await BaseApp.ShowError(cancelResult).ConfigureAwait(false);
+                }
 
                 viewModel.PopulateData();
             }

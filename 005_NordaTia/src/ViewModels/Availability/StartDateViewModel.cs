@@ -84,7 +84,7 @@ namespace NordaTia.ViewModels.Availability
                 // the flow still finishes.
                 if (result.Data.AvailabilityInConflictWithShift)
                 {
-                    await DeviceExtensions.BeginInvokeOnMainThreadAsync(async () => await BaseApp.NavPage.DisplayAlert(Labels.Alert, Labels.AvailabilityOverlapsShift, CommonLabels.Ok).ConfigureAwait(false)).ConfigureAwait(false);    
+                    await DeviceExtensions.BeginInvokeOnMainThreadAsync(async () => await BaseApp.NavPage.DisplayAlert(Labels.Alert, string.Format(Labels.AvailabilityOverlapsShift, SelectedDateText, Labels.AvailabilitySubmitSuccess), CommonLabels.Ok).ConfigureAwait(false)).ConfigureAwait(false);    
                 }
                 
                 AvailabilityTabViewModel.AvailabilitySubmittedSuccessfully = true;

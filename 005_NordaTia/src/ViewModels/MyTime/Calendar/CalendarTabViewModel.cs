@@ -247,6 +247,7 @@ namespace NordaTia.ViewModels.MyTime.Calendar
         private async Task ChooseAction()
         {
             var actionSheetOptions = new List<string>();
+            var availableTime = string.Format(Labels.AvailableTime, _selectedDate.ToShortDateString());
             if (CanRequestTimeOff)
             {
                 actionSheetOptions.Add(Labels.TimeOffRequest);
@@ -254,7 +255,7 @@ namespace NordaTia.ViewModels.MyTime.Calendar
 
             if (CanAddAvailableTime)
             {
-                actionSheetOptions.Add(Labels.AvailableTime);
+                actionSheetOptions.Add(availableTime);
             }
 
             // Stays empty if the sheet is cancelled, so neither branch below runs.
@@ -277,7 +278,7 @@ namespace NordaTia.ViewModels.MyTime.Calendar
                     .ConfigureAwait(false);
             }
 
-            if (result == Labels.AvailableTime)
+            if (result == availableTime)
             {
                 // The earliest NotAvailable block of the day gives the start and end offered for
                 // new available time.

@@ -57,7 +57,6 @@ namespace NordaTia.ViewModels.MyTime.TimeOffRequest
 
         public AddAvailableTimeViewModel()
         {
-            PageTitle = Multilingual.Labels.AvailableTime;
             MyTimeService = Common.Infrastructure.IoC.Container.Resolve<MyTimeService>();
             AllDayViewModel.ChangedCommand = new Xamarin.Forms.Command(AdjustTimeFormat);
             StartTimeViewModel.UnselectAction = UselectAction;
@@ -84,6 +83,7 @@ namespace NordaTia.ViewModels.MyTime.TimeOffRequest
             StartTime = startTime ?? DateTime.Today;
             EndTime = endTime ?? DateTime.Today;
             Date = StartTime.Date;
+            PageTitle = string.Format(Multilingual.Labels.AvailableTime, Date.ToShortDateString());
 
             // A span of one day or more opens the form in all-day mode.
             AllDayViewModel.IsToggled = (EndTime - StartTime).TotalDays >= 1;
@@ -133,7 +133,7 @@ namespace NordaTia.ViewModels.MyTime.TimeOffRequest
 
             var result = await MyTimeService.AddAvailableTimeAsync(start, end).ConfigureAwait(false);
 
-            if (result)
+            if (result.Success)
             {
                 // The page is closed only when the add succeeds; on failure the form stays open
                 // and loading is cleared.
@@ -143,6 +143,10 @@ namespace NordaTia.ViewModels.MyTime.TimeOffRequest
                     Multilingual.Labels.AvailabilityChangesSubmitted,
                     NordaTia.Resources.AppResources.Styles.ToastViewStyle,
                     3000);
+            }
+            else
+            {
+                await Common.BaseApp.ShowError(result).ConfigureAwait(false);
             }
 
             IsLoading = false;

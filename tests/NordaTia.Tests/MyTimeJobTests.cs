@@ -1,0 +1,212 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using Common.UI.CustomControls;
+using NordaTia.CustomControls;
+using NordaTia.Infrastructure.Extensions;
+using NordaTia.Models.Enums;
+using NordaTia.Resources.Multilingual;
+using NordaTia.StandIns;
+using NordaTia.ViewModels.Calendar;
+using NordaTia.ViewModels.Master;
+using NordaTia.ViewModels.MyTime;
+using NordaTia.ViewModels.MyTime.Calendar;
+using NordaTia.ViewModels.MyTime.TimeOffRequest;
+using Xamarin.Forms;
+using Xunit;
+using Xunit.Abstractions;
+
+namespace NordaTia.Tests
+{
+    /// <summary>
+    /// My Time (side menu): the calendar and a day's details, available time, default availability
+    /// and time off, driven on the stand-in phone against the in-process stub server (anna's seed:
+    /// not available all day at +3, pending available time 12:00-18:00 at +8, blackout at +10 and
+    /// +11, shifts 08:00-16:00 on most days, time off approved +15..+17 and pending at +25).
+    /// </summary>
+    public class MyTimeJobTests
+    {
+        private static readonly DateTime Today = DateTime.Today;
+
+        private readonly ITestOutputHelper _out;
+
+        public MyTimeJobTests(ITestOutputHelper output) => _out = output;
+
+        [Fact]
+        public void TheCalendarShowsEachMonthsMarkersAndTheTappedDaysDetails()
+        {
+            using var run = AppRun.Start();
+            var calendar = OpenCalendar(run);
+
+            Assert.Equal(Today, calendar.SelectedDate);
+            GoToMonth(run, calendar, Today.AddDays(8));
+            var notAvailable = Day(calendar, Today.AddDays(3));
+            var partDay = Day(calendar, Today.AddDays(8));
+            Assert.Equal(AvailabilityType.NotAvailable.GetColor(), notAvailable.AllDayColor);
+            Assert.Equal(new[] { AvailabilityType.Shift.GetColor() }, notAvailable.PartDayColors);
+            Assert.Equal(AvailabilityType.Available.GetColor(), partDay.AllDayColor);
+            Assert.Equal(new[] { AvailabilityType.AvailablePending.GetColor(), AvailabilityType.Shift.GetColor() }.OrderBy(c => c.ToString()),
+                partDay.PartDayColors.OrderBy(c => c.ToString()));
+
+            run.Tap(partDay.DayTapCommand);
+
+            Assert.Equal(Today.AddDays(8), calendar.SelectedDayViewModel.Date);
+            var items = calendar.SelectedDayViewModel.Items;
+            var availability = Assert.Single(items.OfType<CalendarAvailabilityItemViewModel>());
+            Assert.Equal((AvailabilityType.AvailablePending, TimeSpan.FromHours(12), TimeSpan.FromHours(18)),
+                (availability.AvailabilityType, availability.StartTime.Value, availability.EndTime.Value));
+            Assert.Contains(items.OfType<TextItemViewModel>(), text => text.Text == Labels.NoTimeOffRequests);
+            Assert.Equal(TimeSpan.FromHours(8), Assert.Single(items.OfType<ShiftItemViewModel>()).Model.InTime.TimeOfDay);
+            Assert.True(calendar.IsAddButtonVisible);
+
+            // A blackout day: no "+" and the time-off section says so.
+            GoToMonth(run, calendar, Today.AddDays(10));
+            run.Tap(Day(calendar, Today.AddDays(10)).DayTapCommand);
+            Assert.True(Day(calendar, Today.AddDays(10)).IsBlackoutDay);
+            Assert.Contains(calendar.SelectedDayViewModel.Items.OfType<TextItemViewModel>(), text => text.Text == Labels.BlackoutDay);
+            Assert.False(calendar.IsAddButtonVisible);
+
+            // Next month, then back two: the approved time off and the past time off of the seed.
+            GoToMonth(run, calendar, Today.AddDays(16));
+            run.Tap(Day(calendar, Today.AddDays(16)).DayTapCommand);
+            Assert.Equal("Family trip", Assert.Single(calendar.SelectedDayViewModel.Items.OfType<TimeOffItemViewModel>()).Model.Description);
+            GoToMonth(run, calendar, Today.AddDays(-20));
+            run.Tap(Day(calendar, Today.AddDays(-20)).DayTapCommand);
+            Assert.Equal("Long weekend", Assert.Single(calendar.SelectedDayViewModel.Items.OfType<TimeOffItemViewModel>()).Model.Description);
+            Assert.Empty(Phone.MainQueue.Errors);
+        }
+
+        [Fact]
+        public void AvailableTimeIsAddedToANotAvailableDayAndCancelled()
+        {
+            using var run = AppRun.Start();
+            var calendar = OpenCalendar(run);
+            var day = Today.AddDays(3);
+            GoToMonth(run, calendar, day);
+            run.Tap(Day(calendar, day).DayTapCommand);
+
+            var availableTime = string.Format(Labels.AvailableTime, day.ToShortDateString());
+            Phone.Screen.Replies.Enqueue(availableTime);
+            run.Tap(calendar.ChooseActionCommand);
+            var add = run.Screen<AddAvailableTimeViewModel>();
+            Assert.Equal(new[] { Labels.TimeOffRequest, availableTime }, run.LastAlert.Buttons.Take(2));
+            Assert.Equal(availableTime, add.PageTitle);
+
+            // Harmless mistake: the end before the start.
+            Pick(run, () => add.StartTimeViewModel.DateTime = day.AddHours(13));
+            Pick(run, () => add.EndTimeViewModel.DateTime = day.AddHours(11));
+            Assert.Equal(Labels.AvailableTimeValidationError, add.EndTimeViewModel.Error);
+            Assert.False(add.IsSaveEnabled);
+            Pick(run, () => add.EndTimeViewModel.DateTime = day.AddHours(17));
+            Assert.True(add.IsSaveEnabled);
+            var toasts = WatchToasts(run);
+            run.Tap(add.SaveCommand);
+
+            run.Screen<MyTimeViewModel>();
+            Assert.Equal(Labels.AvailabilityChangesSubmitted, toasts.Single());
+            var added = run.Server.State.Availability.Single(a => a.Emp == 1001 && a.From == day.AddHours(13));
+            Assert.Equal((day.AddHours(17), "AVAILABLE_PENDING"), (added.To, added.Type));
+            var row = calendar.SelectedDayViewModel.Items.OfType<CalendarAvailabilityItemViewModel>()
+                .Single(item => item.AvailabilityType == AvailabilityType.AvailablePending);
+            Assert.Equal(TimeSpan.FromHours(13), row.StartTime);
+
+            // Swipe the row, Cancel, Continue.
+            run.Tap(row.RightActions.Single().Command);
+            Assert.Equal(Labels.AvailabilityChangedSuccessfully, toasts.Last());
+            Assert.DoesNotContain(run.Server.State.Availability, a => a.Emp == 1001 && a.From == day.AddHours(13));
+            Assert.DoesNotContain(calendar.SelectedDayViewModel.Items.OfType<CalendarAvailabilityItemViewModel>(), item => item.AvailabilityType == AvailabilityType.AvailablePending);
+            Assert.Empty(Phone.MainQueue.Errors);
+        }
+
+        [Fact]
+        public void AvailableTimeTheServerRefusesShowsItsMessageAndStaysOnTheForm()
+        {
+            using var run = AppRun.Start();
+            var calendar = OpenCalendar(run);
+            var day = Today.AddDays(3);
+            GoToMonth(run, calendar, day);
+            run.Tap(Day(calendar, day).DayTapCommand);
+            Phone.Screen.Replies.Enqueue(string.Format(Labels.AvailableTime, day.ToShortDateString()));
+            run.Tap(calendar.ChooseActionCommand);
+            var add = run.Screen<AddAvailableTimeViewModel>();
+
+            // The manager blacks the day out meanwhile.
+            run.Server.State.BlackoutDates.Add(day);
+            run.Tap(add.SaveCommand);
+
+            Assert.Equal("The day is a blackout date", run.LastAlert.Message);
+            Assert.Same(add, run.Screen<AddAvailableTimeViewModel>());
+        }
+
+        // ---- helpers ----
+
+        private static CalendarTabViewModel OpenCalendar(AppRun run)
+        {
+            run.EnterServerAddress();
+            run.LogIn();
+            var myTime = OpenMyTime(run);
+            return (CalendarTabViewModel)myTime.TabViewModels[MyTimeViewModel.ViewMode.Calendar];
+        }
+
+        /// <summary>Taps "My Time" in the side menu.</summary>
+        private static MyTimeViewModel OpenMyTime(AppRun run)
+        {
+            run.Screen<NordaTia.ViewModels.MySchedule.MyScheduleViewModel>();
+            var master = Phone.Screen.ShownPages.First(p => p.BindingContext is MasterPageViewModel);
+            var menu = Descendants(master).OfType<ListView>().First();
+            var items = ((MasterPageViewModel)master.BindingContext).Options;
+            var index = items.IndexOf(items.First(i => i.ClassId == "MenuItem_MyTime"));
+            Pick(run, () => menu.NotifyRowTapped(index, null));
+            return run.Screen<MyTimeViewModel>();
+        }
+
+        /// <summary>Taps the month selector's arrows until the month of the date is shown.</summary>
+        private static void GoToMonth(AppRun run, CalendarTabViewModel calendar, DateTime date)
+        {
+            var selector = Descendants(run.Page).OfType<DateSelector>().First();
+            var arrows = selector.Children.OfType<ContentView>().ToList();
+            var month = new DateTime(date.Year, date.Month, 1);
+            while (new DateTime(calendar.SelectedDate.Year, calendar.SelectedDate.Month, 1) != month)
+            {
+                var arrow = month > calendar.SelectedDate ? arrows.Last() : arrows.First();
+                run.Tap(((TapGestureRecognizer)arrow.GestureRecognizers[0]).Command);
+                Assert.True(Phone.MainQueue.WaitUntil(() => !calendar.IsLoading && calendar.CurrentMonthViewModel != null));
+                run.Settle();
+            }
+        }
+
+        private static CalendarDayViewModel Day(CalendarTabViewModel calendar, DateTime date) =>
+            calendar.CurrentMonthViewModel.CalendarWeeksViewModels.SelectMany(week => week.DayViewModels)
+                .Single(day => !day.IsWeekHeader && day.IsVisible && day.Date == date);
+
+        /// <summary>A change in a picker; pickers report through throttled commands, so a pause first.</summary>
+        private static void Pick(AppRun run, Action action)
+        {
+            Thread.Sleep(350);
+            run.Do(action);
+        }
+
+        /// <summary>The texts of the toasts shown from now on (a toast leaves the screen after 3 s).</summary>
+        private static List<string> WatchToasts(AppRun run)
+        {
+            var toasts = new List<string>();
+            run.Do(() => Phone.Screen.Application.DescendantAdded += (sender, e) =>
+            {
+                if (e.Element is ToastView toast)
+                    toasts.Add(Descendants(toast).OfType<Label>().First().Text);
+            });
+            return toasts;
+        }
+
+        private static IEnumerable<Element> Descendants(Element element)
+        {
+            foreach (var child in ((IElementController)element).LogicalChildren)
+            {
+                yield return child;
+                foreach (var descendant in Descendants(child))
+                    yield return descendant;
+            }
+        }
+    }
+}
