@@ -235,9 +235,10 @@ public static partial class Routes
         return s;
     }
 
+    /// <summary>A day without slots is available all day.</summary>
     static object DayJson(string day, IEnumerable<Slot> slots) => new
     {
-        availabilitiesForDay = slots.OrderBy(x => x.Start).Select(x => new { allDay = x.AllDay, availabilityType = x.Type, dayOfWeek = x.DayOfWeek, startTime = x.Start, endTime = x.End }).ToList(),
+        availabilitiesForDay = slots.DefaultIfEmpty(new Slot { DayOfWeek = day, AllDay = true }).OrderBy(x => x.Start).Select(x => new { allDay = x.AllDay, availabilityType = x.Type, dayOfWeek = x.DayOfWeek, startTime = x.Start, endTime = x.End }).ToList(),
         dayOfWeek = day,
     };
 

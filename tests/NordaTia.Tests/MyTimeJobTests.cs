@@ -12,6 +12,10 @@ using NordaTia.ViewModels.Calendar;
 using NordaTia.ViewModels.Master;
 using NordaTia.ViewModels.MyTime;
 using NordaTia.ViewModels.MyTime.Calendar;
+using NordaTia.ViewModels.Availability;
+using NordaTia.ViewModels.MyTime.AddAvailability;
+using NordaTia.ViewModels.MyTime.Availability;
+using NordaTia.ViewModels.MyTime.TimeOff;
 using NordaTia.ViewModels.MyTime.TimeOffRequest;
 using Xamarin.Forms;
 using Xunit;
@@ -139,6 +143,144 @@ namespace NordaTia.Tests
             Assert.Same(add, run.Screen<AddAvailableTimeViewModel>());
         }
 
+        [Fact]
+        public void DefaultAvailabilityIsEditedForADayAndSubmittedFromAChosenStartDate()
+        {
+            using var run = AppRun.Start();
+            OpenCalendar(run);
+            var myTime = run.Screen<MyTimeViewModel>();
+            TapSegment(run, myTime, MyTimeViewModel.ViewMode.Availability);
+            var tab = (AvailabilityTabViewModel)myTime.TabViewModels[MyTimeViewModel.ViewMode.Availability];
+            Assert.True(Phone.MainQueue.WaitUntil(() => tab.IsEditButtonVisible));
+            Assert.Equal(7, tab.Items.OfType<AvailabilityDayHeaderItemViewModel>().Count());
+            Assert.Equal((TimeSpan.FromHours(7), TimeSpan.FromHours(17)), Slots(tab.Items, DayOfWeek.Monday).Select(x => (x.StartTime, x.EndTime)).Single());
+            Assert.Equal(AvailabilityType.NotAvailable, Slots(tab.Items, DayOfWeek.Sunday).Single().AvailabilityType);
+
+            run.Tap(tab.EditAvailabilityCommand);
+            var edit = run.Screen<EditAvailabilityViewModel>();
+            // The weekday of a shift of anna's after the next week starts.
+            var day = Today.AddDays(9).DayOfWeek;
+            run.Tap(edit.Items.OfType<AvailabilityDayHeaderItemViewModel>().Single(header => header.DayOfWeek == day).AddAvailabilityCommand);
+            var add = run.Screen<AddAvailabilityViewModel>();
+            Pick(run, () => add.AllDayViewModel.IsToggled = false);
+            Assert.Equal((TimeSpan.FromHours(9), TimeSpan.FromHours(10)), (add.StartTimeViewModel.DateTime.TimeOfDay, add.EndTimeViewModel.DateTime.TimeOfDay));
+            // Harmless mistake: the end before the start.
+            Pick(run, () => add.EndTimeViewModel.DateTime = Today.AddHours(8));
+            Assert.Equal(Labels.TimeOffRequestEndDateStrictError, add.EndTimeViewModel.Error);
+            Assert.False(add.IsDoneEnabled);
+            Pick(run, () => add.EndTimeViewModel.DateTime = Today.AddHours(13));
+            Assert.True(add.IsDoneEnabled);
+            run.Tap(add.AvalabilityTypeRowViewModel.SelectedCommand);
+            var types = run.Screen<AvailabilityTypesViewModel>();
+            Assert.Equal(new[] { AvailabilityType.NotAvailable, AvailabilityType.Available }, types.Avalabilitys.Select(type => type.AvailabilityType));
+            run.Tap(types.SelectCommand, AvailabilityType.Available);
+            run.Tap(types.SelectCommand, AvailabilityType.NotAvailable);
+            run.Tap(types.DoneCommand);
+            Assert.Same(add, run.Screen<AddAvailabilityViewModel>());
+            Assert.Equal(AvailabilityType.NotAvailable, add.AvalabilityTypeRowViewModel.AvalabilityType);
+            run.Tap(add.DoneCommand);
+
+            // Back on the week, the day as the server calculated it with the pending part.
+            Assert.Same(edit, run.Screen<EditAvailabilityViewModel>());
+            Assert.True(Phone.MainQueue.WaitUntil(() => !edit.IsLoading));
+            var slots = Slots(edit.Items, day).Select(x => (x.AvailabilityType, x.StartTime, x.EndTime)).ToList();
+            Assert.Contains((AvailabilityType.NotAvailable, TimeSpan.FromHours(9), TimeSpan.FromHours(13)), slots);
+
+            run.Tap(edit.NextCommand);
+            var start = run.Screen<StartDateViewModel>();
+            var dates = start.Items.SelectMany(group => group).ToList();
+            Assert.Equal(4, dates.Count);
+            run.Tap(dates[1].SelectCommand);
+            Assert.Equal(dates[1].Value, start.SelectedDate);
+            run.Tap(dates[0].SelectCommand);
+            var toasts = WatchToasts(run);
+            run.Tap(start.SaveCommand);
+
+            // The new day overlaps anna's shift on it: a warning with its values filled in.
+            var alert = Phone.Screen.Dialogs.Last(d => d.Title == Labels.Alert);
+            Assert.Equal(string.Format(Labels.AvailabilityOverlapsShift, dates[0].Value.ToShortDateString(), Labels.AvailabilitySubmitSuccess), alert.Message);
+            Assert.DoesNotContain("{0}", alert.Message);
+            Assert.Same(myTime, run.Screen<MyTimeViewModel>());
+            Assert.Contains(Labels.AvailabilitySubmitSuccess, toasts);
+            var anna = run.Server.State.Find("anna");
+            Assert.Equal(dates[0].Value, anna.DefaultFrom);
+            Assert.Contains(anna.Default, slot => slot.DayOfWeek == day.ToString().ToUpperInvariant() && slot.Type == "NOT_AVAILABLE_APPROVED" && slot.Start == "09:00" && slot.End == "13:00");
+            Assert.True(Phone.MainQueue.WaitUntil(() => Slots(tab.Items, day).Any(x => x.AvailabilityType == AvailabilityType.NotAvailable && x.StartTime == TimeSpan.FromHours(9))));
+            Assert.Empty(Phone.MainQueue.Errors);
+        }
+
+        [Fact]
+        public void TheTimeOffTabListsTheRequestsAndTheBalances()
+        {
+            using var run = AppRun.Start();
+            var (myTime, tab) = OpenTimeOff(run);
+
+            Assert.Equal(new[] { ("Vacation", 64.0), ("Sick leave", 16.0) }, tab.BalanceItems.Select(b => (b.Description, b.Model.Amount)));
+            Assert.Equal(new[] { "Concert", "Doctor", "Family trip", "Long weekend" }, tab.TimeOffItems.Select(t => t.Model.Description));
+            Assert.Equal(new[] { RequestStatus.Denied, RequestStatus.Pending, RequestStatus.Approved, RequestStatus.Approved }, tab.TimeOffItems.Select(t => t.Model.RequestStatus));
+            var doctor = tab.TimeOffItems[1].Model;
+            Assert.Equal((false, TimeSpan.FromHours(13), TimeSpan.FromHours(17)), (doctor.IsAllDay, doctor.StartTime, doctor.EndTime));
+            Assert.True(tab.HasTimeOffRequests && tab.HasTimeOffBalances && tab.IsListVisible);
+
+            // The "i" by the balances shows the hint over the page; a tap anywhere hides it.
+            run.Tap(tab.ShowHintCommand, Labels.TimeOffBalancesInfoMessage);
+            var page = (Pages.MyTime.MyTimePage)run.Page;
+            Assert.True(page.IsHintVisible);
+            Assert.Contains(Descendants(page).OfType<Label>(), label => label.Text == Labels.TimeOffBalancesInfoMessage && label.Parent is Frame { IsVisible: true });
+            run.Tap(myTime.HidePopupsCommand);
+            Assert.False(page.IsHintVisible);
+        }
+
+        [Fact]
+        public void ATimeOffRequestIsSubmittedListedAsPendingAndCancelled()
+        {
+            using var run = AppRun.Start();
+            var (_, tab) = OpenTimeOff(run);
+
+            run.Tap(tab.ChooseActionCommand);
+            var request = run.Screen<TimeOffRequestViewModel>();
+            Assert.True(request.AllDayViewModel.IsToggled);
+            Assert.Equal((Today.AddDays(1), Today.AddDays(1)), (request.StartTimeViewModel.DateTime, request.EndTimeViewModel.DateTime));
+            Pick(run, () => request.StartTimeViewModel.DateTime = Today.AddDays(12));
+            Assert.Equal(Today.AddDays(12), request.EndTimeViewModel.DateTime);
+            // Harmless mistake: the end before the start.
+            Pick(run, () => request.EndTimeViewModel.DateTime = Today.AddDays(11));
+            Assert.Equal(Labels.TimeOffRequestEndDateError, request.EndTimeViewModel.Error);
+            Assert.False(request.IsSubmitEnabled);
+            Pick(run, () => request.EndTimeViewModel.DateTime = Today.AddDays(13));
+            Assert.True(request.IsSubmitEnabled && string.IsNullOrEmpty(request.EndTimeViewModel.Error));
+            run.Do(() => request.Message = "Dentist");
+            var toasts = WatchToasts(run);
+            run.Tap(request.SubmitCommand);
+
+            run.Screen<MyTimeViewModel>();
+            Assert.Contains(Labels.SuccessTimeOffRequest, toasts);
+            var dentist = Assert.Single(tab.TimeOffItems, t => t.Model.Description == "Dentist").Model;
+            Assert.Equal((RequestStatus.Pending, Today.AddDays(12), Today.AddDays(13), true), (dentist.RequestStatus, dentist.StartDate, dentist.EndDate, dentist.IsAllDay));
+
+            // Swipe the request, Cancel, Continue.
+            var row = tab.TimeOffItems.Single(t => t.Model.Description == "Dentist");
+            run.Tap(row.RightActions.Single().Command, row.RightActions.Single().CommandParameter);
+            Assert.Contains(Labels.TimeOffRequestCancelled, toasts);
+            Assert.Equal(RequestStatus.Cancelled, tab.TimeOffItems.Single(t => t.Model.Description == "Dentist").Model.RequestStatus);
+            Assert.Empty(Phone.MainQueue.Errors);
+        }
+
+        [Fact]
+        public void CancellingATimeOffRequestTheServerRefusesTellsTheUser()
+        {
+            using var run = AppRun.Start();
+            var (_, tab) = OpenTimeOff(run);
+            // The manager denies the pending request meanwhile.
+            run.Server.State.TimeOffs.Single(t => t.Text == "Doctor").Status = "DENIED";
+
+            var row = tab.TimeOffItems.Single(t => t.Model.Description == "Doctor");
+            run.Tap(row.RightActions.Single().Command, row.RightActions.Single().CommandParameter);
+
+            Assert.Equal("The request can't be cancelled", run.LastAlert.Message);
+            Assert.Equal(RequestStatus.Denied, tab.TimeOffItems.Single(t => t.Model.Description == "Doctor").Model.RequestStatus);
+        }
+
         // ---- helpers ----
 
         private static CalendarTabViewModel OpenCalendar(AppRun run)
@@ -148,6 +290,27 @@ namespace NordaTia.Tests
             var myTime = OpenMyTime(run);
             return (CalendarTabViewModel)myTime.TabViewModels[MyTimeViewModel.ViewMode.Calendar];
         }
+
+        private static (MyTimeViewModel, TimeOffTabViewModel) OpenTimeOff(AppRun run)
+        {
+            OpenCalendar(run);
+            var myTime = run.Screen<MyTimeViewModel>();
+            TapSegment(run, myTime, MyTimeViewModel.ViewMode.TimeOff);
+            var tab = (TimeOffTabViewModel)myTime.TabViewModels[MyTimeViewModel.ViewMode.TimeOff];
+            Assert.True(Phone.MainQueue.WaitUntil(() => tab.IsListVisible));
+            return (myTime, tab);
+        }
+
+        /// <summary>Taps the Calendar / Availability / Time off segment.</summary>
+        private static void TapSegment(AppRun run, MyTimeViewModel myTime, MyTimeViewModel.ViewMode mode)
+        {
+            var item = myTime.ModeItems[(int)mode];
+            var segment = Descendants(run.Page).OfType<View>().First(view => view.BindingContext == item && view.GestureRecognizers.Count > 0);
+            run.Tap(((TapGestureRecognizer)segment.GestureRecognizers[0]).Command);
+        }
+
+        private static IEnumerable<DefaultAvailabilityItemViewModel> Slots(IEnumerable<Common.ViewModels.BaseViewModel> items, DayOfWeek day) =>
+            items.OfType<DefaultAvailabilityItemViewModel>().Where(item => item.DayOfWeek == day);
 
         /// <summary>Taps "My Time" in the side menu.</summary>
         private static MyTimeViewModel OpenMyTime(AppRun run)
