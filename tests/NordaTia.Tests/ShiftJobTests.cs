@@ -114,6 +114,7 @@ namespace NordaTia.Tests
             Assert.Equal("Delivery", note.Subject);
             Assert.Equal("Milk and bean delivery at 7:00, please check the order.", note.MessageText);
             Assert.Equal("Harbour Café", note.LocationName);
+            Assert.Equal("Sent by Erik Sand on " + DateTime.Today.ToShortDateString(), note.SentBy);
             Assert.Equal(DateTime.Today, notes.ShiftNotesDatesSource.OfType<ShiftNotesGroupViewModel>().Single().BusinessDate);
             run.Tap(notes.BackCommand);
             vm = run.Screen<MyScheduleViewModel>();
@@ -423,6 +424,7 @@ namespace NordaTia.Tests
             Assert.Contains(range.DateRange, texts);
             Assert.Contains(vm.TotalHours, texts);
             Assert.DoesNotContain(Labels.NoScheduledShifts, texts);
+            Assert.Contains(texts, t => t.StartsWith("Refreshed at ") && t.Length > "Refreshed at ".Length);
         }
 
         private static ShiftItemViewModel Row(MyScheduleViewModel vm, long id) =>

@@ -2237,7 +2237,7 @@ namespace NordaTia.Resources.Multilingual {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Sent by.
+        ///   Looks up a localized string similar to Sent by {1} on {0}.
         /// </summary>
         public static string SentBy {
             get {

@@ -38,8 +38,8 @@ namespace NordaTia.ViewModels.MySchedule
         public static string ToastMessage { get; set; }
 
         /// <summary>
-        /// Captured at construction; RefreshedAtTime formats it as a short time, for example
-        /// "Refreshed at 3:45 PM".
+        /// Captured at construction and at each load of the shifts; RefreshedAtTime formats it as
+        /// a short time, for example "Refreshed at 3:45 PM".
         /// </summary>
         private DateTime _refreshTime = DateTime.Now;
         private MyScheduleService MyScheduleService { get; } = IoC.Container.Resolve<MyScheduleService>();
@@ -137,6 +137,7 @@ namespace NordaTia.ViewModels.MySchedule
                 var result = await MyScheduleService.GetMyScheduleForDateRangeAsync(DateRangeViewModel.InDate, DateRangeViewModel.OutDate).ConfigureAwait(false);
                 if (result.Success)
                 {
+                    _refreshTime = DateTime.Now;
                     _totalHours = result.Data.Sum(x => x.Hours);
 
                     // The location header shows only when every shift is at one location.
