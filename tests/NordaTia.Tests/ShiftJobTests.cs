@@ -260,6 +260,36 @@ namespace NordaTia.Tests
             Assert.Contains(Routes.AvailableFor(state, state.Emp(Maria)), r => r.Shift == mine.Id && r.With == theirs.Id);
         }
 
+        [Fact]
+        public void OfferingAndTakingBackFromTheMyTimeCalendarToastThere()
+        {
+            using var run = AppRun.Start();
+            OpenMySchedule(run);
+            var state = run.Server.State;
+            var shift = FutureShiftWithCoworkerOff(state);
+            var calendar = OpenCalendar(run, shift.Start.Date);
+            var toasts = Toasts(run.Page);
+
+            run.Tap(Day(calendar, shift.Start.Date).DayTapCommand);
+            var row = calendar.SelectedDayViewModel.Items.OfType<NordaTia.ViewModels.MyTime.ShiftItemViewModel>().Single();
+            Assert.Equal(shift.Id, row.Model.Id);
+            run.Tap(row.RightActions.Single(a => a.Color == NordaTia.Resources.AppResources.Colors.AppColors.Green).Command);
+            run.Tap(run.Screen<OfferViewModel>().SubmitCommand);
+
+            run.Screen<NordaTia.ViewModels.MyTime.MyTimeViewModel>();
+            Until(() => toasts.Contains(Labels.OfferSuccess));
+            Assert.Equal(3, shift.Status);
+            NordaTia.ViewModels.MyTime.ShiftItemViewModel Offered() =>
+                calendar.SelectedDayViewModel.Items.OfType<NordaTia.ViewModels.MyTime.ShiftItemViewModel>().Single(r => r.Model.DisplayTakeBackButton);
+            Until(() => Offered() != null);
+
+            var takeBack = Offered().RightActions.Single(a => a.Text == Labels.TakeBack);
+            run.Tap(takeBack.Command, takeBack.CommandParameter);
+            Assert.Equal(Labels.TakeBackTitle, run.LastAlert.Title);
+            Until(() => toasts.Contains(Labels.TakeBackSuccess));
+            Assert.Equal(0, shift.Status);
+        }
+
         // ---- rules and error paths the jobs rest on ----
 
         [Fact]
@@ -426,6 +456,33 @@ namespace NordaTia.Tests
             Assert.DoesNotContain(Labels.NoScheduledShifts, texts);
             Assert.Contains(texts, t => t.StartsWith("Refreshed at ") && t.Length > "Refreshed at ".Length);
         }
+
+        /// <summary>Taps "My Time" in the side menu and moves its calendar to the date's month.</summary>
+        private static NordaTia.ViewModels.MyTime.Calendar.CalendarTabViewModel OpenCalendar(AppRun run, DateTime date)
+        {
+            var master = Phone.Screen.ShownPages.First(p => p.BindingContext is NordaTia.ViewModels.Master.MasterPageViewModel);
+            var menu = Tree(master).OfType<ListView>().First();
+            var items = ((NordaTia.ViewModels.Master.MasterPageViewModel)master.BindingContext).Options;
+            var index = items.IndexOf(items.First(i => i.ClassId == "MenuItem_MyTime"));
+            System.Threading.Thread.Sleep(350);
+            run.Do(() => menu.NotifyRowTapped(index, null));
+            var myTime = run.Screen<NordaTia.ViewModels.MyTime.MyTimeViewModel>();
+            var calendar = (NordaTia.ViewModels.MyTime.Calendar.CalendarTabViewModel)myTime.TabViewModels[NordaTia.ViewModels.MyTime.MyTimeViewModel.ViewMode.Calendar];
+            Until(() => !calendar.IsLoading && calendar.CurrentMonthViewModel != null);
+            if (calendar.SelectedDate.Month != date.Month)
+            {
+                // The month selector's right arrow.
+                var arrow = Tree(run.Page).OfType<NordaTia.CustomControls.DateSelector>().First().Children.OfType<ContentView>().Last();
+                run.Tap(((TapGestureRecognizer)arrow.GestureRecognizers[0]).Command);
+                Until(() => calendar.SelectedDate.Month == date.Month && !calendar.IsLoading && calendar.CurrentMonthViewModel != null);
+                run.Settle();
+            }
+            return calendar;
+        }
+
+        private static NordaTia.ViewModels.Calendar.CalendarDayViewModel Day(NordaTia.ViewModels.MyTime.Calendar.CalendarTabViewModel calendar, DateTime date) =>
+            calendar.CurrentMonthViewModel.CalendarWeeksViewModels.SelectMany(week => week.DayViewModels)
+                .Single(day => !day.IsWeekHeader && day.IsVisible && day.Date == date);
 
         private static ShiftItemViewModel Row(MyScheduleViewModel vm, long id) =>
             vm.Items.SelectMany(g => g).OfType<ShiftItemViewModel>().Single(r => r.Model.Id == id);
