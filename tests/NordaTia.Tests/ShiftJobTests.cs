@@ -157,12 +157,13 @@ namespace NordaTia.Tests
         }
 
         [Fact]
-        public void OfferingFromShiftDetailsWithoutAMessageSendsNone()
+        public void OfferingFromShiftDetailsWithoutAMessageSendsNoneAndDetailsTakeItBack()
         {
             using var run = AppRun.Start();
             var vm = OpenMySchedule(run);
             var shift = ShowWeekOf(run, vm, FutureShiftWithCoworkerOff(run.Server.State));
             run.Tap(Row(vm, shift.Id).TapCommand);
+            Assert.DoesNotContain(Labels.PickUpPending, VisibleTexts(run.Page));
             run.Tap(run.Screen<ShiftDetailsViewModel>().OfferCommand);
             run.Tap(run.Screen<OfferViewModel>().SubmitCommand);
 
@@ -170,6 +171,44 @@ namespace NordaTia.Tests
             vm = run.Screen<MyScheduleViewModel>();
             Assert.True(string.IsNullOrEmpty(run.Server.State.Requests[shift.Id].Message));
             Until(() => Row(vm, shift.Id).Model.DisplayTakeBackButton);
+
+            // The offered shift's details: the pending bar and only Take back.
+            var toasts = Toasts(run.Page);
+            run.Tap(Row(vm, shift.Id).TapCommand);
+            var details = run.Screen<ShiftDetailsViewModel>();
+            Assert.Contains(Labels.PickUpPending, VisibleTexts(run.Page));
+            Assert.True(!details.IsOfferButtonVisible && !details.IsSwapButtonVisible && details.IsTakeBackButtonVisible);
+            run.Tap(details.TakeBackCommand);
+            Assert.Equal((Labels.TakeBackTitle, "Continue"), (run.LastAlert.Title, run.LastAlert.Answer));
+            vm = run.Screen<MyScheduleViewModel>();
+            Until(() => toasts.Contains(Labels.TakeBackSuccess));
+            Assert.Equal(0, shift.Status);
+        }
+
+        [Fact]
+        public void CancelOnTheSwapPageLeavesTheFlowWithoutARequest()
+        {
+            using var run = AppRun.Start();
+            var vm = OpenMySchedule(run);
+            var state = run.Server.State;
+            var mine = ShowWeekOf(run, vm, FutureShiftWithCoworkerOff(state));
+            run.Tap(Row(vm, mine.Id).SwapCommand);
+            var with = run.Screen<SwapWithViewModel>();
+            run.Tap(with.SelectEmployeeCommand, with.Items.Single(e => e.Id == 1002));
+            var forShift = run.Screen<SwapForShiftViewModel>();
+            Until(() => forShift.Items != null);
+            var range = forShift.DateRangeViewModel;
+            while (!forShift.Items.SelectMany(g => g).Any(i => i.Model.Id > 0))
+            {
+                var week = range.InDate;
+                Tap(run, range.NextCommand, () => range.InDate == week.AddDays(7) && forShift.Items.All(g => g.Date >= range.InDate));
+            }
+            run.Tap(forShift.OnItemTapCommand, forShift.Items.SelectMany(g => g).First(i => i.Model.Id > 0));
+
+            run.Tap(run.Screen<SwapViewModel>().BackCommand);
+            run.Screen<MyScheduleViewModel>();
+            Assert.False(state.Requests.ContainsKey(mine.Id));
+            Assert.Equal(0, mine.Status);
         }
 
         [Fact]
