@@ -316,6 +316,17 @@ namespace NordaTia.Tests
             run.Screen<MyShiftsWorkedViewModel>();
             Assert.All(feedback.FeedbackModels, m => Assert.Null(m.MetricValue));
             Assert.All(Worked(run, 1001).Where(w => w != adjusted), w => Assert.All(w.Feedback, f => Assert.Null(f.MetricValue)));
+
+            // Sent from the swipe: the toast shows on the week list.
+            var weekToasts = new ToastWatch(run.Page);
+            Swipe(run, other, Labels.Feedback);
+            feedback = Feedback(run);
+            run.Tap(feedback.FeedbackMetricsSource[2].NeutralCommand);
+            run.Tap(feedback.SaveCommand);
+            run.Screen<MyShiftsWorkedViewModel>();
+            run.Settle();
+            Assert.Equal(Labels.ShiftFeedbackSubmitted, weekToasts.Last);
+            Assert.Contains(Worked(run, 1001), w => w != adjusted && Metrics(run, w).SequenceEqual(new int?[] { 0, 0, 2 }));
             Assert.Empty(Phone.MainQueue.Errors);
         }
 
