@@ -20,7 +20,7 @@ namespace NordaTia.Tests
 {
     public class AvailableAndWorkedShiftsJobTests
     {
-        // Seeded requests anna may act on: 5039 open (Wed-like day +2), 5018 jonas's offer on a day
+        // Seeded requests anna may act on: 5039 open (today +2), 5018 jonas's offer on a day
         // she is not available (+3), 5028 maria's swap asked of anna's 5009 (+4).
         private const long Open = 5039, Offer = 5018, Swap = 5028;
 
@@ -254,12 +254,10 @@ namespace NordaTia.Tests
         }
 
         [Fact]
-        public void WorkedShiftDetailsAndFeedbackWithTheEmotionFaces()
+        public void WorkedShiftDetailsShowSingleOrOriginalAndAdjustedValues()
         {
             using var run = SignedIn();
-            var week = Menu<MyShiftsWorkedViewModel>(run, "MenuItem_MyShiftsWorked");
-            var adjusted = Worked(run, 1001).First(w => w.AdjIn != null);
-            Week(run, week.DateRangeViewModel, adjusted.Date);
+            var (week, adjusted) = WorkedWeek(run);
             var cells = week.Items.OfType<WorkedShiftCellViewModel>().ToList();
 
             // An unadjusted shift: single values, "-" where the server sent none.
@@ -274,7 +272,6 @@ namespace NordaTia.Tests
             // The adjusted one: original and adjusted columns, changes highlighted, who and why.
             run.Tap(cells.Single(c => c.IsAdjusted).TapCommand);
             details = run.Screen<WorkedShiftDetailsViewModel>();
-            var toasts = new ToastWatch(run.Page);
             var outRow = details.DualInfoItems.Single(i => i.Label == Labels.Out);
             Assert.Equal((DateTime.Today + TimeSpan.FromHours(16)).ToShortTimeString(), outRow.Value);
             Assert.Equal((DateTime.Today + TimeSpan.FromHours(15.5)).ToShortTimeString(), outRow.SecondValue);
@@ -284,6 +281,17 @@ namespace NordaTia.Tests
             Assert.Contains("Left early", string.Join("\n", Texts(run.Page)));
             Assert.True(details.IsFeedbackVisible);
             Assert.False(details.IsFeedbackChecked);
+            Assert.Empty(Phone.MainQueue.Errors);
+        }
+
+        [Fact]
+        public void FeedbackWithTheEmotionFacesIsChosenClearedSentOrLeftWithBack()
+        {
+            using var run = SignedIn();
+            var (week, adjusted) = WorkedWeek(run);
+            run.Tap(week.Items.OfType<WorkedShiftCellViewModel>().Single(c => c.IsAdjusted).TapCommand);
+            var details = run.Screen<WorkedShiftDetailsViewModel>();
+            var toasts = new ToastWatch(run.Page);
 
             run.Tap(details.FeedbackCommand);
             var feedback = Feedback(run);
@@ -331,6 +339,15 @@ namespace NordaTia.Tests
         }
 
         // ---- helpers ----
+
+        /// <summary>My Shifts Worked on the week of anna's adjusted shift.</summary>
+        private static (MyShiftsWorkedViewModel, NordaTia.Server.Worked) WorkedWeek(AppRun run)
+        {
+            var week = Menu<MyShiftsWorkedViewModel>(run, "MenuItem_MyShiftsWorked");
+            var adjusted = Worked(run, 1001).First(w => w.AdjIn != null);
+            Week(run, week.DateRangeViewModel, adjusted.Date);
+            return (week, adjusted);
+        }
 
         private static AppRun SignedIn()
         {
