@@ -6,6 +6,8 @@ using Common.UI.CustomControls;
 using NordaTia.CustomControls;
 using NordaTia.Infrastructure.Extensions;
 using NordaTia.Models.Enums;
+using NordaTia.Models.MyTime;
+using NordaTia.Models.Shift;
 using NordaTia.Resources.Multilingual;
 using NordaTia.StandIns;
 using NordaTia.ViewModels.Calendar;
@@ -50,8 +52,7 @@ namespace NordaTia.Tests
             Assert.Equal(AvailabilityType.NotAvailable.GetColor(), notAvailable.AllDayColor);
             Assert.Equal(new[] { AvailabilityType.Shift.GetColor() }, notAvailable.PartDayColors);
             Assert.Equal(AvailabilityType.Available.GetColor(), partDay.AllDayColor);
-            Assert.Equal(new[] { AvailabilityType.AvailablePending.GetColor(), AvailabilityType.Shift.GetColor() }.OrderBy(c => c.ToString()),
-                partDay.PartDayColors.OrderBy(c => c.ToString()));
+            Assert.Equal(new[] { AvailabilityType.AvailablePending.GetColor(), AvailabilityType.Shift.GetColor() }, partDay.PartDayColors);
 
             run.Tap(partDay.DayTapCommand);
 
@@ -370,6 +371,55 @@ namespace NordaTia.Tests
                 foreach (var descendant in Descendants(child))
                     yield return descendant;
             }
+        }
+    }
+    /// <summary>The rules the My Time jobs rest on, on the app started once (its container and settings).</summary>
+    [Collection(AppStateCollection.Name)]
+    public class MyTimeRulesTests
+    {
+        public MyTimeRulesTests() => RunningApp.Ensure();
+
+        [Theory]
+        [InlineData(9, 17, false)]
+        [InlineData(13, 11, true)]
+        [InlineData(13, 13, true)]
+        [InlineData(22, 0, false)]
+        [InlineData(0, 0, true)]
+        public void AvailableTimeMayNotBeEmptyThoughItMayEndAtMidnight(int startHour, int endHour, bool refused)
+        {
+            var day = DateTime.Today.AddDays(3);
+            var viewModel = new AddAvailableTimeViewModel();
+            viewModel.InitTimes(day, day.AddHours(23));
+
+            viewModel.StartTimeViewModel.DateTime = day.AddHours(startHour);
+            viewModel.EndTimeViewModel.DateTime = day.AddHours(endHour);
+            viewModel.ValidateTimeRange();
+
+            Assert.Equal(refused ? Labels.AvailableTimeValidationError : string.Empty, viewModel.EndTimeViewModel.Error);
+            Assert.Equal(!refused, viewModel.IsSaveEnabled);
+        }
+
+        [Theory]
+        [InlineData(new[] { AvailabilityType.AvailablePending }, true, new[] { "Gray", "Green" })]
+        [InlineData(new[] { AvailabilityType.Preferred, AvailabilityType.NotAvailablePending }, true, new[] { "LightRed", "Blue", "Green" })]
+        [InlineData(new[] { AvailabilityType.Preferred, AvailabilityType.NotAvailablePending, AvailabilityType.AvailablePending }, false, new[] { "LightRed", "Gray", "Blue" })]
+        [InlineData(new[] { AvailabilityType.Preferred, AvailabilityType.NotAvailablePending, AvailabilityType.AvailablePending }, true, new[] { "Orange", "Green" })]
+        [InlineData(new[] { AvailabilityType.AvailablePending, AvailabilityType.AvailablePending }, false, new[] { "Gray" })]
+        public void ADayShowsAtMostThreeMarkersWithTheShiftLast(AvailabilityType[] partDay, bool hasShift, string[] markers)
+        {
+            var date = DateTime.Today;
+            var day = new CalendarDayModel
+            {
+                Date = date,
+                Availabilities = partDay.Select(type => new AvailabilityModel { AvailabilityType = type, StartDateTime = date.AddHours(9), EndDateTime = date.AddHours(10) }).ToList(),
+                TimeOffs = new List<TimeOffModel>(),
+                Shifts = hasShift ? new List<ScheduleShiftModel> { new ScheduleShiftModel() } : new List<ScheduleShiftModel>(),
+            };
+
+            var viewModel = new CalendarDayViewModel(day, date, 0, null);
+
+            var colors = typeof(NordaTia.Resources.AppResources.Colors.Calendar);
+            Assert.Equal(markers.Select(name => (Color)colors.GetProperty(name).GetValue(null)), viewModel.PartDayColors);
         }
     }
 }
