@@ -267,6 +267,32 @@ namespace NordaTia.Tests
             Assert.Empty(Phone.MainQueue.Errors);
         }
 
+        [Theory]
+        [InlineData(3, 3)]
+        [InlineData(9, 11)]
+        public void ATimeOffRequestTheServerRefusesFromTheCalendarShowsWhyAndStays(int startDay, int endDay)
+        {
+            using var run = AppRun.Start();
+            var calendar = OpenCalendar(run);
+            var day = Today.AddDays(startDay);
+            GoToMonth(run, calendar, day);
+            run.Tap(Day(calendar, day).DayTapCommand);
+            Phone.Screen.Replies.Enqueue(Labels.TimeOffRequest);
+            run.Tap(calendar.ChooseActionCommand);
+            var request = run.Screen<TimeOffRequestViewModel>();
+            Assert.Equal((day, day), (request.StartTimeViewModel.DateTime, request.EndTimeViewModel.DateTime));
+            Pick(run, () => request.EndTimeViewModel.DateTime = Today.AddDays(endDay));
+
+            run.Tap(request.SubmitCommand);
+
+            // Over a shift (+3), or over the blackout days +10 and +11 (which outweigh the shift at +9).
+            var expected = endDay == startDay ? Labels.RequestFallsOnExistingShiftMessage
+                : $"{Labels.RequestFallsOnBlackoutDateMessage} {Today.AddDays(10):d}, {Today.AddDays(11):d}";
+            Assert.Equal((Labels.Alert, expected), (run.LastAlert.Title, run.LastAlert.Message));
+            Assert.Same(request, run.Screen<TimeOffRequestViewModel>());
+            Assert.DoesNotContain(run.Server.State.TimeOffs, t => t.Emp == 1001 && t.StartDate == day);
+        }
+
         [Fact]
         public void CancellingATimeOffRequestTheServerRefusesTellsTheUser()
         {
