@@ -65,6 +65,15 @@ namespace NordaTia.Tests
             Assert.Equal(TimeSpan.FromHours(8), Assert.Single(items.OfType<ShiftItemViewModel>()).Model.InTime.TimeOfDay);
             Assert.True(calendar.IsAddButtonVisible);
 
+            // The nav bar's filter: with shifts unticked the days lose their shift marker.
+            run.Tap(((Pages.MyTime.MyTimePage)run.Page).OpenFilterCommand);
+            var filter = run.Screen<CalendarDetailsViewModel>();
+            run.Tap(filter.Items.Single(item => Equals(item.Model, AvailabilityType.Shift)).CheckCommand);
+            run.Tap(filter.SaveCommand);
+            run.Screen<MyTimeViewModel>();
+            Assert.Equal(new[] { AvailabilityType.AvailablePending.GetColor() }, Day(calendar, Today.AddDays(8)).PartDayColors);
+            Assert.Empty(Day(calendar, Today.AddDays(3)).PartDayColors);
+
             // A blackout day: no "+" and the time-off section says so.
             GoToMonth(run, calendar, Today.AddDays(10));
             run.Tap(Day(calendar, Today.AddDays(10)).DayTapCommand);
@@ -403,7 +412,13 @@ namespace NordaTia.Tests
     [Collection(AppStateCollection.Name)]
     public class MyTimeRulesTests
     {
-        public MyTimeRulesTests() => RunningApp.Ensure();
+        public MyTimeRulesTests()
+        {
+            RunningApp.Ensure();
+            // Every entry type shown, whatever an earlier run's calendar filter left.
+            AppSettings.Instance.CalendarSettings.ResetFilter();
+            CalendarDayViewModel.UpdateHiddenAvailabilityTypes();
+        }
 
         [Theory]
         [InlineData(9, 17, false)]

@@ -209,9 +209,9 @@ namespace NordaTia.Views.MyTime.Calendar
 
             _calendarMonthView.SetBinding(CalendarMonthView.CalendarViewModelProperty, nameof(CalendarTabViewModel.CurrentMonthViewModel));
             _calendarMonthView.SetBinding(CalendarMonthView.SelectedDayModelProperty, nameof(CalendarTabViewModel.SelectedDay));
-            // OneWayToSource pushes the month view's filter flag into the view model and never
-            // reads it back.
-            _calendarMonthView.SetBinding(CalendarMonthView.IsFilterUpdateRequiredProperty, nameof(CalendarTabViewModel.IsFilterUpdated), BindingMode.OneWayToSource);
+            // Two-way: the view model raises the flag on return from the filter page, the month
+            // view recolours its days and clears it again.
+            _calendarMonthView.SetBinding(CalendarMonthView.IsFilterUpdateRequiredProperty, nameof(CalendarTabViewModel.IsFilterUpdated), BindingMode.TwoWay);
 
             _dayEventsListView.SetBinding(BindingContextProperty, nameof(CalendarTabViewModel.SelectedDayViewModel));
             _dayEventsListView.SetBinding(ListView.ItemsSourceProperty, nameof(DayEventsListViewModel.Items));
