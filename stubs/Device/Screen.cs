@@ -240,7 +240,7 @@ namespace NordaTia.StandIns
 			page.DescendantAdded += (sender, e) =>
 			{
 				if (e.Element is VisualElement visual && !(visual is Page))
-					visual.IsPlatformEnabled = true;
+					Enable(visual);
 			};
 		}
 
@@ -261,8 +261,35 @@ namespace NordaTia.StandIns
 			foreach (var element in ((IElementController)page).LogicalChildren.SelectMany(Descendants))
 			{
 				if (element is VisualElement visual && !(visual is Page))
-					visual.IsPlatformEnabled = true;
+					Enable(visual);
 			}
+		}
+
+		private static readonly ConditionalWeakTable<ScrollView, object> Scrolls = new ConditionalWeakTable<ScrollView, object>();
+
+		private static void Enable(VisualElement visual)
+		{
+			visual.IsPlatformEnabled = true;
+			if (visual is ScrollView scroll && !Scrolls.TryGetValue(scroll, out _))
+			{
+				Scrolls.Add(scroll, null);
+				scroll.ScrollToRequested += (sender, e) => ScrollTo(scroll, e);
+			}
+		}
+
+		// As the scroll view's renderer does: ScrollToAsync moves the position, kept within the
+		// content, then reports the scroll finished, which ends the awaited task. At once: a second
+		// request before the first finished would replace the first's task, which then never ends.
+		private static void ScrollTo(ScrollView scroll, ScrollToRequestedEventArgs e)
+		{
+			var controller = (IScrollViewController)scroll;
+			var point = e.Mode == ScrollToMode.Element
+				? controller.GetScrollPositionForElement((VisualElement)e.Element, e.Position)
+				: new Point(e.ScrollX, e.ScrollY);
+			controller.SetScrolledPosition(
+				Math.Max(0, Math.Min(point.X, scroll.ContentSize.Width - scroll.Width)),
+				Math.Max(0, Math.Min(point.Y, scroll.ContentSize.Height - scroll.Height)));
+			controller.SendScrollFinished();
 		}
 
 		private static IEnumerable<Element> Descendants(Element element)

@@ -84,13 +84,14 @@ namespace NordaTia.Infrastructure.Sync
         /// <summary>
         /// Starts a download unless one is in flight, in which case callers share the same task.
         /// The timer loop and outside callers can both call this without running two downloads at
-        /// once.
+        /// once. A download that failed or was cancelled is not in flight: the next call starts a
+        /// new one.
         /// </summary>
         public Task RunDataDownload()
         {
             lock (this._downloadLockObject)
             {
-                if (this._currentDownloadTask == null)
+                if (this._currentDownloadTask == null || this._currentDownloadTask.IsCompleted)
                 {
                     this._currentDownloadTask = Task.Run(
                         async () =>
@@ -110,9 +111,9 @@ namespace NordaTia.Infrastructure.Sync
                                 await this.OnDataDownloaded(this, new DataDownloadEventArgs { Data = data }).ConfigureAwait(false);
                             }
 
-                            // Cleared only on success. If DataDownload or a handler throws, this
-                            // line is skipped and _currentDownloadTask keeps the faulted task, so
-                            // every later call returns that same failed task.
+                            // Cleared only on success. If DataDownload or a handler throws, or
+                            // the task was started with a token Stop had cancelled, the completed
+                            // task stays until the next call replaces it.
                             lock (this._downloadLockObject)
                             {
                                 this._currentDownloadTask = null;

@@ -22,20 +22,22 @@ namespace NordaTia.Infrastructure.Sync
 
         /// <summary>
         /// Returns the result as object; OnDataDownloaded handlers must cast Data to the type that
-        /// GetInboxMessagesAsync or GetSentMessagesAsync returns.
+        /// GetInboxMessagesAsync or GetSentMessagesAsync returns. When the tab changes while a list
+        /// downloads, the list of the tab now selected is downloaded and returned instead.
         /// </summary>
         protected override async Task<object> DataDownload()
         {
-            if (IsInboxSelected)
+            var isInboxSelected = IsInboxSelected;
+            object result;
+            if (isInboxSelected)
             {
-                var result = await IoC.Container.Resolve<MessageCenterService>().GetInboxMessagesAsync().ConfigureAwait(false);
-                return result;
+                result = await IoC.Container.Resolve<MessageCenterService>().GetInboxMessagesAsync().ConfigureAwait(false);
             }
             else
             {
-                var result = await IoC.Container.Resolve<MessageCenterService>().GetSentMessagesAsync().ConfigureAwait(false);
-                return result;
+                result = await IoC.Container.Resolve<MessageCenterService>().GetSentMessagesAsync().ConfigureAwait(false);
             }
+            return isInboxSelected == IsInboxSelected ? result : await DataDownload().ConfigureAwait(false);
         }
     }
 }

@@ -227,11 +227,15 @@ namespace NordaTia.ViewModels.MessageCenter
 
         private async Task OnDataDownloaded(object sender, DataDownloadEventArgs args)
         {
-            if (IsInboxSelected)
+            // The result's type tells which tab it is for. A list that comes for the other tab
+            // (the tab changed just as it arrived) is dropped: the tab change's reload brings the
+            // right one.
+            if (args.Data is ServiceResult<MessagesModel<InboxMessageModel>> result)
             {
-                // The cast assumes the result matches the tab that is selected now. A tab switch
-                // while a download is running would break this.
-                var result = (ServiceResult<MessagesModel<InboxMessageModel>>)args.Data;
+                if (!IsInboxSelected)
+                {
+                    return;
+                }
                 await UpdateItems<InboxMessageItemViewModel, InboxMessageModel>(result).ConfigureAwait(false);
 
                 if (result.Success)
@@ -253,15 +257,19 @@ namespace NordaTia.ViewModels.MessageCenter
             }
             else
             {
-                var result = (ServiceResult<MessagesModel<SentMessageModel>>)args.Data;
+                var sentResult = (ServiceResult<MessagesModel<SentMessageModel>>)args.Data;
+                if (IsInboxSelected)
+                {
+                    return;
+                }
 
                 // If the sent list fails, is null, or sending is not allowed, the page falls back
                 // to the inbox.
-                if (result != null && result.Success && result.Data.SendMessageAllowed)
+                if (sentResult != null && sentResult.Success && sentResult.Data.SendMessageAllowed)
                 {
-                    await UpdateItems<SentMessageItemViewModel, SentMessageModel>(result).ConfigureAwait(false);
+                    await UpdateItems<SentMessageItemViewModel, SentMessageModel>(sentResult).ConfigureAwait(false);
 
-                    var sentMessageCount = result.Data.Messages.Count();
+                    var sentMessageCount = sentResult.Data.Messages.Count();
                     if (_previousSentCount < sentMessageCount)
                     {
                         UpdateScrollPosition();
