@@ -242,17 +242,21 @@ namespace NordaTia.ViewModels.ContactInformation
 
         public override async void Back()
         {
+            var result = true;
+
             if (IsChanged)
             {
-                // The alert's answer is not used; the page always goes back after it is dismissed.
                 await DeviceExtensions.BeginInvokeOnMainThreadAsync(async () =>
                 {
-                    await BaseApp.NavPage.DisplayAlert(Labels.UnsavedChangesTitle,
+                    result = await BaseApp.NavPage.DisplayAlert(Labels.UnsavedChangesTitle,
                         Labels.UnsavedChangesText, CommonLabels.Yes, CommonLabels.No).ConfigureAwait(false);
                 }).ConfigureAwait(false);
             }
 
-            base.Back();
+            if (result)
+            {
+                base.Back();
+            }
         }
 
         public bool Validate()

@@ -123,11 +123,13 @@ namespace NordaTia.ViewModels.EmergencyContactInformation
 
         public override async void Back()
         {
+            var result = true;
+
             if (IsChanged)
             {
                 await DeviceExtensions.BeginInvokeOnMainThreadAsync(async () =>
                 {
-                    var result = await (BaseApp.NavPage as Xamarin.Forms.Page).DisplayAlert(
+                    result = await (BaseApp.NavPage as Xamarin.Forms.Page).DisplayAlert(
                         Labels.UnsavedChangesTitle,
                         Labels.UnsavedChangesText,
                         CommonLabels.Yes,
@@ -135,7 +137,10 @@ namespace NordaTia.ViewModels.EmergencyContactInformation
                 }).ConfigureAwait(false);
             }
 
-            base.Back();
+            if (result)
+            {
+                base.Back();
+            }
         }
 
         protected override async Task PopulateDataAsync()
