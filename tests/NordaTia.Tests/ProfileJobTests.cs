@@ -1,4 +1,7 @@
+using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Linq;
+using Common.UI.CustomControls;
 using NordaTia.StandIns;
 using NordaTia.ViewModels.ContactInformation;
 using NordaTia.ViewModels.EmergencyContactInformation;
@@ -9,6 +12,7 @@ using NordaTia.ViewModels.NotificationSettings;
 using NordaTia.ViewModels.SecuritySettings;
 using NordaTia.Resources.Multilingual;
 using NordaTia.ViewModels.PhoneVerification;
+using Xamarin.Forms;
 using Xunit;
 using CommonLabels = Common.Resources.Multilingual.CommonLabels;
 
@@ -33,6 +37,33 @@ namespace NordaTia.Tests
             profile.OptionItems.Single(o => o.OptionName == name);
 
         private static void Back(AppRun run) => run.Do(() => Phone.Screen.CurrentPage.SendBackButtonPressed());
+
+        private static IEnumerable<Element> Shown(Element element)
+        {
+            if (element is VisualElement v && !v.IsVisible)
+                yield break;
+            yield return element;
+            foreach (var child in ((IElementController)element).LogicalChildren)
+            foreach (var e in Shown(child))
+                yield return e;
+        }
+
+        /// <summary>The toasts put on a page of the app, caught as they are added (a toast stays 3 s).</summary>
+        private sealed class ToastWatch
+        {
+            private readonly ConcurrentQueue<string> _seen = new ConcurrentQueue<string>();
+
+            public ToastWatch()
+            {
+                Phone.MainQueue.Invoke(() => Phone.Screen.Application.MainPage.DescendantAdded += (sender, e) =>
+                {
+                    if (e.Element is ToastView toast)
+                        _seen.Enqueue(string.Join("|", Shown(toast).OfType<Label>().Select(l => l.Text)));
+                });
+            }
+
+            public string Last => _seen.LastOrDefault();
+        }
 
         [Fact]
         public void MyProfileShowsTheUserAndEachRowOpensItsPage()
@@ -142,6 +173,70 @@ namespace NordaTia.Tests
             run.Tap(((Common.ViewModels.BasePageViewModel)page.BindingContext).BackCommand);
             run.Screen<MyProfileViewModel>();
             Assert.Equal("Lars Berg", run.Server.State.Find("anna").Emergency.ContactName);
+        }
+
+        [Fact]
+        public void EmergencyContactIsSavedAndMyProfileSaysSo()
+        {
+            using var run = AppRun.Start();
+            var profile = OpenProfile(run);
+            var toasts = new ToastWatch();
+            run.Tap(Row(profile, "ProfileEmergency").Command);
+            var emergency = run.Screen<EmergencyContactInformationViewModel>();
+            Assert.Equal(("Lars Berg", "Brother", "2065550199"), (emergency.NameModel.Text, emergency.RelationshipModel.Text, emergency.PhoneModel.Text));
+
+            run.Do(() =>
+            {
+                emergency.NameModel.Text = "Karin Berg";
+                emergency.RelationshipModel.Text = "Sister";
+                emergency.PhoneModel.Text = "2065550177";
+            });
+            run.Tap(emergency.SaveCommand);
+
+            run.Screen<MyProfileViewModel>();
+            Assert.Equal(Labels.ChangesSaved, toasts.Last);
+            var saved = run.Server.State.Find("anna").Emergency;
+            Assert.Equal(("Karin Berg", "Sister", "2065550177"), (saved.ContactName, saved.Relationship, saved.Phone));
+        }
+
+        [Fact]
+        public void AddressWithAnotherStateIsSubmittedAndAnEmptyCityIsRefused()
+        {
+            using var run = AppRun.Start();
+            var profile = OpenProfile(run);
+            var toasts = new ToastWatch();
+            run.Tap(Row(profile, "ProfileAddress").Command);
+            var address = run.Screen<ManageAddressViewModel>();
+            Assert.Equal(("12 Pier Road", "Seattle", "Washington", "United States"),
+                (address.Address1ItemViewModel.Text, address.CityItemViewModel.Text, address.StateItemViewModel.Text, address.CountryItemViewModel.Text));
+            Assert.False(address.IsSubmitButtonEnabled);
+
+            run.Tap(address.StateItemViewModel.ChangeOptionCommand);
+            var states = run.Screen<StateViewModel>();
+            Assert.Equal(new[] { Labels.Undefined, "California", "New York", "Washington" }, states.Items.Cast<RegionItemViewModel>().Select(i => i.Model.Name));
+            run.Do(() => states.SelectOption(states.Items.Cast<RegionItemViewModel>().Single(i => i.Model.Name == "New York")));
+            run.Tap(states.DoneCommand);
+            Assert.Same(address, run.Screen<ManageAddressViewModel>());
+            Assert.Equal("New York", address.StateItemViewModel.Text);
+            Assert.True(address.IsSubmitButtonEnabled);
+
+            run.Do(() =>
+            {
+                address.Address1ItemViewModel.Text = "7 Dock Street";
+                address.CityItemViewModel.Text = "";
+            });
+            run.Tap(address.SubmitCommand);
+            Assert.Equal(CommonLabels.FieldRequiredError, address.CityItemViewModel.ErrorText);
+            Assert.False(address.IsSubmitButtonEnabled);
+            Assert.Equal("12 Pier Road", run.Server.State.Find("anna").Address.Address1);
+
+            run.Do(() => address.CityItemViewModel.Text = "Brooklyn");
+            run.Tap(address.SubmitCommand);
+
+            run.Screen<MyProfileViewModel>();
+            Assert.Equal(Labels.AddressRequestSuccess, toasts.Last);
+            var saved = run.Server.State.Find("anna").Address;
+            Assert.Equal(("7 Dock Street", "Brooklyn", (long?)11, (long?)1), (saved.Address1, saved.CityName, saved.StatePk, saved.CountryPk));
         }
     }
 }
