@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Concurrent;
+using System.IO;
 using System.Collections.Generic;
 using System.Linq;
 using Common.UI.CustomControls;
@@ -12,6 +14,8 @@ using NordaTia.ViewModels.NotificationSettings;
 using NordaTia.ViewModels.SecuritySettings;
 using NordaTia.Resources.Multilingual;
 using NordaTia.ViewModels.PhoneVerification;
+using NordaTia.ViewModels.ProfilePicture;
+using SkiaSharp;
 using Xamarin.Forms;
 using Xunit;
 using CommonLabels = Common.Resources.Multilingual.CommonLabels;
@@ -237,6 +241,57 @@ namespace NordaTia.Tests
             Assert.Equal(Labels.AddressRequestSuccess, toasts.Last);
             var saved = run.Server.State.Find("anna").Address;
             Assert.Equal(("7 Dock Street", "Brooklyn", (long?)11, (long?)1), (saved.Address1, saved.CityName, saved.StatePk, saved.CountryPk));
+        }
+
+        [Fact]
+        public void PictureFromTheLibraryIsCroppedResizedAndUploadedThenDeleted()
+        {
+            // a landscape photo in the gallery
+            var photo = Path.Combine(Path.GetTempPath(), "nordatia-photo-" + Guid.NewGuid().ToString("N") + ".png");
+            using (var bitmap = new SKBitmap(1600, 1000))
+            {
+                bitmap.Erase(SKColors.SteelBlue);
+                using var data = bitmap.Encode(SKEncodedImageFormat.Png, 100);
+                File.WriteAllBytes(photo, data.ToArray());
+            }
+            Environment.SetEnvironmentVariable("NORDATIA_PHOTO", photo);
+            try
+            {
+                using var run = AppRun.Start();
+                var profile = OpenProfile(run);
+                var toasts = new ToastWatch();
+                Assert.False(run.Server.State.Find("anna").Avatar != null);
+
+                Phone.Screen.Replies.Enqueue(CommonLabels.MediaPickerLibraryMenuItem);
+                run.Tap(profile.ChangePhotoCommand);
+                Assert.Equal(new[] { CommonLabels.MediaPickerLibraryMenuItem, CommonLabels.MediaPickerCameraMenuItem, CommonLabels.Cancel }, run.LastAlert.Buttons);
+                var picture = run.Screen<ProfilePictureViewModel>();
+                using (var shown = SKBitmap.Decode(picture.Image))
+                    Assert.Equal((640, 640), (shown.Width, shown.Height));
+
+                run.Tap(picture.SubmitCommand);
+                run.Screen<MyProfileViewModel>();
+                Assert.Equal(Labels.ChangesSaved, toasts.Last);
+                using (var uploaded = SKBitmap.Decode(Convert.FromBase64String(run.Server.State.Find("anna").Avatar)))
+                    Assert.Equal((640, 640, (SKColor)SKColors.SteelBlue), (uploaded.Width, uploaded.Height, uploaded.GetPixel(320, 320)));
+
+                // no camera on this phone
+                Phone.Screen.Replies.Enqueue(CommonLabels.MediaPickerCameraMenuItem);
+                run.Tap(profile.ChangePhotoCommand);
+                Assert.Equal((CommonLabels.Error, CommonLabels.MediaPickerCameraNotAvailableError), (run.LastAlert.Title, run.LastAlert.Message));
+                run.Screen<MyProfileViewModel>();
+
+                Phone.Screen.Replies.Enqueue(CommonLabels.MediaPickerDeleteMenuItem);
+                run.Tap(profile.ChangePhotoCommand);
+                Assert.Contains(CommonLabels.MediaPickerDeleteMenuItem, run.LastAlert.Buttons);
+                Assert.Null(run.Server.State.Find("anna").Avatar);
+                Assert.Empty(Phone.MainQueue.Errors);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("NORDATIA_PHOTO", null);
+                File.Delete(photo);
+            }
         }
     }
 }
