@@ -3,7 +3,11 @@ using System.Collections.Concurrent;
 using System.IO;
 using System.Collections.Generic;
 using System.Linq;
+using Autofac;
+using Common.Infrastructure;
+using NordaTia.Infrastructure.DataServices;
 using Common.UI.CustomControls;
+using NordaTia.Models.Enums;
 using NordaTia.StandIns;
 using NordaTia.ViewModels.ContactInformation;
 using NordaTia.ViewModels.EmergencyContactInformation;
@@ -292,6 +296,81 @@ namespace NordaTia.Tests
                 Environment.SetEnvironmentVariable("NORDATIA_PHOTO", null);
                 File.Delete(photo);
             }
+        }
+
+        [Fact]
+        public void SecurityQuestionAndLoginMethodAreChangedAndSaved()
+        {
+            using var run = AppRun.Start();
+            var profile = OpenProfile(run);
+            var toasts = new ToastWatch();
+            run.Tap(Row(profile, "ProfileSecurity").Command);
+            var security = run.Screen<SecuritySettingsViewModel>();
+            Assert.Equal(("What was the name of your first pet?", "Rex", "In which city were you born?", "Oslo"),
+                (security.Question1ViewModel.Text, security.Answer1ViewModel.Text, security.Question2ViewModel.Text, security.Answer2ViewModel.Text));
+            Assert.Equal(LoginMethod.Email, security.LoginMethod);
+            Assert.False(security.IsSaveButtonEnabled);
+
+            // log in by phone: anna's number is hers alone
+            run.Tap(security.LoginMethodViewModel.ChangeOptionCommand);
+            var method = run.Screen<LoginMethodViewModel>();
+            Assert.Equal(new[] { true, false, false }, method.Methods.Select(m => m.IsChecked));
+            Assert.Equal(("anna.berg@nordatia.test", "2065550101"), (method.Methods[0].Value, method.Methods[1].Value));
+            run.Do(() => method.SelectMethod(method.Methods[1]));
+            run.Tap(method.SaveCommand);
+            Assert.Same(security, run.Screen<SecuritySettingsViewModel>());
+            Assert.Equal(LoginMethod.Phone, security.LoginMethod);
+
+            // another first question: its old answer goes and an answer is required
+            run.Tap(security.Question1ViewModel.ChangeOptionCommand);
+            var questions = run.Screen<SecurityQuestionViewModel>();
+            run.Do(() => questions.SelectOption(questions.Items.Cast<QuestionItemViewModel>().Single(q => q.Text == "What was your first job?")));
+            run.Tap(questions.DoneCommand);
+            Assert.Same(security, run.Screen<SecuritySettingsViewModel>());
+            Assert.Equal(("What was your first job?", "", CommonLabels.FieldRequiredError),
+                (security.Question1ViewModel.Text, security.Answer1ViewModel.Text, security.Answer1ViewModel.ErrorText));
+            Assert.False(security.IsSaveButtonEnabled);
+            run.Do(() =>
+            {
+                security.Answer1ViewModel.Text = "Barista";
+                security.Answer1ViewModel.Validate();
+            });
+            Assert.True(security.IsSaveButtonEnabled);
+
+            Assert.True(security.IsSaveButtonEnabled);
+            run.Tap(security.SaveCommand);
+            run.Screen<MyProfileViewModel>();
+            Assert.Equal(Labels.ChangesSaved, toasts.Last);
+            var anna = run.Server.State.Find("anna");
+            Assert.Equal((3L, "Barista", 2L, "Oslo", "PHONE_NUMBER"), (anna.Q1, anna.A1, anna.Q2, anna.A2, anna.LoginMethod));
+        }
+
+        [Fact]
+        public void PhonePageFromNotificationsSavesThePhoneForNotificationsOnly()
+        {
+            using var run = AppRun.Start();
+            run.Server.State.Find("jonas").Phone = null;
+            var profile = OpenProfile(run, "jonas", "Jonas-2026");
+            run.Tap(Row(profile, "ProfileNotifications").Command);
+            var notifications = run.Screen<NotificationSettingsViewModel>();
+
+            // text messages need a phone number first
+            var loginMethod = IoC.Container.Resolve<ProfileService>().GetLoginMethod();
+            run.Tap(notifications.PreferredMethodViewModel.ChangedCommand, (long)NotificationMethod.Text);
+            var phone = run.Screen<PhoneViewModel>();
+            run.Do(() =>
+            {
+                phone.PhoneInputModel.Phone = "+1 (206) 555-0142";
+                phone.PhoneConfirmationInputModel.Phone = "+1 (206) 555-0142";
+            });
+            run.Tap(phone.SaveCommand);
+
+            Assert.Same(notifications, run.Screen<NotificationSettingsViewModel>());
+            var jonas = run.Server.State.Find("jonas");
+            Assert.Equal(("+1 (206) 555-0142", "EMAIL"), (jonas.Phone, jonas.LoginMethod));
+            Assert.NotNull(run.Server.State.LastSmsCode("jonas"));
+            // the login method is the security page's business: not touched here
+            Assert.Equal(loginMethod, IoC.Container.Resolve<ProfileService>().GetLoginMethod());
         }
     }
 }

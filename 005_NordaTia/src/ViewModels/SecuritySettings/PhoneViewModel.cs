@@ -144,13 +144,13 @@ namespace NordaTia.ViewModels.SecuritySettings
             {
                 IsLoading = true;
 
-                // The first argument is true unless the login method stays e-mail, so a login
-                // phone is saved for login use.
-                var result = await ProfileService.SavePhoneAsync(ExpectedLoginMethod != LoginMethod.Email,
+                // The first argument is true when a login method is expected (the page was opened
+                // from the login-method page), so a login phone is saved for login use.
+                var result = await ProfileService.SavePhoneAsync(ExpectedLoginMethod != LoginMethod.Unknown,
                     PhoneInputModel.Phone, PhoneInputModel.Country.ShortName).ConfigureAwait(false);
                 if (result.Success)
                 {
-                    if (ExpectedLoginMethod != LoginMethod.Email)
+                    if (ExpectedLoginMethod != LoginMethod.Unknown)
                     {
                         ProfileService.SetLoginMethod(ExpectedLoginMethod);
 
