@@ -159,7 +159,7 @@ namespace NordaTia
 			else
 			{
 				//Show info that we want to register for PN
-				await Nav.Instance.Push(() => new AllowNotificationsPage()).ConfigureAwait(false);
+				await Nav.Instance.Push(() => new AllowNotificationsPage { Command = new Command(InitializeNotificationService) }).ConfigureAwait(false);
 				// After this, later launches go straight to InitializeNotificationService and the
 				// prompt is shown only once.
 				permissions.Add(MobilePermission.Notifications);

@@ -3,6 +3,7 @@ using System.IO;
 using System.Threading;
 using System.Windows.Input;
 using Common;
+using Common.Api.Abstract;
 using Common.Api.Concreate;
 using Common.Api.Interfaces;
 using Common.Infrastructure.Interfaces;
@@ -64,8 +65,24 @@ namespace NordaTia.Tests
             Phone.Install();
             DependencyService.Register<IWebWorkerService, WebWorkerService>();
             DependencyService.Register<IFileManagerService, FileManagerService>();
+            // A new process: no push-token handler of an earlier app is left on the push service.
+            typeof(Plugin.FirebasePushNotification.FirebasePushNotificationStandIn)
+                .GetField("OnTokenRefresh", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .SetValue(Plugin.FirebasePushNotification.CrossFirebasePushNotification.Current, null);
             Phone.Start(() => new App());
             Settle();
+        }
+
+        /// <summary>
+        /// The app goes to the background, its process ends, and the host starts it again on the
+        /// same local folder: what only lived in memory (the cookie jar) is gone.
+        /// </summary>
+        public void Relaunch()
+        {
+            Phone.Sleep();
+            Settle();
+            BaseApiService.Cookies = new System.Net.CookieCollection();
+            Launch();
         }
 
         /// <summary>The page in front, once its view model is of type T.</summary>

@@ -10,6 +10,7 @@ using Common.Infrastructure.DataServices;
 using Common.Infrastructure.DataServices.Interfaces;
 using Common.Infrastructure.PushNotification;
 using Common.Infrastructure.Services.Interfaces;
+using Common.UI.ViewModels.HostName;
 using Common.UI.ViewModels.SelectLocation;
 using Common.ViewModels;
 using Common.Models;
@@ -149,6 +150,7 @@ namespace Common.UI.ViewModels.Login
 		{
 			if (string.IsNullOrEmpty(BaseApiService.ServerUrl))
 			{
+				HostNameViewModel.IsNeedShowError = true;
 				OpenHostNamePageCommand?.Execute(null);
 				return false;
 			}
