@@ -123,11 +123,15 @@ namespace NordaTia.Tests
             var menu = Menu();
             run.Tap(menu.Options[2].Command, menu.Options[2]);
             run.Screen<NordaTia.ViewModels.AvailableShifts.AvailableShiftsViewModel>();
+            run.Tap(menu.FooterLinks[0].Command);
+            run.Screen<ChangeLanguageViewModel>();
 
             run.Relaunch();
 
+            run.Tap(run.Screen<ChangeLanguageViewModel>().BackCommand);
             run.Screen<NordaTia.ViewModels.AvailableShifts.AvailableShiftsViewModel>();
             Assert.Single(run.Server.State.Sessions);
+            Assert.Equal((long)SideMenu(run)["availableShiftsCount"], Menu().Options.OfType<Common.UI.ViewModels.Master.OptionWithBubbleCellViewModel>().First().Count);
             Assert.Empty(Phone.MainQueue.Errors);
         }
 
@@ -266,6 +270,14 @@ namespace NordaTia.Tests
 
             run.Tap(Menu().FooterLinks[0].Command);
             run.Screen<ChangeLanguageViewModel>();
+            run.Do(() => Phone.Screen.Application.MainPage.SendBackButtonPressed());
+            run.Screen<MyScheduleViewModel>();
+            Assert.Single(Phone.Screen.ShownPages.OfType<NavigationPage>().Single().Navigation.NavigationStack);
+
+            var menu = Menu();
+            run.Tap(menu.Options[1].Command, menu.Options[1]);
+            run.Screen<NordaTia.ViewModels.MyTime.MyTimeViewModel>();
+            Assert.Empty(Phone.MainQueue.Errors);
         }
 
         private static ISettingsService Settings => IoC.Container.Resolve<ISettingsService>();
