@@ -113,6 +113,10 @@ namespace NordaTia.Tests
             Assert.Equal(1, Phone.Screen.ShownPages.OfType<NavigationPage>().Single().Navigation.NavigationStack.Count);
             Assert.False(BaseAppSettings.Instance.IsCurrentUserLoggedIn);
             Assert.Equal("", login.LoginFormViewModel.Password ?? "");
+
+            run.LogIn("jonas", "Jonas-2026");
+            run.Screen<MyScheduleViewModel>();
+            Assert.Equal("Jonas", Menu().FirstName);
             Assert.Empty(Phone.MainQueue.Errors);
         }
 
@@ -160,6 +164,8 @@ namespace NordaTia.Tests
             var bubbles = menu.Options.OfType<Common.UI.ViewModels.Master.OptionWithBubbleCellViewModel>().Select(item => item.Count).ToArray();
             Assert.Equal(new[] { (long)answer["availableShiftsCount"], (long)answer["myShiftsWorkedCount"], (long)answer["unreadMessagesCount"] }, bubbles);
             Assert.Contains(bubbles, count => count > 1);
+            Assert.True(menu.IsVerificationNecessary);
+            Assert.Equal(Labels.VerifyPhone, menu.VerifyItemText);
 
             var pages = new[] { "MySchedulePage", "MyTimePage", "AvailableShiftsPage", "MyShiftsWorkedPage", "MessageCenterPage", "EmployeeListPage" };
             Assert.Equal(pages, menu.Options.Select(item => item.RestoringTag));
@@ -174,6 +180,11 @@ namespace NordaTia.Tests
             foreach (var link in menu.FooterLinks.OfType<MasterPageViewModel.FooterLinkItemViewModel>())
                 run.Tap(link.Command);
             Assert.Equal(new[] { (string)answer["conditionOfUseLink"], (string)answer["privacyNoticeLink"] }, Phone.OpenedUrls.TakeLast(2));
+
+            run.Server.State.UserControls["messageCenterEnabled"] = false;
+            run.Tap(menu.Options[0].Command, menu.Options[0]);
+            Assert.True(Phone.MainQueue.WaitUntil(() => menu.Options.Count == pages.Length - 1, TimeSpan.FromSeconds(10)));
+            Assert.DoesNotContain(menu.Options, item => item.RestoringTag == "MessageCenterPage");
             Assert.Empty(Phone.MainQueue.Errors);
         }
 
