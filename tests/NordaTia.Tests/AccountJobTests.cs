@@ -99,20 +99,29 @@ namespace NordaTia.Tests
             Assert.Equal(CommonLabels.IncorrectUsernameOrPasswordError, form.UsernameError);
             Assert.Equal("", form.Password);
             Assert.Empty(run.Server.State.Sessions);
+
+            run.Tap(run.Screen<LoginViewModel>().ForgotPasswordCommand);
+            Assert.Equal(run.Server.Url + "/views/common/mobile/passwordForgot.jsp", Phone.OpenedUrls.Last());
         }
 
         [Fact]
         public void LogOutFromTheSideMenuEndsTheSessionAndShowsTheLoginPage()
         {
-            using var run = LoggedIn();
+            using var run = AppRun.Start();
+            run.EnterServerAddress();
+            var first = run.Screen<LoginViewModel>().LoginFormViewModel;
+            run.Do(() => first.RememberMe = true);
+            run.LogIn();
+            run.Screen<MyScheduleViewModel>();
 
             run.Tap(Menu().LogOutCommand);
 
-            var login = run.Screen<LoginViewModel>();
+            var form = run.Screen<LoginViewModel>().LoginFormViewModel;
             Assert.True(Phone.MainQueue.WaitUntil(() => run.Server.State.Sessions.Count == 0, TimeSpan.FromSeconds(10)));
-            Assert.Equal(1, Phone.Screen.ShownPages.OfType<NavigationPage>().Single().Navigation.NavigationStack.Count);
+            Assert.Single(Phone.Screen.ShownPages.OfType<NavigationPage>().Single().Navigation.NavigationStack);
             Assert.False(BaseAppSettings.Instance.IsCurrentUserLoggedIn);
-            Assert.Equal("", login.LoginFormViewModel.Password ?? "");
+            Assert.True(form.RememberMe);
+            Assert.Equal("anna", form.Username);
 
             run.LogIn("jonas", "Jonas-2026");
             run.Screen<MyScheduleViewModel>();
