@@ -9,6 +9,7 @@ using NordaTia.Infrastructure.DataServices;
 using Common.UI.CustomControls;
 using NordaTia.Models.Enums;
 using NordaTia.StandIns;
+using NordaTia.ViewModels.ChangePassword;
 using NordaTia.ViewModels.ContactInformation;
 using NordaTia.ViewModels.EmergencyContactInformation;
 using NordaTia.ViewModels.ManageAddress;
@@ -371,6 +372,48 @@ namespace NordaTia.Tests
             Assert.NotNull(run.Server.State.LastSmsCode("jonas"));
             // the login method is the security page's business: not touched here
             Assert.Equal(loginMethod, IoC.Container.Resolve<ProfileService>().GetLoginMethod());
+        }
+
+        [Fact]
+        public void AWrongCurrentPasswordIsRefusedAndTheNewOneIsNeededAtTheNextLogin()
+        {
+            using var run = AppRun.Start();
+            var profile = OpenProfile(run);
+            var toasts = new ToastWatch();
+            run.Tap(Row(profile, "ProfileSecurity").Command);
+            var security = run.Screen<SecuritySettingsViewModel>();
+            run.Tap(security.ChangePasswordViewModel.ChangeOptionCommand);
+            var password = run.Screen<ChangePasswordViewModel>();
+
+            // the checklist: no capital letter yet, so no confirmation
+            run.Do(() => password.NewPasswordViewModel.Text = "kaffe-2027");
+            Assert.Equal((true, true, false, true, false), (password.LengthRequirementViewModel.Success, password.LowerCaseRequirementViewModel.Success,
+                password.UpperCaseRequirementViewModel.Success, password.NumberRequirementViewModel.Success, password.ConfirmPasswordViewModel.IsEnabled));
+
+            run.Do(() =>
+            {
+                password.CurrentPasswordViewModel.Text = "Anna-2025";
+                password.NewPasswordViewModel.Text = "Kaffe-2027";
+                password.ConfirmPasswordViewModel.Text = "Kaffe-2027";
+            });
+            Assert.True(password.IsSubmitButtonEnabled);
+            run.Tap(password.SubmitCommand);
+            Assert.Equal(("", Labels.InvalidPassword), (password.CurrentPasswordViewModel.Text, password.CurrentPasswordViewModel.ErrorText));
+            Assert.False(password.IsSubmitButtonEnabled);
+            Assert.Equal("Anna-2026", run.Server.State.Find("anna").Password);
+
+            run.Do(() => password.CurrentPasswordViewModel.Text = "Anna-2026");
+            run.Tap(password.SubmitCommand);
+            Assert.Same(security, run.Screen<SecuritySettingsViewModel>());
+            Assert.Equal(Labels.PasswordUpdateSuccess, toasts.Last);
+            Assert.Equal("Kaffe-2027", run.Server.State.Find("anna").Password);
+
+            Back(run);
+            run.Tap(Menu().LogOutCommand);
+            run.LogIn("anna", "Anna-2026");
+            Assert.Equal(CommonLabels.IncorrectUsernameOrPasswordError, run.Screen<NordaTia.ViewModels.Login.LoginViewModel>().LoginFormViewModel.UsernameError);
+            run.LogIn("anna", "Kaffe-2027");
+            run.Screen<NordaTia.ViewModels.MySchedule.MyScheduleViewModel>();
         }
     }
 }
