@@ -415,5 +415,61 @@ namespace NordaTia.Tests
             run.LogIn("anna", "Kaffe-2027");
             run.Screen<NordaTia.ViewModels.MySchedule.MyScheduleViewModel>();
         }
+
+        [Fact]
+        public void PhoneIsVerifiedFromTheSideMenuWithTheTextedCodeAfterAWrongOne()
+        {
+            using var run = AppRun.Start();
+            run.EnterServerAddress();
+            run.LogIn();
+            run.Screen<NordaTia.ViewModels.MySchedule.MyScheduleViewModel>();
+            Assert.True(Menu().IsVerificationNecessary);
+            Assert.Equal(Labels.VerifyPhone, Menu().VerifyItemText);
+
+            run.Tap(Menu().VerifyCommand);
+            Assert.Equal((Labels.Verification, Labels.VerificationPhoneRequest), (run.LastAlert.Title, run.LastAlert.Message));
+            var verification = run.Screen<PhoneVerificationViewModel>();
+            Assert.Equal(string.Format(Labels.VerificationCodeSuccessSent, "2065550101"), verification.TopStatusText);
+            var code = run.Server.State.LastSmsCode("anna");
+            Assert.NotNull(code);
+
+            run.Do(() => verification.Code = code == "1234" ? "4321" : "1234");
+            Assert.True(verification.IsBottomButtonEnabled);
+            run.Tap(verification.SaveCommand);
+            Assert.Equal(Labels.InvalidCodeError, verification.Error);
+            Assert.False(verification.IsBottomButtonEnabled);
+            Assert.False(run.Server.State.Find("anna").PhoneVerified);
+
+            run.Do(() => verification.Code = code);
+            run.Tap(verification.SaveCommand);
+            Assert.True(verification.Success);
+            Assert.Equal(string.Format(Labels.PhoneVerified, "2065550101"), verification.TopStatusText);
+            Assert.True(run.Server.State.Find("anna").PhoneVerified);
+
+            run.Tap(verification.SaveCommand);
+            run.Screen<NordaTia.ViewModels.MySchedule.MyScheduleViewModel>();
+            Assert.True(Phone.MainQueue.WaitUntil(() => !Menu().IsVerificationNecessary, TimeSpan.FromSeconds(5)));
+        }
+
+        [Fact]
+        public void EmailVerificationIsRequestedFromTheSideMenuAndTheLinkEndsIt()
+        {
+            using var run = AppRun.Start();
+            var profile = OpenProfile(run, "jonas", "Jonas-2026");
+            var toasts = new ToastWatch();
+            Assert.Equal(Labels.VerifyEmail, Menu().VerifyItemText);
+            var sent = run.Server.State.Find("jonas").EmailSends;
+
+            run.Tap(Menu().VerifyCommand);
+            Assert.Equal(Labels.VerificationEmailRequest, run.LastAlert.Message);
+            Assert.Equal(Labels.VerificationRequested, toasts.Last);
+            Assert.Equal(sent + 1, run.Server.State.Find("jonas").EmailSends);
+
+            run.Server.State.VerifyEmail("jonas");
+            run.Tap(Row(run.Screen<MyProfileViewModel>(), "ProfileContacts").Command);
+            Back(run);
+            run.Screen<MyProfileViewModel>();
+            Assert.True(Phone.MainQueue.WaitUntil(() => !Menu().IsVerificationNecessary, TimeSpan.FromSeconds(5)));
+        }
     }
 }
