@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.IO;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using Autofac;
 using Common.Infrastructure;
 using NordaTia.Infrastructure.DataServices;
@@ -470,6 +471,50 @@ namespace NordaTia.Tests
             Back(run);
             run.Screen<MyProfileViewModel>();
             Assert.True(Phone.MainQueue.WaitUntil(() => !Menu().IsVerificationNecessary, TimeSpan.FromSeconds(5)));
+        }
+
+        [Fact]
+        public void NotificationSettingsWithAnotherDayAndQuietHoursAreSaved()
+        {
+            using var run = AppRun.Start();
+            var profile = OpenProfile(run, "maria", "Maria-2026");
+            var toasts = new ToastWatch();
+            run.Tap(Row(profile, "ProfileNotifications").Command);
+            var notifications = run.Screen<NotificationSettingsViewModel>();
+            Assert.Equal((long)NotificationMethod.App, notifications.PreferredMethodViewModel.SelectedButton);
+            Assert.Equal(new[] { DayOfWeek.Monday, DayOfWeek.Friday }, NotificationSettingsViewModel.NotificationDays);
+            Assert.Equal((false, true), (notifications.DoNotDisturbViewModel.IsToggled, notifications.ReceiveNotificationViewModel.IsToggled));
+            Assert.False(notifications.IsSaveButtonEnabled);
+
+            run.Tap(notifications.NotidficationDaysViewModel.ChangeOptionCommand);
+            var days = run.Screen<SelectDaysViewModel>();
+            run.Tap(days.Items.Single(d => (DayOfWeek)d.Model == DayOfWeek.Wednesday).CheckCommand);
+            run.Tap(days.SaveCommand);
+            Assert.Same(notifications, run.Screen<NotificationSettingsViewModel>());
+            Assert.Equal(new[] { DayOfWeek.Monday, DayOfWeek.Wednesday, DayOfWeek.Friday }, NotificationSettingsViewModel.NotificationDays);
+
+            // quiet hours from 23:00 to 23:00 are no hours at all
+            run.Do(() => notifications.DoNotDisturbViewModel.IsToggled = true);
+            SetTime(run, notifications.FromTimeViewModel, new TimeSpan(23, 0, 0));
+            SetTime(run, notifications.ToTimeViewModel, new TimeSpan(23, 0, 0));
+            Assert.Equal(Labels.InvalidTimeError, notifications.ToTimeViewModel.Error);
+            Assert.False(notifications.IsSaveButtonEnabled);
+            SetTime(run, notifications.ToTimeViewModel, new TimeSpan(6, 30, 0));
+            Assert.True(notifications.IsSaveButtonEnabled);
+            run.Tap(notifications.SaveCommand);
+
+            run.Screen<MyProfileViewModel>();
+            Assert.Equal(Labels.ChangesSaved, toasts.Last);
+            var saved = run.Server.State.Find("maria").Notify;
+            Assert.Equal((true, "23:00", "06:30", "APP"), (saved.DontDisturbEnabled, saved.From, saved.To, saved.PreferredMethod));
+            Assert.Equal(new[] { "MONDAY", "WEDNESDAY", "FRIDAY" }, saved.Days);
+        }
+
+        /// <summary>A time picked on the row's inline picker (the row's changed command ignores a second change within 300 ms).</summary>
+        private static void SetTime(AppRun run, RowTimeViewModel row, TimeSpan time)
+        {
+            Thread.Sleep(350);
+            run.Do(() => row.Time = time);
         }
     }
 }
