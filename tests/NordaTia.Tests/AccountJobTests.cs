@@ -138,6 +138,9 @@ namespace NordaTia.Tests
             run.Screen<NordaTia.ViewModels.AvailableShifts.AvailableShiftsViewModel>();
             run.Tap(menu.FooterLinks[0].Command);
             run.Screen<ChangeLanguageViewModel>();
+            Phone.Sleep();
+            Phone.Resume();
+            run.Screen<ChangeLanguageViewModel>();
 
             run.Relaunch();
 
