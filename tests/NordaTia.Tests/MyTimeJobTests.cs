@@ -21,7 +21,6 @@ using NordaTia.ViewModels.MyTime.TimeOff;
 using NordaTia.ViewModels.MyTime.TimeOffRequest;
 using Xamarin.Forms;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace NordaTia.Tests
 {
@@ -34,10 +33,6 @@ namespace NordaTia.Tests
     public class MyTimeJobTests
     {
         private static readonly DateTime Today = DateTime.Today;
-
-        private readonly ITestOutputHelper _out;
-
-        public MyTimeJobTests(ITestOutputHelper output) => _out = output;
 
         [Fact]
         public void TheCalendarShowsEachMonthsMarkersAndTheTappedDaysDetails()
