@@ -41,7 +41,7 @@ public static partial class Routes
             if (!S.SendAllowed) throw Fail(30, "Sending messages is not allowed");
             var subject = c.Str("subject")?.Trim();
             var text = c.Str("messageText");
-            if (string.IsNullOrEmpty(subject) || string.IsNullOrWhiteSpace(text)) throw Fail(400, "Subject and text are required");
+            if (string.IsNullOrEmpty(subject) && string.IsNullOrWhiteSpace(text)) throw Fail(400, "A subject or a text is required");
             var to = (c.Body["recipients"]?.AsArray() ?? []).Select(r => S.Group(Call.Str(r, "type"), Call.Long(r, "recipientGroupId") ?? 0)).ToList();
             if (to.Count == 0) throw Fail(400, "No recipients");
             var t = new MsgThread

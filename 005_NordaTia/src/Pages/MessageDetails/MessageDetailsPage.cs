@@ -77,7 +77,7 @@ namespace NordaTia.Pages.MessageDetails
             }
         }
 
-        public static readonly BindableProperty MessagesProperty = BindingHelper.Create<HeaderView, IEnumerable<MessageDetailsModel>>(
+        public static readonly BindableProperty MessagesProperty = BindingHelper.Create<MessageDetailsPage, IEnumerable<MessageDetailsModel>>(
             nameof(Messages));
 
         public IEnumerable<MessageDetailsModel> Messages

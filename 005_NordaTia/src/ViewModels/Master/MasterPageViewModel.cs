@@ -202,7 +202,7 @@ namespace NordaTia.ViewModels.Master
 
         private void UnsubscribeMessageCenter()
         {
-            MessagingCenter.Unsubscribe<SideMenuService>(this, "SideMenuUpdateKey");
+            MessagingCenter.Unsubscribe<SideMenuService, Models.SideMenuInfoModel>(this, "SideMenuUpdateKey");
             MessagingCenter.Unsubscribe<ProfileService>(this, "AvatarUpdateKey");
         }
 
