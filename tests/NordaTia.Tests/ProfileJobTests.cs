@@ -516,5 +516,44 @@ namespace NordaTia.Tests
             Thread.Sleep(350);
             run.Do(() => row.Time = time);
         }
+
+        [Theory]
+        [InlineData("country")]
+        [InlineData("email")]
+        [InlineData("phone")]
+        public void ARelaunchRebuildsThePageInFront(string page)
+        {
+            using var run = AppRun.Start();
+            var jonas = run.Server.State.Find("jonas");
+            if (page == "email")
+                jonas.Email = null;
+            else
+                jonas.Phone = null;
+            var profile = OpenProfile(run, "jonas", "Jonas-2026");
+            if (page == "country")
+            {
+                run.Tap(Row(profile, "ProfileContacts").Command);
+                run.Tap(run.Screen<ContactInformationViewModel>().PhoneInputModel.ChangeCountryCommand);
+                run.Screen<CountrySelectionViewModel>();
+            }
+            else
+            {
+                run.Tap(Row(profile, "ProfileNotifications").Command);
+                var method = page == "email" ? NotificationMethod.Email : NotificationMethod.Text;
+                run.Tap(run.Screen<NotificationSettingsViewModel>().PreferredMethodViewModel.ChangedCommand, (long)method);
+            }
+            var before = run.Page.GetType();
+
+            run.Relaunch();
+
+            Assert.True(Phone.MainQueue.WaitUntil(() => Phone.Screen.CurrentPage?.GetType() == before, TimeSpan.FromSeconds(20)), $"saw {run.Page.GetType().Name}");
+            if (run.Page.BindingContext is CountrySelectionViewModel countries)
+                Assert.Equal("United States", countries.SelectedItem?.Name);
+            if (run.Page.BindingContext is PhoneViewModel phone)
+                Assert.Equal(LoginMethod.Unknown, phone.ExpectedLoginMethod);
+            if (run.Page.BindingContext is EmailViewModel email)
+                Assert.False(email.IsNeedChangeLoginMethod);
+            Assert.Empty(Phone.MainQueue.Errors);
+        }
     }
 }

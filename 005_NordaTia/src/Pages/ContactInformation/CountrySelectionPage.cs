@@ -37,6 +37,14 @@ namespace NordaTia.Pages.ContactInformation
 
         #region Ctor
 
+        /// <summary>
+        /// For restore, where RestoreState supplies the selected country.
+        /// </summary>
+        public CountrySelectionPage()
+            : base(true)
+        {
+        }
+
         public CountrySelectionPage(string selectedCountryName)
             : base(true)
         {

@@ -25,6 +25,14 @@ namespace NordaTia.Pages.SecuritySettings
         private ExtendedButton _doneButton;
 
         /// <summary>
+        /// For restore (Activator needs a constructor without parameters); RestoreState supplies
+        /// the data.
+        /// </summary>
+        public EmailPage() : this(false)
+        {
+        }
+
+        /// <summary>
         /// The flag is set in the constructor so it is known before the first PopulateData.
         /// </summary>
         public EmailPage(bool isNeedChangeLoginMethod = false) : base(true, false, false, true, false)

@@ -41,6 +41,14 @@ namespace NordaTia.Pages.SecuritySettings
         private static readonly BindableProperty IsConfirmationVisibleProperty = BindingHelper.Create<RowPhoneInputView, bool>(nameof(IsConfirmationVisible), false);
 
         /// <summary>
+        /// For restore (Activator needs a constructor without parameters); RestoreState supplies
+        /// the expected login method.
+        /// </summary>
+        public PhonePage() : this(true)
+        {
+        }
+
+        /// <summary>
         /// The flags go to the view model before the page appears, so PopulateData and validation
         /// see them.
         /// </summary>
