@@ -555,5 +555,96 @@ namespace NordaTia.Tests
                 Assert.False(email.IsNeedChangeLoginMethod);
             Assert.Empty(Phone.MainQueue.Errors);
         }
+
+        [Fact]
+        public void EmailLoginWithoutAnAddressAsksForOneOnTheEmailPage()
+        {
+            using var run = AppRun.Start();
+            run.Server.State.Find("anna").Email = null;
+            var profile = OpenProfile(run);
+            run.Tap(Row(profile, "ProfileSecurity").Command);
+            var security = run.Screen<SecuritySettingsViewModel>();
+            run.Tap(security.LoginMethodViewModel.ChangeOptionCommand);
+            var method = run.Screen<LoginMethodViewModel>();
+            Assert.True(method.Methods[0].IsNeedFillValue);
+            run.Do(() => method.SelectMethod(method.Methods[0]));
+            var email = run.Screen<EmailViewModel>();
+
+            run.Do(() =>
+            {
+                email.EmailInputModel.Text = "anna.berg.nordatia.com";
+                email.EmailConfirmationInputModel.Text = "anna@berg.com";
+            });
+            run.Tap(email.SaveCommand);
+            Assert.Equal((Labels.EmailInvalid, Labels.EmailsDontMatch), (email.EmailInputModel.ErrorText, email.EmailConfirmationInputModel.ErrorText));
+
+            // maria's address is hers
+            run.Do(() =>
+            {
+                email.EmailInputModel.Text = "maria.holm@nordatia.com";
+                email.EmailConfirmationInputModel.Text = "maria.holm@nordatia.com";
+            });
+            run.Server.State.Find("maria").Email = "maria.holm@nordatia.com";
+            run.Tap(email.SaveCommand);
+            Assert.Equal(Labels.EmailAlreadyInUse, email.EmailInputModel.ErrorText);
+            Assert.False(email.IsSaveEnabled);
+
+            run.Do(() =>
+            {
+                email.EmailInputModel.Text = "anna@berg.com";
+                email.EmailConfirmationInputModel.Text = "anna@berg.com";
+                email.EmailConfirmationInputModel.Validate();
+            });
+            Assert.True(email.IsSaveEnabled);
+            run.Tap(email.SaveCommand);
+
+            // past the login-method page, back on security settings
+            Assert.Same(security, run.Screen<SecuritySettingsViewModel>());
+            Assert.Equal(LoginMethod.Email, security.LoginMethod);
+            Assert.Equal(("anna@berg.com", false), (run.Server.State.Find("anna").Email, run.Server.State.Find("anna").EmailVerified));
+            Assert.Empty(Phone.MainQueue.Errors);
+        }
+
+        [Fact]
+        public void PhoneLoginWithoutANumberAsksForOneOnThePhonePage()
+        {
+            using var run = AppRun.Start();
+            run.Server.State.Find("anna").Phone = null;
+            var profile = OpenProfile(run);
+            var toasts = new ToastWatch();
+            run.Tap(Row(profile, "ProfileSecurity").Command);
+            var security = run.Screen<SecuritySettingsViewModel>();
+            run.Tap(security.LoginMethodViewModel.ChangeOptionCommand);
+            var method = run.Screen<LoginMethodViewModel>();
+            Assert.True(method.Methods[1].IsNeedFillValue);
+            run.Do(() => method.SelectMethod(method.Methods[1]));
+            var phone = run.Screen<PhoneViewModel>();
+
+            // maria's number (46701234567) in the US template
+            run.Do(() =>
+            {
+                phone.PhoneInputModel.Phone = "+4 (670) 123-4567";
+                phone.PhoneConfirmationInputModel.Phone = "+4 (670) 123-4567";
+            });
+            run.Tap(phone.SaveCommand);
+            Assert.Equal(Labels.PhoneNumberInUseError, phone.PhoneInputModel.PhoneInputViewModel.ErrorText);
+            Assert.False(phone.IsSaveEnabled);
+
+            run.Do(() =>
+            {
+                phone.PhoneInputModel.Phone = "+1 (206) 555-0142";
+                phone.PhoneConfirmationInputModel.Phone = "+1 (206) 555-0142";
+                phone.PhoneInputModel.PhoneInputViewModel.Validate();
+            });
+            Assert.True(phone.IsSaveEnabled);
+            run.Tap(phone.SaveCommand);
+
+            // past the login-method page, back on security settings, which asks to verify the number
+            Assert.Same(security, run.Screen<SecuritySettingsViewModel>());
+            Assert.Equal(LoginMethod.Phone, security.LoginMethod);
+            Assert.Equal(Labels.VerifyNewPhone, toasts.Last);
+            Assert.Equal("+1 (206) 555-0142", run.Server.State.Find("anna").Phone);
+            Assert.Empty(Phone.MainQueue.Errors);
+        }
     }
 }

@@ -169,7 +169,7 @@ namespace NordaTia.ViewModels.SecuritySettings
 
                     base.Back();
                 }
-                else if (result.Error.Message == Labels.PhoneNumberInUseError)
+                else if (result.Error.ServerErrorCode == 23)
                 {
                     PhoneInputModel.PhoneInputViewModel.ErrorText = Labels.PhoneNumberInUseError;
                     IsSaveDisabledAfterFail = true;
