@@ -100,6 +100,8 @@ namespace NordaTia.Tests
             Assert.True(header.IsGroupVisible);
             Assert.Equal("All employees", header.Group);
             Assert.Equal(new[] { "Anna Berg", "Jonas Lind", "Maria Holm" }, header.GroupRecipients.Spans.Select(s => s.Text).Where(t => t != ", "));
+            run.Tap(header.ShowGroupCommand, group.Id);
+            Assert.False(header.IsGroupVisible);
             Assert.True(details.IsReplyMessageEnabled);
             Assert.True(Phone.MainQueue.WaitUntil(() => !ServerThread(run, "Holiday schedule").UnreadBy.Contains(Anna), TimeSpan.FromSeconds(5)));
 
@@ -114,6 +116,17 @@ namespace NordaTia.Tests
             Assert.Equal(new[] { "Anna Berg", "Erik Sand" }, details.Messages.Select(m => m.SenderName));
             Assert.False(details.HeaderViewModel.IsRecipientsVisible);
             Assert.True(Phone.MainQueue.WaitUntil(() => !ServerThread(run, "Swap question").UnreadBy.Contains(Anna), TimeSpan.FromSeconds(5)));
+
+            // The same thread from the sent list: no reply box, no read marks.
+            run.Tap(details.BackCommand);
+            list = run.Screen<MessageCenterViewModel>();
+            run.Do(() => list.IsInboxSelected = false);
+            run.Tap(list.Items.OfType<SentMessageItemViewModel>().Single().TapCommand);
+            details = run.Screen<MessageDetailsViewModel>();
+            Assert.False(details.IsFromInbox);
+            Assert.Equal(new[] { "Can I swap shifts with someone next week?", "Yes, use the Swap button on the shift." }, details.Messages.Select(m => m.MessageText));
+            Assert.False(details.IsReplyMessageEnabled);
+            Assert.All(details.Messages, m => Assert.False(m.IsRead));
         }
 
         [Fact]
@@ -175,6 +188,14 @@ namespace NordaTia.Tests
             Assert.Equal(Labels.SentToArchiveMessage, toasts.Last);
             Assert.Equal(new[] { "Barista training", "Swap question" }, Subjects(list));
             Assert.Contains(Anna, ServerThread(run, "Holiday schedule").InboxArchived);
+
+            // The only sent message archived: the sent list is empty and says so.
+            run.Do(() => list.IsInboxSelected = false);
+            action = Assert.Single(list.Items.OfType<SentMessageItemViewModel>().Single().RightActions);
+            run.Tap(action.Command, action.CommandParameter);
+            Assert.True(Phone.MainQueue.WaitUntil(() => list.IsNoMessagesVisible, TimeSpan.FromSeconds(5)));
+            Assert.Empty(list.Items);
+            Assert.True(ServerThread(run, "Swap question").SentArchived);
         }
 
         [Fact]
