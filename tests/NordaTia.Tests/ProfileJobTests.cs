@@ -1,14 +1,15 @@
 using System;
 using System.Collections.Concurrent;
-using System.IO;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using Autofac;
 using Common.Infrastructure;
-using NordaTia.Infrastructure.DataServices;
 using Common.UI.CustomControls;
+using NordaTia.Infrastructure.DataServices;
 using NordaTia.Models.Enums;
+using NordaTia.Resources.Multilingual;
 using NordaTia.StandIns;
 using NordaTia.ViewModels.ChangePassword;
 using NordaTia.ViewModels.ContactInformation;
@@ -17,10 +18,9 @@ using NordaTia.ViewModels.ManageAddress;
 using NordaTia.ViewModels.Master;
 using NordaTia.ViewModels.MyProfile;
 using NordaTia.ViewModels.NotificationSettings;
-using NordaTia.ViewModels.SecuritySettings;
-using NordaTia.Resources.Multilingual;
 using NordaTia.ViewModels.PhoneVerification;
 using NordaTia.ViewModels.ProfilePicture;
+using NordaTia.ViewModels.SecuritySettings;
 using SkiaSharp;
 using Xamarin.Forms;
 using Xunit;
@@ -81,7 +81,7 @@ namespace NordaTia.Tests
             using var run = AppRun.Start();
             var profile = OpenProfile(run);
 
-            Assert.Equal("Anna", profile.FirstName);
+            Assert.Equal(("Anna", "Berg"), (profile.FirstName, profile.LastName));
             run.Tap(Row(profile, "ProfileNotifications").Command);
             run.Screen<NotificationSettingsViewModel>();
             Back(run);
@@ -266,7 +266,7 @@ namespace NordaTia.Tests
                 using var run = AppRun.Start();
                 var profile = OpenProfile(run);
                 var toasts = new ToastWatch();
-                Assert.False(run.Server.State.Find("anna").Avatar != null);
+                Assert.Null(run.Server.State.Find("anna").Avatar);
 
                 Phone.Screen.Replies.Enqueue(CommonLabels.MediaPickerLibraryMenuItem);
                 run.Tap(profile.ChangePhotoCommand);
@@ -578,7 +578,7 @@ namespace NordaTia.Tests
             run.Tap(email.SaveCommand);
             Assert.Equal((Labels.EmailInvalid, Labels.EmailsDontMatch), (email.EmailInputModel.ErrorText, email.EmailConfirmationInputModel.ErrorText));
 
-            // maria's address is hers
+            // maria's address (one the page's check accepts) is hers
             run.Do(() =>
             {
                 email.EmailInputModel.Text = "maria.holm@nordatia.com";
