@@ -345,6 +345,55 @@ namespace NordaTia.Tests
             Assert.Null(message.Subject);
         }
 
+        [Fact]
+        public async System.Threading.Tasks.Task ADownloadThatFailedOrWasStoppedIsRunAgainOnTheNextCall()
+        {
+            var downloader = new CountingDownloader();
+            var seen = new List<object>();
+            downloader.OnDataDownloaded += (sender, args) =>
+            {
+                seen.Add(args.Data);
+                return System.Threading.Tasks.Task.CompletedTask;
+            };
+
+            downloader.FailNext = true;
+            await Assert.ThrowsAnyAsync<Exception>(downloader.RunDataDownload);
+            await downloader.RunDataDownload();
+            Assert.Equal(new object[] { 2 }, seen);
+
+            // Stopped: a call meanwhile is cancelled; once started again the next call downloads.
+            downloader.Start();
+            Assert.True(SpinWait.SpinUntil(() => seen.Count == 2, TimeSpan.FromSeconds(5)));
+            downloader.Stop();
+            await Assert.ThrowsAnyAsync<OperationCanceledException>(downloader.RunDataDownload);
+            downloader.Start();
+            Assert.True(SpinWait.SpinUntil(() => seen.Count == 3, TimeSpan.FromSeconds(5)));
+            downloader.Stop();
+            Assert.Equal(new object[] { 2, 3, 4 }, seen);
+        }
+
+        private sealed class CountingDownloader : DataDownloader
+        {
+            private int _calls;
+
+            public CountingDownloader() : base(60)
+            {
+            }
+
+            public bool FailNext { get; set; }
+
+            protected override System.Threading.Tasks.Task<object> DataDownload()
+            {
+                _calls++;
+                if (FailNext)
+                {
+                    FailNext = false;
+                    throw new InvalidOperationException("no network");
+                }
+                return System.Threading.Tasks.Task.FromResult<object>(_calls);
+            }
+        }
+
         private static AppRun SignedIn()
         {
             var run = AppRun.Start();
