@@ -4,12 +4,17 @@
 // screen and the touch (stubs/Device/ConsoleUser.cs).
 using System;
 using System.IO;
+using System.Linq;
+using Autofac;
 using Common;
 using Common.Api.Concreate;
 using Common.Api.Interfaces;
+using Common.Infrastructure;
 using Common.Infrastructure.Interfaces;
 using Common.Services;
+using NordaTia.Infrastructure.PushNotification;
 using NordaTia.StandIns;
+using Plugin.FirebasePushNotification;
 using Xamarin.Forms;
 
 // NORDATIA_HOME, else ~/.nordatia; set for the stand-ins (Stubs.StubFolder) to read the same folder.
@@ -22,6 +27,9 @@ BaseApp.LocalDirectory = home;
 Phone.Install();
 DependencyService.Register<IWebWorkerService, WebWorkerService>();
 DependencyService.Register<IFileManagerService, FileManagerService>();
+// A tapped push notification: its data, as text, to the app's PushNotificationManager.
+CrossFirebasePushNotification.Current.OnNotificationOpened += async (sender, e) =>
+	await IoC.Container.Resolve<PushNotificationManager>().ProcessAsync(e.Data.ToDictionary(x => x.Key, x => x.Value?.ToString())).ConfigureAwait(true);
 
 ConsoleUser.Start();
 Console.CancelKeyPress += (sender, e) =>

@@ -1,15 +1,20 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using System.Windows.Input;
+using Autofac;
 using Common;
 using Common.Api.Abstract;
 using Common.Api.Concreate;
 using Common.Api.Interfaces;
+using Common.Infrastructure;
 using Common.Infrastructure.Interfaces;
 using Common.Services;
+using NordaTia.Infrastructure.PushNotification;
 using NordaTia.Server;
 using NordaTia.StandIns;
+using Plugin.FirebasePushNotification;
 using Xamarin.Forms;
 using Xunit;
 
@@ -69,6 +74,8 @@ namespace NordaTia.Tests
             typeof(Plugin.FirebasePushNotification.FirebasePushNotificationStandIn)
                 .GetField("OnTokenRefresh", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
                 .SetValue(Plugin.FirebasePushNotification.CrossFirebasePushNotification.Current, null);
+            CrossFirebasePushNotification.Current.OnNotificationOpened -= OpenNotification;
+            CrossFirebasePushNotification.Current.OnNotificationOpened += OpenNotification;
             Phone.Start(() => new App());
             Settle();
         }
@@ -84,6 +91,10 @@ namespace NordaTia.Tests
             BaseApiService.Cookies = new System.Net.CookieCollection();
             Launch();
         }
+
+        /// <summary>The host's handler of a tapped push notification (host/Program.cs).</summary>
+        private static async void OpenNotification(object sender, FirebasePushNotificationResponseEventArgs e) =>
+            await IoC.Container.Resolve<PushNotificationManager>().ProcessAsync(e.Data.ToDictionary(x => x.Key, x => x.Value?.ToString())).ConfigureAwait(true);
 
         /// <summary>The page in front, once its view model is of type T.</summary>
         public T Screen<T>() where T : class

@@ -58,7 +58,7 @@ namespace Common.Infrastructure.PushNotification
             {
                 // Routes are ordered by descending PageIndex. The highest index becomes the root
                 // page and the rest are restored on top of it.
-                var navigationArgument = typeof(TType).GetCustomAttributesOfField<NavigationPageAttribute>(type.ToString()).OrderByDescending(x => x.PageIndex);
+                var navigationArgument = typeof(TType).GetCustomAttributesOfField<NavigationPageAttribute>(type.ToString())?.OrderByDescending(x => x.PageIndex);
                 if (navigationArgument != null)
                 {
                     var navigationRoutes = navigationArgument.ToArray();
