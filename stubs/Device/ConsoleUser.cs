@@ -7,6 +7,7 @@
 //   enter N         the keyboard's return key on field N
 //   back            the back key
 //   sleep, resume   the app to the background and back (home key, then the app's icon)
+//   push TYPE K=V   tap a push notification with this data (e.g. push NEW_MESSAGE MESSAGE_ID=90016)
 //   quit            stop the app
 using System;
 using System.Collections;
@@ -24,7 +25,7 @@ namespace NordaTia.StandIns
 		private static readonly List<Action> Inputs = new List<Action>();
 		private static readonly List<InputView> Fields = new List<InputView>();
 		private static int _shownVersion;
-		private const string Commands = "[phone] commands: look, tap N, type N text, enter N, back, sleep, resume, quit";
+		private const string Commands = "[phone] commands: look, tap N, type N text, enter N, back, sleep, resume, push TYPE KEY=value..., quit";
 
 		/// <summary>Prints the page in front whenever it changes, and reads commands from the console.</summary>
 		public static void Start()
@@ -85,6 +86,11 @@ namespace NordaTia.StandIns
 							break;
 						case "resume":
 							Phone.Resume();
+							break;
+						case "push":
+							var data = line.Split(' ', StringSplitOptions.RemoveEmptyEntries).Skip(1).Select((pair, i) => i == 0 ? "TYPE=" + pair : pair)
+								.Select(pair => pair.Split('=', 2)).ToDictionary(pair => pair[0], pair => (object)(pair.Length > 1 ? pair[1] : string.Empty));
+							Phone.MainQueue.Invoke(() => ((Plugin.FirebasePushNotification.FirebasePushNotificationStandIn)Plugin.FirebasePushNotification.CrossFirebasePushNotification.Current).OpenNotification(data));
 							break;
 						case "quit":
 							Phone.MainQueue.Stop();
