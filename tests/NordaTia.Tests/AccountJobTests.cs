@@ -132,7 +132,7 @@ namespace NordaTia.Tests
         [Fact]
         public void ARelaunchOpensTheSavedPageWithoutANewLogin()
         {
-            using var run = LoggedIn();
+            using var run = AppRun.LoggedIn();
             var menu = Menu();
             run.Tap(menu.Options[2].Command, menu.Options[2]);
             run.Screen<NordaTia.ViewModels.AvailableShifts.AvailableShiftsViewModel>();
@@ -154,7 +154,7 @@ namespace NordaTia.Tests
         [Fact]
         public void ThePushPromptShowsOnceAndATokenRefreshReachesTheServer()
         {
-            using var run = LoggedIn();
+            using var run = AppRun.LoggedIn();
 
             ((FirebasePushNotificationStandIn)CrossFirebasePushNotification.Current).RefreshToken("token-2");
 
@@ -170,7 +170,7 @@ namespace NordaTia.Tests
         [Fact]
         public void TheSideMenuShowsTheServersCountsAndOpensEachItem()
         {
-            using var run = LoggedIn();
+            using var run = AppRun.LoggedIn();
             var menu = Menu();
             var answer = SideMenu(run);
             var bubbles = menu.Options.OfType<Common.UI.ViewModels.Master.OptionWithBubbleCellViewModel>().Select(item => item.Count).ToArray();
@@ -203,7 +203,7 @@ namespace NordaTia.Tests
         [Fact]
         public void ChangeLanguageStoresTheLanguageAndRebuildsTheOpenPages()
         {
-            using var run = LoggedIn();
+            using var run = AppRun.LoggedIn();
             var shell = Shell();
 
             run.Tap(Menu().FooterLinks[0].Command);
@@ -253,7 +253,7 @@ namespace NordaTia.Tests
         [Fact]
         public void MaintenanceWhileSignedInShowsItsPageUntilTryAgainFindsTheServerBack()
         {
-            using var run = LoggedIn();
+            using var run = AppRun.LoggedIn();
             run.Server.State.SetMaintenance(true);
 
             var menu = Menu();
@@ -271,7 +271,7 @@ namespace NordaTia.Tests
         [Fact]
         public void UnsubscribingWhileSignedInShowsTheSubscriptionPage()
         {
-            using var run = LoggedIn();
+            using var run = AppRun.LoggedIn();
             run.Server.State.SetMobileSubscription(false);
 
             var menu = Menu();
@@ -285,7 +285,7 @@ namespace NordaTia.Tests
         [Fact]
         public void BackPopsAndLaterNavigationStillWorks()
         {
-            using var run = LoggedIn();
+            using var run = AppRun.LoggedIn();
 
             run.Tap(Menu().FooterLinks[0].Command);
             run.Tap(run.Screen<ChangeLanguageViewModel>().BackCommand);
@@ -304,15 +304,6 @@ namespace NordaTia.Tests
         }
 
         private static ISettingsService Settings => IoC.Container.Resolve<ISettingsService>();
-
-        private static AppRun LoggedIn()
-        {
-            var run = AppRun.Start();
-            run.EnterServerAddress();
-            run.LogIn();
-            run.Screen<MyScheduleViewModel>();
-            return run;
-        }
 
         /// <summary>The server's side-menu answer for the app's session.</summary>
         private static Newtonsoft.Json.Linq.JObject SideMenu(AppRun run)

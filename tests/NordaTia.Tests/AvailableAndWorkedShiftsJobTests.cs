@@ -27,7 +27,7 @@ namespace NordaTia.Tests
         [Fact]
         public void AvailableShiftsListPicksUpCancelsAndDeniesEachWithItsToastAndReload()
         {
-            using var run = SignedIn();
+            using var run = AppRun.LoggedIn();
             var list = Menu<AvailableShiftsViewModel>(run, "MenuItem_AvailableShifts");
             var toasts = new ToastWatch(run.Page);
             Week(run, list.DateRangeViewModel, DayOf(run, Open));
@@ -65,7 +65,7 @@ namespace NordaTia.Tests
         [Fact]
         public void CancelOnTheConfirmationPicksUpAndDeniesNothing()
         {
-            using var run = SignedIn();
+            using var run = AppRun.LoggedIn();
             var list = Menu<AvailableShiftsViewModel>(run, "MenuItem_AvailableShifts");
             var toasts = new ToastWatch(run.Page);
 
@@ -90,7 +90,7 @@ namespace NordaTia.Tests
         [InlineData(Swap, "Deny")]
         public void AnActionOnARequestThatIsGoneShowsScheduleChangedAndReloads(long id, string action)
         {
-            using var run = SignedIn();
+            using var run = AppRun.LoggedIn();
             if (action == "Cancel")
                 lock (run.Server.State.Sync) Request(run, id).Requesters.Add(1001);
             var list = Menu<AvailableShiftsViewModel>(run, "MenuItem_AvailableShifts");
@@ -115,7 +115,7 @@ namespace NordaTia.Tests
         [Fact]
         public void AvailableShiftDetailsShowTheRequestAndItsButtonsActAndReturnToTheList()
         {
-            using var run = SignedIn();
+            using var run = AppRun.LoggedIn();
             var list = Menu<AvailableShiftsViewModel>(run, "MenuItem_AvailableShifts");
             var toasts = new ToastWatch(run.Page);
 
@@ -166,7 +166,7 @@ namespace NordaTia.Tests
         [Fact]
         public void APickUpFromDetailsOfARequestThatIsGoneAlertsAndClosesTheDetails()
         {
-            using var run = SignedIn();
+            using var run = AppRun.LoggedIn();
             var list = Menu<AvailableShiftsViewModel>(run, "MenuItem_AvailableShifts");
             var details = Details(run, list, Open);
             lock (run.Server.State.Sync) run.Server.State.Requests.Remove(Open);
@@ -181,7 +181,7 @@ namespace NordaTia.Tests
         [Fact]
         public void MyShiftsWorkedShowsTheWeekReviewsADayAndStopsAtThisWeek()
         {
-            using var run = SignedIn();
+            using var run = AppRun.LoggedIn();
             var menu = MenuOf(run);
             Assert.Equal(1, Badge(menu, "MenuItem_MyShiftsWorked"));
             var week = Menu<MyShiftsWorkedViewModel>(run, "MenuItem_MyShiftsWorked");
@@ -256,7 +256,7 @@ namespace NordaTia.Tests
         [Fact]
         public void WorkedShiftDetailsShowSingleOrOriginalAndAdjustedValues()
         {
-            using var run = SignedIn();
+            using var run = AppRun.LoggedIn();
             var (week, adjusted) = WorkedWeek(run);
             var cells = week.Items.OfType<WorkedShiftCellViewModel>().ToList();
 
@@ -287,7 +287,7 @@ namespace NordaTia.Tests
         [Fact]
         public void FeedbackWithTheEmotionFacesIsChosenClearedSentOrLeftWithBack()
         {
-            using var run = SignedIn();
+            using var run = AppRun.LoggedIn();
             var (week, adjusted) = WorkedWeek(run);
             run.Tap(week.Items.OfType<WorkedShiftCellViewModel>().Single(c => c.IsAdjusted).TapCommand);
             var details = run.Screen<WorkedShiftDetailsViewModel>();
@@ -347,15 +347,6 @@ namespace NordaTia.Tests
             var adjusted = Worked(run, 1001).First(w => w.AdjIn != null);
             Week(run, week.DateRangeViewModel, adjusted.Date);
             return (week, adjusted);
-        }
-
-        private static AppRun SignedIn()
-        {
-            var run = AppRun.Start();
-            run.EnterServerAddress();
-            run.LogIn();
-            run.Screen<NordaTia.ViewModels.MySchedule.MyScheduleViewModel>();
-            return run;
         }
 
         private static MasterPageViewModel MenuOf(AppRun run) =>
@@ -451,17 +442,7 @@ namespace NordaTia.Tests
         /// <summary>The texts of the page's labels that are shown (their own visibility and their parents').</summary>
         private static List<string> Texts(Page page)
         {
-            return Phone.MainQueue.Invoke(() => Shown(page).OfType<Label>().Select(l => l.Text).Where(t => !string.IsNullOrEmpty(t)).ToList());
-        }
-
-        private static IEnumerable<Element> Shown(Element element)
-        {
-            if (element is VisualElement v && !v.IsVisible)
-                yield break;
-            yield return element;
-            foreach (var child in ((IElementController)element).LogicalChildren)
-            foreach (var e in Shown(child))
-                yield return e;
+            return Phone.MainQueue.Invoke(() => AppRun.Shown(page).OfType<Label>().Select(l => l.Text).Where(t => !string.IsNullOrEmpty(t)).ToList());
         }
 
         /// <summary>
@@ -477,7 +458,7 @@ namespace NordaTia.Tests
                 Phone.MainQueue.Invoke(() => page.DescendantAdded += (sender, e) =>
                 {
                     if (e.Element is ToastView toast)
-                        _seen.Enqueue(string.Join("|", Shown(toast).OfType<Label>().Select(l => l.Text)));
+                        _seen.Enqueue(string.Join("|", AppRun.Shown(toast).OfType<Label>().Select(l => l.Text)));
                 });
             }
 

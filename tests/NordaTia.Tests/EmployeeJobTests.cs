@@ -41,14 +41,10 @@ namespace NordaTia.Tests
         }
 
         /// <summary>The labels on the page that the user sees (visible up to the page).</summary>
-        private static string[] ShownTexts(Element root) => Phone.MainQueue.Invoke(() => Shown(root)
+        private static string[] ShownTexts(Element root) => Phone.MainQueue.Invoke(() => AppRun.Shown(root)
             .OfType<Label>().Select(l => l.FormattedText?.ToString() ?? l.Text).Where(t => !string.IsNullOrEmpty(t)).ToArray());
 
-        private static IEnumerable<Element> Shown(Element e) =>
-            e is VisualElement v && !v.IsVisible ? Enumerable.Empty<Element>()
-            : new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(Shown));
-
-        private static Image[] Images(Element root) => Phone.MainQueue.Invoke(() => Shown(root).OfType<Image>().ToArray());
+        private static Image[] Images(Element root) => Phone.MainQueue.Invoke(() => AppRun.Shown(root).OfType<Image>().ToArray());
 
         private static string[] Names(EmployeeListViewModel list) => list.FilteredEmployeeItems.Select(i => i.Name).ToArray();
 

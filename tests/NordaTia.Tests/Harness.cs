@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -59,6 +60,27 @@ namespace NordaTia.Tests
             var run = new AppRun(server, Path.Combine(Path.GetTempPath(), "nordatia-test-" + Guid.NewGuid().ToString("N")));
             run.Launch();
             return run;
+        }
+
+        /// <summary>A new app whose user entered the server address and logged in as anna.</summary>
+        public static AppRun LoggedIn()
+        {
+            var run = Start();
+            run.EnterServerAddress();
+            run.LogIn();
+            run.Screen<NordaTia.ViewModels.MySchedule.MyScheduleViewModel>();
+            return run;
+        }
+
+        /// <summary>The element and its descendants that are shown (their own visibility and their parents').</summary>
+        public static IEnumerable<Element> Shown(Element element)
+        {
+            if (element is VisualElement v && !v.IsVisible)
+                yield break;
+            yield return element;
+            foreach (var child in ((IElementController)element).LogicalChildren)
+            foreach (var e in Shown(child))
+                yield return e;
         }
 
         /// <summary>What host/Program.cs does before and at the start.</summary>

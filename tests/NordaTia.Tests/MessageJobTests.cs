@@ -28,7 +28,7 @@ namespace NordaTia.Tests
         [Fact]
         public void InboxAndSentListsLoadFromTheSideMenuSurviveATabSwitchDuringTheDownloadAndRefreshInTheBackground()
         {
-            using var run = SignedIn();
+            using var run = AppRun.LoggedIn();
 
             // The user taps Sent before the inbox has come.
             MessageCenterViewModel list;
@@ -65,7 +65,7 @@ namespace NordaTia.Tests
         [Fact]
         public void TheSentTabFallsBackToTheInboxOnceSendingIsNoLongerAllowed()
         {
-            using var run = SignedIn();
+            using var run = AppRun.LoggedIn();
             var list = OpenMessageCenter(run);
             run.Do(() => list.IsInboxSelected = false);
             Assert.Single(list.Items);
@@ -82,7 +82,7 @@ namespace NordaTia.Tests
         [Fact]
         public void TappingAThreadShowsItsMessagesAndRecipientsAndMarksItRead()
         {
-            using var run = SignedIn();
+            using var run = AppRun.LoggedIn();
             var list = OpenMessageCenter(run);
 
             var details = OpenThread(run, list, "Holiday schedule");
@@ -132,7 +132,7 @@ namespace NordaTia.Tests
         [Fact]
         public void AReplyIsSentAndJoinsTheThreadAndAnEmptyOrUnsentReplyIsNotSent()
         {
-            using var run = SignedIn();
+            using var run = AppRun.LoggedIn();
             var list = OpenMessageCenter(run);
             var details = OpenThread(run, list, "Barista training");
             Assert.Equal(2, details.Messages.Count());
@@ -167,7 +167,7 @@ namespace NordaTia.Tests
         [Fact]
         public void ArchivingFromTheSwipeOrTheDetailsRemovesTheRowWithTheToast()
         {
-            using var run = SignedIn();
+            using var run = AppRun.LoggedIn();
             var list = OpenMessageCenter(run);
             var toasts = new ToastWatch(run.Page);
 
@@ -201,7 +201,7 @@ namespace NordaTia.Tests
         [Fact]
         public void ANewMessageGoesToItsRecipientAndTheSentListWithTheToast()
         {
-            using var run = SignedIn();
+            using var run = AppRun.LoggedIn();
             var list = OpenMessageCenter(run);
             var toasts = new ToastWatch(run.Page);
 
@@ -244,7 +244,7 @@ namespace NordaTia.Tests
         [Fact]
         public void WhenSendingIsNotAllowedTheNewMessageButtonAlertsAndTheListHidesIt()
         {
-            using var run = SignedIn();
+            using var run = AppRun.LoggedIn();
             var list = OpenMessageCenter(run);
             Assert.True(list.IsSentEnabled);
 
@@ -262,7 +262,7 @@ namespace NordaTia.Tests
         [InlineData(null, "Only a text")]
         public void EitherASubjectOrATextIsEnoughToSend(string subject, string text)
         {
-            using var run = SignedIn();
+            using var run = AppRun.LoggedIn();
             var list = OpenMessageCenter(run);
             run.Tap(list.NewMessageCommand);
             var message = run.Screen<NewMessageViewModel>();
@@ -288,7 +288,7 @@ namespace NordaTia.Tests
         [InlineData("Swap", false, "Sending messages is not allowed")]
         public void AMessageTheServerRefusesShowsTheReasonAndClosesWithoutTheToast(string subject, bool sendAllowed, string reason)
         {
-            using var run = SignedIn();
+            using var run = AppRun.LoggedIn();
             var list = OpenMessageCenter(run);
             var toasts = new ToastWatch(run.Page);
             run.Tap(list.NewMessageCommand);
@@ -310,7 +310,7 @@ namespace NordaTia.Tests
         [Fact]
         public void AnUnsentNewMessageAsksBeforeItIsDroppedAndComesBackAfterTheAppIsRestarted()
         {
-            using var run = SignedIn();
+            using var run = AppRun.LoggedIn();
             var list = OpenMessageCenter(run);
             run.Tap(list.NewMessageCommand);
             var message = run.Screen<NewMessageViewModel>();
@@ -392,15 +392,6 @@ namespace NordaTia.Tests
                 }
                 return System.Threading.Tasks.Task.FromResult<object>(_calls);
             }
-        }
-
-        private static AppRun SignedIn()
-        {
-            var run = AppRun.Start();
-            run.EnterServerAddress();
-            run.LogIn();
-            run.Screen<MyScheduleViewModel>();
-            return run;
         }
 
         private static MasterPageViewModel Menu(AppRun run)

@@ -48,16 +48,6 @@ namespace NordaTia.Tests
 
         private static void Back(AppRun run) => run.Do(() => Phone.Screen.CurrentPage.SendBackButtonPressed());
 
-        private static IEnumerable<Element> Shown(Element element)
-        {
-            if (element is VisualElement v && !v.IsVisible)
-                yield break;
-            yield return element;
-            foreach (var child in ((IElementController)element).LogicalChildren)
-            foreach (var e in Shown(child))
-                yield return e;
-        }
-
         /// <summary>The toasts put on a page of the app, caught as they are added (a toast stays 3 s).</summary>
         private sealed class ToastWatch
         {
@@ -68,7 +58,7 @@ namespace NordaTia.Tests
                 Phone.MainQueue.Invoke(() => Phone.Screen.Application.MainPage.DescendantAdded += (sender, e) =>
                 {
                     if (e.Element is ToastView toast)
-                        _seen.Enqueue(string.Join("|", Shown(toast).OfType<Label>().Select(l => l.Text)));
+                        _seen.Enqueue(string.Join("|", AppRun.Shown(toast).OfType<Label>().Select(l => l.Text)));
                 });
             }
 

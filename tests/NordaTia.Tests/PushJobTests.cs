@@ -39,7 +39,7 @@ namespace NordaTia.Tests
         [InlineData("DAYS_FOR_REVIEW", -6)]
         public void ANotificationOpensItsWeekPageOnTheWeekItNames(string type, int daysFromToday)
         {
-            using var run = LoggedIn();
+            using var run = AppRun.LoggedIn();
             var weekEnd = WeekEnd(DateTime.Today.AddDays(daysFromToday));
 
             TapNotification(run, ("TYPE", type), ("WEEK_END_DATE", weekEnd.ToString("yyyy-MM-dd")));
@@ -59,7 +59,7 @@ namespace NordaTia.Tests
         [InlineData("NEW_MESSAGE")]
         public void ANotificationOpensItsDetailsPageOverItsListAndBackShowsTheList(string type)
         {
-            using var run = LoggedIn();
+            using var run = AppRun.LoggedIn();
             var weekEnd = WeekEnd(DateTime.Today.AddDays(7));
             var thread = run.Server.State.Threads.First(t => t.Subject == "Barista training");
 
@@ -106,7 +106,7 @@ namespace NordaTia.Tests
         [InlineData("REQUEST_CHANGE_TIME_OFF", MyTimeViewModel.ViewMode.TimeOff)]
         public void ANotificationOpensMyTimeOnItsTab(string type, MyTimeViewModel.ViewMode mode)
         {
-            using var run = LoggedIn();
+            using var run = AppRun.LoggedIn();
 
             TapNotification(run, ("TYPE", type));
 
@@ -122,7 +122,7 @@ namespace NordaTia.Tests
         [Fact]
         public void AnEmployeeRecordNotificationOpensMyProfileWithTheMenuHeaderSelected()
         {
-            using var run = LoggedIn();
+            using var run = AppRun.LoggedIn();
 
             TapNotification(run, ("TYPE", "REQUEST_CHANGE_EMPLOYEE_RECORD"));
 
@@ -139,7 +139,7 @@ namespace NordaTia.Tests
         [Fact]
         public void ANotificationWithoutAPageOpensItsUrlAndAnUnknownTypeDoesNoHarm()
         {
-            using var run = LoggedIn();
+            using var run = AppRun.LoggedIn();
 
             TapNotification(run, ("TYPE", "NEW_TASK_ASSIGNED"), ("URL", "https://tasks.example.test/task/17"));
             Assert.Equal("https://tasks.example.test/task/17", Phone.OpenedUrls.Last());
@@ -164,7 +164,7 @@ namespace NordaTia.Tests
         [InlineData("jonas", "Jonas-2026", false)]
         public void ANotificationTappedWhileLoggedOutOpensRightAfterTheLogin(string user, string password, bool opens)
         {
-            using var run = LoggedIn();
+            using var run = AppRun.LoggedIn();
             run.Tap(Menu().LogOutCommand);
             run.Screen<LoginViewModel>();
             var thread = run.Server.State.Threads.First(t => t.Subject == "Barista training");
@@ -197,7 +197,7 @@ namespace NordaTia.Tests
         [Fact]
         public void EveryTypeOpensThePageItsRoutesName()
         {
-            using var run = LoggedIn();
+            using var run = AppRun.LoggedIn();
             var thread = run.Server.State.Threads.First(t => t.Subject == "Barista training");
 
             foreach (var field in typeof(PushNotificationType).GetFields(BindingFlags.Public | BindingFlags.Static))
@@ -228,15 +228,6 @@ namespace NordaTia.Tests
         {
             run.Do(() => ((FirebasePushNotificationStandIn)CrossFirebasePushNotification.Current)
                 .OpenNotification(data.ToDictionary(x => x.Key, x => (object)x.Value)));
-        }
-
-        private static AppRun LoggedIn()
-        {
-            var run = AppRun.Start();
-            run.EnterServerAddress();
-            run.LogIn();
-            run.Screen<MyScheduleViewModel>();
-            return run;
         }
 
         /// <summary>The last day of the date's week; the seeded company starts its weeks on Monday.</summary>
