@@ -3,11 +3,14 @@
 // screen's size; pages that leave the front get Disappearing. This follows Application.MainPage,
 // the modal stack, NavigationPage's current page, FlyoutPage's flyout and detail and a tabbed
 // page's current page, as Android shows them after start, push, pop, modal push/pop and a detail
-// change. Alerts, action sheets and prompts are printed and answered as a user would: the accept
+// change; while a FlyoutPage is presented its flyout is in front (the drawer covers the detail) and
+// the back key closes it. The lists on the pages shown show their rows (ListRows). A view asked
+// to take the focus takes it, and the view that had it loses it. Alerts, action sheets and prompts are printed and answered as a user would: the accept
 // button, the first choice, the initial text (or the next of Replies, when a test queued one).
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
@@ -56,6 +59,8 @@ namespace NordaTia.StandIns
 		private readonly Dictionary<NavigationPage, Page> _popping = new Dictionary<NavigationPage, Page>();
 		private Page _front;
 		private bool _refreshPosted;
+		private HashSet<ListRows> _lists = new HashSet<ListRows>();
+		private static VisualElement _focused;
 
 		internal Screen(MainQueue main)
 		{
@@ -175,6 +180,7 @@ namespace NordaTia.StandIns
 			}
 			foreach (var page in shown)
 				((IPageController)page).SendAppearing();
+			ShowLists();
 			if (newFront != front)
 			{
 				Log("shown", newFront);
@@ -209,9 +215,9 @@ namespace NordaTia.StandIns
 						current = stack[stack.Count - 2];
 					return current != null ? Collect(current, shown) : page;
 				case FlyoutPage flyout:
-					if (flyout.Flyout != null)
-						Collect(flyout.Flyout, shown);
-					return flyout.Detail != null ? Collect(flyout.Detail, shown) : page;
+					var menu = flyout.Flyout != null ? Collect(flyout.Flyout, shown) : page;
+					var detail = flyout.Detail != null ? Collect(flyout.Detail, shown) : page;
+					return flyout.IsPresented ? menu : detail;
 				case IPageContainer<Page> container:
 					return container.CurrentPage != null ? Collect(container.CurrentPage, shown) : page;
 				default:
@@ -226,6 +232,15 @@ namespace NordaTia.StandIns
 			_watched.Add(page, null);
 			if (page is NavigationPage || page is FlyoutPage || page is IPageContainer<Page>)
 				page.PropertyChanged += OnContainerChanged;
+			// As the Android FlyoutPage renderer does: the back key closes the open drawer.
+			if (page is FlyoutPage flyout)
+				flyout.BackButtonPressed += (sender, e) =>
+				{
+					if (!flyout.IsPresented || !((IFlyoutPageController)flyout).CanChangeIsPresented)
+						return;
+					e.Handled = true;
+					flyout.IsPresented = false;
+				};
 			if (page is NavigationPage navigation)
 			{
 				var controller = (INavigationPageController)navigation;
@@ -246,7 +261,8 @@ namespace NordaTia.StandIns
 
 		private void OnContainerChanged(object sender, PropertyChangedEventArgs e)
 		{
-			if (e.PropertyName == nameof(NavigationPage.CurrentPage) || e.PropertyName == nameof(FlyoutPage.Detail) || e.PropertyName == nameof(FlyoutPage.Flyout))
+			if (e.PropertyName == nameof(NavigationPage.CurrentPage) || e.PropertyName == nameof(FlyoutPage.Detail) || e.PropertyName == nameof(FlyoutPage.Flyout)
+				|| e.PropertyName == nameof(FlyoutPage.IsPresented))
 			{
 				if (sender is NavigationPage navigation)
 					_popping.Remove(navigation);
@@ -255,7 +271,7 @@ namespace NordaTia.StandIns
 		}
 
 		// As each Android renderer does for its element: the page and every view on it.
-		private static void Enable(Page page)
+		private void Enable(Page page)
 		{
 			page.IsPlatformEnabled = true;
 			foreach (var element in ((IElementController)page).LogicalChildren.SelectMany(Descendants))
@@ -265,17 +281,65 @@ namespace NordaTia.StandIns
 			}
 		}
 
-		private static readonly ConditionalWeakTable<ScrollView, object> Scrolls = new ConditionalWeakTable<ScrollView, object>();
+		private static readonly ConditionalWeakTable<VisualElement, object> Enabled = new ConditionalWeakTable<VisualElement, object>();
 
-		private static void Enable(VisualElement visual)
+		private void Enable(VisualElement visual)
 		{
 			visual.IsPlatformEnabled = true;
-			if (visual is ScrollView scroll && !Scrolls.TryGetValue(scroll, out _))
-			{
-				Scrolls.Add(scroll, null);
+			if (Enabled.TryGetValue(visual, out _))
+				return;
+			Enabled.Add(visual, null);
+			visual.FocusChangeRequested += (sender, e) => e.Result = Focus(visual, e.Focus);
+			if (visual is ScrollView scroll)
 				scroll.ScrollToRequested += (sender, e) => ScrollTo(scroll, e);
+			if (visual is ListView list)
+			{
+				// A list whose items change shows its rows anew.
+				list.PropertyChanged += (sender, e) =>
+				{
+					if (e.PropertyName == nameof(ListView.IsVisible) || e.PropertyName == nameof(ListView.ItemsSource) || e.PropertyName == nameof(ListView.IsGroupingEnabled))
+						Refresh();
+				};
+				var items = ((ITemplatedItemsView<Cell>)list).TemplatedItems;
+				((INotifyCollectionChanged)items).CollectionChanged += (sender, e) => Refresh();
+				items.GroupedCollectionChanged += (sender, e) => Refresh();
 			}
 		}
+
+		/// <summary>A view in a list's row: enabled as the row's Android view is made.</summary>
+		internal static void EnableAll(View view)
+		{
+			foreach (var visual in Descendants(view).OfType<VisualElement>())
+				Phone.Screen.Enable(visual);
+		}
+
+		/// <summary>
+		/// As an Android view taking or losing the focus tells its renderer: the view's IsFocused
+		/// changes (Focused / Unfocused), and the view that had the focus loses it.
+		/// </summary>
+		public static bool Focus(VisualElement visual, bool focus)
+		{
+			if (focus && _focused != null && _focused != visual)
+				Focus(_focused, false);
+			_focused = focus ? visual : _focused == visual ? null : _focused;
+			((IElementController)visual).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, focus);
+			return true;
+		}
+
+		/// <summary>The lists on the pages shown show their rows; lists no longer shown hide theirs.</summary>
+		internal void ShowLists()
+		{
+			var lists = new HashSet<ListRows>(_shown.SelectMany(page => ((IElementController)page).LogicalChildren.SelectMany(ShownDescendants))
+				.OfType<ListView>().Select(ListRows.For));
+			foreach (var list in _lists.Where(list => !lists.Contains(list)))
+				list.Hide();
+			_lists = lists;
+			foreach (var list in lists)
+				list.Show();
+		}
+
+		private static IEnumerable<Element> ShownDescendants(Element element) =>
+			element is VisualElement visual && !visual.IsVisible ? Enumerable.Empty<Element>() : Descendants(element, ShownDescendants);
 
 		// As the scroll view's renderer does: ScrollToAsync moves the position, kept within the
 		// content, then reports the scroll finished, which ends the awaited task. At once: a second
@@ -292,13 +356,15 @@ namespace NordaTia.StandIns
 			controller.SendScrollFinished();
 		}
 
-		private static IEnumerable<Element> Descendants(Element element)
+		private static IEnumerable<Element> Descendants(Element element) => Descendants(element, Descendants);
+
+		private static IEnumerable<Element> Descendants(Element element, Func<Element, IEnumerable<Element>> children)
 		{
 			if (element is Page)
 				yield break;
 			yield return element;
 			foreach (var child in ((IElementController)element).LogicalChildren)
-			foreach (var descendant in Descendants(child))
+			foreach (var descendant in children(child))
 				yield return descendant;
 		}
 
