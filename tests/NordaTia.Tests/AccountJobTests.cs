@@ -208,6 +208,7 @@ namespace NordaTia.Tests
 
             run.Tap(Menu().FooterLinks[0].Command);
             var page = run.Screen<ChangeLanguageViewModel>();
+            Assert.Equal(new[] { "English", "Español" }, page.AvailableLanguages.Select(item => item.Title));
             run.Tap(page.AvailableLanguages[1].Command);
 
             run.Screen<MyScheduleViewModel>();

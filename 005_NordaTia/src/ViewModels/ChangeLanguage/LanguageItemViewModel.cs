@@ -6,7 +6,7 @@ namespace NordaTia.ViewModels.ChangeLanguage
 {
     public class LanguageItemViewModel : BaseViewModel
     {
-        private Common.Enums.Language _language;
+        private Common.Enums.Language _language = Common.Enums.Language.Unknown;
 
         private bool _isSelected;
 
