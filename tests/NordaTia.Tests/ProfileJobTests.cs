@@ -313,6 +313,19 @@ namespace NordaTia.Tests
             Assert.Same(security, run.Screen<SecuritySettingsViewModel>());
             Assert.Equal(LoginMethod.Phone, security.LoginMethod);
 
+            // an emptied answer is required: the Save button goes off at once
+            var save = Phone.MainQueue.Invoke(() => AppRun.Shown(Phone.Screen.CurrentPage).OfType<Button>().Single(b => b.Command == security.SaveCommand));
+            run.Do(() =>
+            {
+                security.Answer2ViewModel.Text = "";
+                security.Answer2ViewModel.Validate();
+            });
+            Assert.Equal(CommonLabels.FieldRequiredError, security.Answer2ViewModel.ErrorText);
+            Assert.False(security.IsSaveButtonEnabled);
+            Assert.False(Phone.MainQueue.Invoke(() => save.IsEnabled));
+            run.Do(() => security.Answer2ViewModel.Text = "Oslo");
+            Assert.True(Phone.MainQueue.Invoke(() => save.IsEnabled));
+
             // another first question: its old answer goes and an answer is required
             run.Tap(security.Question1ViewModel.ChangeOptionCommand);
             var questions = run.Screen<SecurityQuestionViewModel>();

@@ -323,17 +323,14 @@ namespace NordaTia.ViewModels.SecuritySettings
 			if (e.PropertyName == "Text")
 			{
 				IsChanged = true;
-				OnPropertyChanged(nameof(IsSaveButtonEnabled));
 			}
+			OnPropertyChanged(nameof(IsSaveButtonEnabled));
 		}
 		/// <summary>
-		/// Also refreshes Save availability, because validation state feeds IsSaveButtonEnabled.
 		/// Returns null when the text is valid and an error message when it is empty.
 		/// </summary>
 		private string TextFieldValidator(string text)
 		{
-            OnPropertyChanged(nameof(IsSaveButtonEnabled));
-
             if (!string.IsNullOrEmpty(text))
             {
 				return null;
