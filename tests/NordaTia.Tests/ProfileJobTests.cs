@@ -98,7 +98,7 @@ namespace NordaTia.Tests
             var profile = OpenProfile(run);
             run.Tap(Row(profile, "ProfileContacts").Command);
             var contacts = run.Screen<ContactInformationViewModel>();
-            Assert.Equal("anna.berg@nordatia.test", contacts.EmailInputModel.Text);
+            Assert.Equal("anna.berg@nordatia.com", contacts.EmailInputModel.Text);
             Assert.Equal("United States", contacts.PhoneInputModel.Country.Name);
 
             run.Tap(contacts.PhoneInputModel.ChangeCountryCommand);
@@ -118,7 +118,7 @@ namespace NordaTia.Tests
             run.Tap(contacts.SaveCommand);
             Assert.Equal(Labels.EmailInvalid, contacts.EmailInputModel.ErrorText);
             Assert.False(contacts.IsSaveEnabled);
-            Assert.Equal("anna.berg@nordatia.test", run.Server.State.Find("anna").Email);
+            Assert.Equal("anna.berg@nordatia.com", run.Server.State.Find("anna").Email);
 
             run.Do(() =>
             {
@@ -307,7 +307,7 @@ namespace NordaTia.Tests
             run.Tap(security.LoginMethodViewModel.ChangeOptionCommand);
             var method = run.Screen<LoginMethodViewModel>();
             Assert.Equal(new[] { true, false, false }, method.Methods.Select(m => m.IsChecked));
-            Assert.Equal(("anna.berg@nordatia.test", "2065550101"), (method.Methods[0].Value, method.Methods[1].Value));
+            Assert.Equal(("anna.berg@nordatia.com", "2065550101"), (method.Methods[0].Value, method.Methods[1].Value));
             run.Do(() => method.SelectMethod(method.Methods[1]));
             run.Tap(method.SaveCommand);
             Assert.Same(security, run.Screen<SecuritySettingsViewModel>());
