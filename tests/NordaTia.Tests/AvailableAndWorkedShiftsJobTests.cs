@@ -183,7 +183,8 @@ namespace NordaTia.Tests
         {
             using var run = AppRun.LoggedIn();
             var menu = MenuOf(run);
-            Assert.Equal(1, Badge(menu, "MenuItem_MyShiftsWorked"));
+            var toReview = Worked(run, 1001).Where(w => w.AdjIn != null).Select(w => w.Date).Distinct().Count();
+            Assert.Equal(toReview, Badge(menu, "MenuItem_MyShiftsWorked"));
             var week = Menu<MyShiftsWorkedViewModel>(run, "MenuItem_MyShiftsWorked");
             var range = week.DateRangeViewModel;
             var thisWeek = range.InDate;
@@ -213,7 +214,7 @@ namespace NordaTia.Tests
             Assert.StartsWith(Labels.TotalHours + " 7", run.LastAlert.Message);
             Assert.True(day.IsReviewed);
             Assert.Contains(adjusted, Employee(run, 1001).Acknowledged);
-            Assert.True(Phone.MainQueue.WaitUntil(() => Badge(menu, "MenuItem_MyShiftsWorked") == 0, TimeSpan.FromSeconds(5)));
+            Assert.True(Phone.MainQueue.WaitUntil(() => Badge(menu, "MenuItem_MyShiftsWorked") == toReview - 1, TimeSpan.FromSeconds(5)));
 
             while (range.InDate > thisWeek.AddDays(-14))
                 run.Tap(range.PrevCommand);
@@ -226,20 +227,11 @@ namespace NordaTia.Tests
         [Fact]
         public void ReviewAllApprovesEveryOpenDayOfTheWeekUnderTheWeeksTitle()
         {
-            using var run = AppRun.Start();
-            DateTime[] open;
-            lock (run.Server.State.Sync)
-            {
-                // Jonas's unadjusted day gets adjusted too, so every worked day of his week can be reviewed.
-                foreach (var w in Worked(run, 1002).Where(w => w.AdjIn == null))
-                    (w.AdjIn, w.AdjOut, w.Reason, w.By) = (w.In, "19:30", "Left early", "Erik Sand");
-                open = Worked(run, 1002).Select(w => w.Date).ToArray();
-            }
-            run.EnterServerAddress();
-            run.LogIn("jonas", "Jonas-2026");
-            run.Screen<NordaTia.ViewModels.MySchedule.MyScheduleViewModel>();
+            // anna's earliest seeded week: every worked day of it awaits review.
+            using var run = AppRun.LoggedIn();
+            var open = Worked(run, 1001).Select(w => w.Date).ToArray();
             var week = Menu<MyShiftsWorkedViewModel>(run, "MenuItem_MyShiftsWorked");
-            Week(run, week.DateRangeViewModel, open.Max());
+            Week(run, week.DateRangeViewModel, open.Min());
             var range = week.DateRangeViewModel;
             var inWeek = open.Where(d => d >= range.InDate && d <= range.OutDate).OrderBy(d => d).ToList();
             Assert.True(week.IsReviewAllButtonVisible);
@@ -250,7 +242,7 @@ namespace NordaTia.Tests
             Assert.DoesNotContain("{", run.LastAlert.Title);
             Assert.All(week.Items.OfType<DayCellViewModel>(), d => Assert.True(d.IsReviewed));
             Assert.False(week.IsReviewAllButtonVisible);
-            Assert.Equal(inWeek, Employee(run, 1002).Acknowledged.OrderBy(d => d));
+            Assert.Equal(inWeek, Employee(run, 1001).Acknowledged.OrderBy(d => d));
         }
 
         [Fact]
