@@ -239,7 +239,7 @@ namespace NordaTia.StandIns
 					AddPicker(text, indent, "time " + time.Time.ToString(@"hh\:mm"), time);
 					return;
 				case InlineDatePicker inline when !touchless:
-					AddPicker(text, indent, $"{inline.Mode} {inline.Date.ToString(WheelFormat(inline.Mode), CultureInfo.InvariantCulture)}", inline);
+					AddPicker(text, indent, $"{inline.Mode} wheels: {inline.Date.ToString(WheelFormat(inline.Mode), CultureInfo.InvariantCulture)}", inline);
 					return;
 				case ListView list:
 					DescribeList(list, text, indent, transparent);
