@@ -100,7 +100,7 @@ namespace NordaTia.StandIns
 						case "refresh":
 							Phone.MainQueue.Invoke(() =>
 							{
-								if (Numbered[number - 1] is ListView list && list.IsPullToRefreshEnabled)
+								if (Numbered[number - 1] is ListView list && list.IsPullToRefreshEnabled && list.RefreshAllowed)
 									((IListViewController)list).SendRefreshing();
 								else
 									Console.WriteLine($"[phone] {number} is no list that refreshes");

@@ -5,8 +5,9 @@
 // page's current page, as Android shows them after start, push, pop, modal push/pop and a detail
 // change; while a FlyoutPage is presented its flyout is in front (the drawer covers the detail) and
 // the back key closes it. The lists on the pages shown show their rows (ListRows). A view asked
-// to take the focus takes it, and the view that had it loses it. Alerts, action sheets and prompts are printed and answered as a user would: the accept
-// button, the first choice, the initial text (or the next of Replies, when a test queued one).
+// to take the focus takes it, and the view that had it loses it. Alerts, action sheets and prompts
+// are printed and answered as a user would: the accept button, the first choice, the initial text
+// (or the next of Replies, when a test or the console's answer queued one).
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
