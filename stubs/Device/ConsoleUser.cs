@@ -84,10 +84,15 @@ namespace NordaTia.StandIns
 						case "enter":
 							Phone.MainQueue.Invoke(() =>
 							{
-								if (Input(number, Fields) is Entry entry)
-									entry.SendCompleted();
-								else if (Input(number, Fields) is SearchBar search)
-									((ISearchBarController)search).OnSearchButtonPressed();
+								switch (Input(number, Fields))
+								{
+									case Entry entry:
+										entry.SendCompleted();
+										break;
+									case SearchBar search:
+										((ISearchBarController)search).OnSearchButtonPressed();
+										break;
+								}
 							});
 							break;
 						case "pick":
@@ -311,10 +316,11 @@ namespace NordaTia.StandIns
 			foreach (var row in ListRows.For(list).Rows)
 			{
 				var cell = row.Cell;
+				var words = CellText(cell);
 				if (!row.IsHeader)
-					AddInput(text, rowIndent, "row " + CellText(cell), cell, () => TapRow(list, row));
-				else if (!string.IsNullOrWhiteSpace(CellText(cell)))
-					text.AppendLine(indent + "  " + CellText(cell));
+					AddInput(text, rowIndent, "row " + words, cell, () => TapRow(list, row));
+				else if (!string.IsNullOrWhiteSpace(words))
+					text.AppendLine(indent + "  " + words);
 				if (cell is ViewCell viewCell && viewCell.View != null)
 					Describe(viewCell.View, text, (row.IsHeader ? indent : rowIndent) + "    ", true, transparent);
 			}

@@ -29,7 +29,8 @@ namespace NordaTia.StandIns
 		private static readonly ConditionalWeakTable<ListView, ListRows> Renderers = new ConditionalWeakTable<ListView, ListRows>();
 		private readonly ListView _list;
 		private List<ListRow> _rows = new List<ListRow>();
-		private readonly HashSet<Cell> _appeared = new HashSet<Cell>();
+		// The rows' cells have appeared (the list is on screen).
+		private bool _shown;
 
 		private ListRows(ListView list)
 		{
@@ -64,13 +65,14 @@ namespace NordaTia.StandIns
 				for (var i = 0; i < items.Count; i++)
 					rows.Add(new ListRow { Cell = Keep(items, i, kept), Index = i });
 			}
-			_rows = rows;
+			var appeared = new HashSet<Cell>(_shown ? _rows.Select(row => row.Cell) : Enumerable.Empty<Cell>());
 			var shown = new HashSet<Cell>(rows.Select(row => row.Cell));
-			foreach (var cell in _appeared.Where(cell => !shown.Contains(cell)).ToList())
-				Disappear(cell);
-			foreach (var cell in rows.Select(row => row.Cell).Where(cell => !_appeared.Contains(cell)))
+			_rows = rows;
+			_shown = true;
+			foreach (var cell in appeared.Where(cell => !shown.Contains(cell)))
+				cell.SendDisappearing();
+			foreach (var cell in rows.Select(row => row.Cell).Where(cell => !appeared.Contains(cell)))
 			{
-				_appeared.Add(cell);
 				if (cell is ViewCell viewCell && viewCell.View != null)
 					Screen.EnableAll(viewCell.View);
 				cell.SendAppearing();
@@ -80,14 +82,11 @@ namespace NordaTia.StandIns
 		/// <summary>The list left the screen: every cell shown disappears (the rows are kept for its return).</summary>
 		public void Hide()
 		{
-			foreach (var cell in _appeared.ToList())
-				Disappear(cell);
-		}
-
-		private void Disappear(Cell cell)
-		{
-			_appeared.Remove(cell);
-			cell.SendDisappearing();
+			if (!_shown)
+				return;
+			_shown = false;
+			foreach (var row in _rows)
+				row.Cell.SendDisappearing();
 		}
 
 		// The item's cell while it stays on screen; a new one (TemplatedItems' own, or a fresh one
