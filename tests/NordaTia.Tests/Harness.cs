@@ -31,6 +31,13 @@ namespace NordaTia.Tests
     /// </summary>
     public sealed class AppRun : IDisposable
     {
+        // The stub server answers on this process's thread pool, and each of the app's requests
+        // holds a pool thread while it waits (WebWorkerService sends synchronously). The apps of
+        // the earlier tests stay subscribed in this process, so one side-menu change sends a
+        // request from each of them at once; with the pool's usual start the server then waits
+        // for it to grow, for tens of seconds.
+        static AppRun() => ThreadPool.SetMinThreads(256, 256);
+
         private AppRun(StubServer server, string home)
         {
             Server = server;
