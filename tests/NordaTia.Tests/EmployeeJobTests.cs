@@ -118,7 +118,7 @@ namespace NordaTia.Tests
                 var details = run.Screen<EmployeeDetailsViewModel>();
                 Assert.True(Phone.MainQueue.WaitUntil(() => details.AvatarImage != null, TimeSpan.FromSeconds(10)));
                 run.Settle();
-                Assert.Equal(new[] { "Maria Holm ", "Home: Harbour Café", "Barista | Supervisor", "Phone", "46701234567", "Email", "maria.holm@nordatia.com" },
+                Assert.Equal(new[] { "Maria Holm ", "Home: Harbour Café", "Barista | Supervisor", "Phone", "+46 70 123 45 67", "Email", "maria.holm@nordatia.com" },
                     ShownTexts(run.Page).Take(7));
                 Assert.Equal(Convert.FromBase64String(run.Server.State.Emp(1003).Avatar), details.AvatarImage);
                 Assert.Contains(Images(run.Page), i => i.Source is StreamImageSource);
@@ -128,7 +128,7 @@ namespace NordaTia.Tests
                 run.Tap(phone.SmsCommand);
                 run.Tap(details.ContactsSource.OfType<EmailContactViewModel>().Single().SentEmailCommand);
                 Assert.True(Phone.MainQueue.WaitUntil(() => printed.ToString().Contains("[Phone] e-mail"), TimeSpan.FromSeconds(5)));
-                Assert.Equal(new[] { "[Phone] dial 46701234567", "[Phone] SMS to 46701234567: ", "[Phone] e-mail to maria.holm@nordatia.com" },
+                Assert.Equal(new[] { "[Phone] dial +46 70 123 45 67", "[Phone] SMS to +46 70 123 45 67: ", "[Phone] e-mail to maria.holm@nordatia.com" },
                     printed.ToString().Split(Environment.NewLine).Where(l => l.StartsWith("[Phone]")));
 
                 // Jonas hides his phone number: no phone row, so nothing to call or text; no picture: the placeholder.

@@ -148,6 +148,43 @@ namespace NordaTia.Tests
             Assert.Empty(Phone.MainQueue.Errors);
         }
 
+        [Fact]
+        public void ContactInformationWithOnlyANewEmailIsSavedWithTheSeededPhoneAndAShortPhoneIsRefused()
+        {
+            using var run = AppRun.Start();
+            var profile = OpenProfile(run);
+            var toasts = new ToastWatch();
+            run.Tap(Row(profile, "ProfileContacts").Command);
+            var contacts = run.Screen<ContactInformationViewModel>();
+            Assert.Equal("+1 (206) 555-0101", contacts.PhoneInputModel.Phone);
+
+            run.Do(() =>
+            {
+                contacts.EmailInputModel.Text = "anna@berg.com";
+                contacts.EmailConfirmationInputModel.Text = "anna@berg.com";
+                // leaving the e-mail field validates it, and the phone with it
+                contacts.EmailInputModel.Validate();
+            });
+            Assert.Null(contacts.PhoneInputModel.PhoneInputViewModel.ErrorText);
+            Assert.True(contacts.IsSaveEnabled);
+            run.Tap(contacts.SaveCommand);
+
+            profile = run.Screen<MyProfileViewModel>();
+            Assert.Equal(Labels.ChangesSaved, toasts.Last);
+            var anna = run.Server.State.Find("anna");
+            Assert.Equal(("anna@berg.com", "+1 (206) 555-0101"), (anna.Email, anna.Phone));
+
+            run.Tap(Row(profile, "ProfileContacts").Command);
+            contacts = run.Screen<ContactInformationViewModel>();
+            run.Do(() =>
+            {
+                contacts.PhoneInputModel.Phone = "+1 (206) 555-010";
+                contacts.PhoneInputModel.PhoneInputViewModel.Validate();
+            });
+            Assert.Equal(Labels.PhoneInvalid, contacts.PhoneInputModel.PhoneInputViewModel.ErrorText);
+            Assert.False(contacts.IsSaveEnabled);
+        }
+
         [Theory]
         [InlineData("ProfileContacts")]
         [InlineData("ProfileEmergency")]
@@ -307,7 +344,7 @@ namespace NordaTia.Tests
             run.Tap(security.LoginMethodViewModel.ChangeOptionCommand);
             var method = run.Screen<LoginMethodViewModel>();
             Assert.Equal(new[] { true, false, false }, method.Methods.Select(m => m.IsChecked));
-            Assert.Equal(("anna.berg@nordatia.com", "2065550101"), (method.Methods[0].Value, method.Methods[1].Value));
+            Assert.Equal(("anna.berg@nordatia.com", "+1 (206) 555-0101"), (method.Methods[0].Value, method.Methods[1].Value));
             run.Do(() => method.SelectMethod(method.Methods[1]));
             run.Tap(method.SaveCommand);
             Assert.Same(security, run.Screen<SecuritySettingsViewModel>());
@@ -433,7 +470,7 @@ namespace NordaTia.Tests
             run.Tap(Menu().VerifyCommand);
             Assert.Equal((Labels.Verification, Labels.VerificationPhoneRequest), (run.LastAlert.Title, run.LastAlert.Message));
             var verification = run.Screen<PhoneVerificationViewModel>();
-            Assert.Equal(string.Format(Labels.VerificationCodeSuccessSent, "2065550101"), verification.TopStatusText);
+            Assert.Equal(string.Format(Labels.VerificationCodeSuccessSent, "+1 (206) 555-0101"), verification.TopStatusText);
             var code = run.Server.State.LastSmsCode("anna");
             Assert.NotNull(code);
 
@@ -447,7 +484,7 @@ namespace NordaTia.Tests
             run.Do(() => verification.Code = code);
             run.Tap(verification.SaveCommand);
             Assert.True(verification.Success);
-            Assert.Equal(string.Format(Labels.PhoneVerified, "2065550101"), verification.TopStatusText);
+            Assert.Equal(string.Format(Labels.PhoneVerified, "+1 (206) 555-0101"), verification.TopStatusText);
             Assert.True(run.Server.State.Find("anna").PhoneVerified);
 
             run.Tap(verification.SaveCommand);
