@@ -218,7 +218,8 @@ namespace Common.Api.Concreate
 
             if (addReferenceForIpv6)
             {
-                var ipHostUrl = string.Format("{0}://[{1}]:{2}", uri.Scheme, ipHostInfo.HostName, uri.Port);
+                var ipv6Address = ipHostInfo.AddressList.First(x => x.AddressFamily == AddressFamily.InterNetworkV6);
+                var ipHostUrl = string.Format("{0}://[{1}]:{2}{3}", uri.Scheme, ipv6Address, uri.Port, uri.PathAndQuery);
                 uri = new Uri(ipHostUrl);
             }
 
