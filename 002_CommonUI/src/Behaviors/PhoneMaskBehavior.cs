@@ -93,7 +93,7 @@ namespace Common.UI.Behaviors
                             // pasted text that repeats the prefix is not doubled.
                             if (string.IsNullOrWhiteSpace(e.OldTextValue))
                             {
-                                newPhone = string.Join(string.Empty, e.NewTextValue.Replace(MaskPrefix, string.Empty).Where(char.IsDigit));
+                                newPhone = string.Join(string.Empty, (MaskPrefix.Length > 0 ? e.NewTextValue.Replace(MaskPrefix, string.Empty) : e.NewTextValue).Where(char.IsDigit));
                             }
 
                             text = Combine(newPhone);
