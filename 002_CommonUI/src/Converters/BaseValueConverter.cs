@@ -16,12 +16,12 @@ namespace Common.UI.Converters
         {
             // Null is passed through to the typed Convert, so value-type sources receive their
             // default (e.g. false).
-            return value == null || value is TSource ? Convert((TSource)value, targetType, parameter, culture) : (object)default(TDest);
+            return value == null || value is TSource ? Convert(value == null ? default(TSource) : (TSource)value, targetType, parameter, culture) : (object)default(TDest);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return value == null || value is TDest ? ConvertBack((TDest)value, targetType, parameter, culture) : (object)default(TSource);
+            return value == null || value is TDest ? ConvertBack(value == null ? default(TDest) : (TDest)value, targetType, parameter, culture) : (object)default(TSource);
         }
 
         /// <summary>
