@@ -93,6 +93,8 @@ namespace Common.UI.CustomControls
             {
                 Text = text
             };
+            Children.Add(Image);
+            Children.Add(Button);
         }
 
         /// <summary>
