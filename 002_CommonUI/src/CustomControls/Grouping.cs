@@ -19,8 +19,7 @@ namespace Common.UI.CustomControls
 
         public Grouping(TKey key, IEnumerable<T> items)
         {
-            // Only the eager constructor creates the parking list, so a group built from
-            // GetItemsFunc must never reach HideData or ShowData.
+            // Each constructor creates the parking list, so GetData never returns null.
             _items = new List<T>();
             Key = key;
             AddItems(items, Items);
@@ -28,6 +27,7 @@ namespace Common.UI.CustomControls
 
         public Grouping(TKey key, Func<TKey, IEnumerable<T>> getItemsFunc)
         {
+            _items = new List<T>();
             Key = key;
             GetItemsFunc = getItemsFunc;
         }
