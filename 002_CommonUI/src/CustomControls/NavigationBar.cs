@@ -205,7 +205,7 @@ namespace Common.UI.CustomControls
         public void InvalidateHeight(int height)
         {
             NavigationBarHeight = height;
-            HeightRequest = Height;
+            HeightRequest = height;
         }
 
         public void InvalidateMiddleSectionTopPadding(int paddingTop = 0)
