@@ -142,7 +142,7 @@ namespace Common.UI.CustomControls
 
         private void SourceChangedHandler(object sender, NotifyCollectionChangedEventArgs e)
         {
-            switch (e.Action)
+            switch (UseSeparators ? NotifyCollectionChangedAction.Reset : e.Action)
             {
                 case NotifyCollectionChangedAction.Add:
                     for (int i = 0; i < e.NewItems.Count; i++)
@@ -166,7 +166,7 @@ namespace Common.UI.CustomControls
                         });
                     }
                     break;
-                // Replace, Move and Reset rebuild the whole layout.
+                // Replace, Move, Reset and any change while separators are used rebuild the whole layout.
                 default:
                     UpdateItems();
                     break;
