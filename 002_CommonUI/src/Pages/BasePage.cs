@@ -463,7 +463,7 @@ namespace Common.UI.Pages
             if (_isDialogOpened)
             {
                 CloseDialog();
-                return false;
+                return true;
             }
 
             ViewModel?.Back();
