@@ -108,11 +108,11 @@ namespace Common.UI.Pages.Master
 
             if (propertyName == DetailPageTypeProperty.PropertyName)
             {
-                // A null type clears the detail. The block below then finds Detail is null and
-                // logs the user out.
+                // A null type logs the user out. The current detail is kept, since an assigned
+                // detail cannot be cleared.
                 if (DetailPageType == null)
                 {
-                    Detail = null;
+                    ViewModel?.LogOut();
                     return;
                 }
 
