@@ -176,7 +176,7 @@ namespace Common.UI.ViewModels.Selection
 			if (item != null)
 			{
 				item.IsSelected = true;
-				_lastSelectedItemId = id;
+				_lastSelectedItemId = SelectedId = item.Id;
 			}
 		}
 	}
