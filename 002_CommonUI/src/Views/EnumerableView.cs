@@ -209,7 +209,7 @@ namespace Common.UI.Views
                         }),
                         Constraint.RelativeToParent(parent => parent.Width),
                         Constraint.RelativeToParent((parent) =>
-                            (parent.Height - lenghOfAllSpacings - FirstView.HeightRequest - LastView.HeightRequest) * child.Proportion)
+                            (parent.Height - lenghOfAllSpacings) * child.Proportion)
                     );
 
                     previousControl = child;
