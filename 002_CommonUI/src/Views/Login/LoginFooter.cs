@@ -20,7 +20,7 @@ namespace Common.UI.Views.Login
         /// This is applied as HeightRequest at the end of BuildLayout. It must leave room for the
         /// stacked layout as well as the single row.
         /// </summary>
-        private readonly int _height = DeviceExtensions.OnDevice(40, 70);
+        private readonly int _height = DeviceExtensions.OnDevice(70, 70);
 
         //Hostname
         private Xamarin.Forms.TapGestureRecognizer _hostNameTap;
