@@ -102,7 +102,13 @@ namespace Common.UI.Views.Master.OptionCells
         /// </summary>
         private void OnLabelPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (e.PropertyName == HeightProperty.PropertyName)
+            if (e.PropertyName == Label.TextProperty.PropertyName)
+            {
+                // New text needs its own width, so drop the width set for the previous text.
+                _label.WidthRequest = -1;
+            }
+            else if ((e.PropertyName == HeightProperty.PropertyName || e.PropertyName == WidthProperty.PropertyName)
+                && _label.WidthRequest < 0)
             {
                 if (Device.RuntimePlatform == nameof(Device.Android) && _label.Height > 0)
                 {
