@@ -116,11 +116,15 @@ namespace Common.UI.Views
 		
 		private void ScrollToIndex(int index)
         {
-            // Children[index] throws for an index outside the children; scrolling is posted to the
+            // An index outside the children is ignored; scrolling is posted to the
             // main thread.
             Device.BeginInvokeOnMainThread(async () =>
+            {
+                if (index < 0 || index >= ScrollViewContent.Children.Count)
+                    return;
                 await ScrollView.ScrollToAsync(ScrollViewContent.Children[index], ScrollToPosition.Center, UseAnimation)
-                    .ConfigureAwait(false));
+                    .ConfigureAwait(false);
+            });
         }
     }
 }
