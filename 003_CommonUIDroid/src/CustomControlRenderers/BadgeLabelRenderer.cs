@@ -25,8 +25,13 @@ namespace Common.UI.Droid.CustomControlRenderers
         {
             base.OnElementChanged(e);
 
-            // This renderer is exported for every Label, so all labels get the round badge
-            // background.
+            if (!IsCircleBadge(e.NewElement))
+            {
+                return;
+            }
+
+            // This renderer is exported for every Label, so only labels with the CircleBadge
+            // style class get the round badge background.
             Control.SetBackgroundResource(Resource.Drawable.badge_circle);
             Control.Gravity = GravityFlags.CenterHorizontal | GravityFlags.CenterVertical;
 
@@ -47,10 +52,15 @@ namespace Common.UI.Droid.CustomControlRenderers
 
             // Only text changes re-check the width, and only labels narrower than tall are
             // widened.
-            if (e.PropertyName == Label.TextProperty.PropertyName && Control.Width < Control.Height)
+            if (IsCircleBadge(Element) && e.PropertyName == Label.TextProperty.PropertyName && Control.Width < Control.Height)
             {
                 Control.SetWidth(Control.Height);
             }
+        }
+
+        private static bool IsCircleBadge(Label label)
+        {
+            return label?.StyleClass != null && label.StyleClass.Contains("CircleBadge");
         }
     }
 }
