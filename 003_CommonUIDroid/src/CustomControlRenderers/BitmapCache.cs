@@ -45,7 +45,7 @@ namespace Common.UI.Droid.CustomControlRenderers
 			if (_cachedBitmapsByStringId.Count >= maxCount && _cachedBitmapsByStringId.ContainsKey(_cachedIds[0]))
 			{
 				// The bitmap is disposed here, so any view still showing it loses its pixels.
-				_cachedBitmapsByStringId[_cachedIds[0]].Dispose();
+				_cachedBitmapsByStringId[_cachedIds[0]]?.Dispose();
 				_cachedBitmapsByStringId.Remove(_cachedIds[0]);
 				_cachedIds.RemoveAt(0);
 			}
@@ -80,7 +80,7 @@ namespace Common.UI.Droid.CustomControlRenderers
 			// Every cached bitmap is disposed, so views displaying them must not draw them again.
 			foreach (var item in _cachedBitmapsByStringId.Values)
 			{
-				item.Dispose();
+				item?.Dispose();
 			}
 
 			_cachedIds.Clear();
