@@ -18,7 +18,8 @@ namespace Common.UI.Droid.CustomControlRenderers
 			var cell = base.GetCellCore(item, convertView, parent, context);
 
 			// A weak handler is used so a recycled cell view does not keep this renderer alive.
-			cell.Drag += new WeakEventHandler<global::Android.Views.View.DragEventArgs>(CellOnDragHandler).Handler;
+			if (cell != convertView)
+				cell.Drag += new WeakEventHandler<global::Android.Views.View.DragEventArgs>(CellOnDragHandler).Handler;
 
 			return cell;
 		}
@@ -91,7 +92,7 @@ namespace Common.UI.Droid.CustomControlRenderers
 								source.ReorderSource(endPath, startPath);
 							}
 
-							// This is reset only when the cell's parent is a ListView.
+							// Within Drop, this is reset only when the cell's parent is a ListView.
 							_firstCell = null;
 						}
 
@@ -101,6 +102,7 @@ namespace Common.UI.Droid.CustomControlRenderers
 				case DragAction.Ended:
 					{
 						e.Handled = true;
+						_firstCell = null;
 						break;
 					}
 			}
