@@ -183,7 +183,7 @@ namespace Common.UI.Droid.CustomControlRenderers
         {
             if (Control.Background is RippleDrawable rippleDrawable)
             {
-                Drawable backGround = rippleDrawable.FindDrawableByLayerId(0);
+                Drawable backGround = rippleDrawable.NumberOfLayers > 0 ? rippleDrawable.GetDrawable(0) : null;
                 if (backGround != null)
                     Control.SetBackground(backGround);
             }
