@@ -192,7 +192,7 @@ namespace Common.UI.Droid.CustomControlRenderers
                     // dots in the middle.
                     if (ViewGroup.MeasuredWidth != width)
                     {
-                        locX = Element.PagerPadding.Left + (width / 2);
+                        locX = Element.PagerPadding.Left;
                     }
                     CirclePageIndicator.Centered = true;
                     break;
@@ -227,7 +227,7 @@ namespace Common.UI.Droid.CustomControlRenderers
         }
         void SetViewPagerVisibility()
         {
-            ViewPager.Visibility = Element.IsPagerVisible ? ViewStates.Visible : ViewStates.Gone;
+            CirclePageIndicator.Visibility = Element.IsPagerVisible ? ViewStates.Visible : ViewStates.Gone;
         }
         void SetCurrentPageIndicatorTintColor()
         {
