@@ -330,7 +330,7 @@ namespace Common.UI.Droid.CustomControlRenderers
                     {
                         Control.Text = text;
                         Entry.Text = text;
-                        Control.SetSelection(selectionStart);
+                        Control.SetSelection(Math.Min(selectionStart, Control.Text.Length));
                     }
                 }
                 else if (selectionStart == 0)
