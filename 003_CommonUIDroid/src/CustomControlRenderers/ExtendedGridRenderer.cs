@@ -15,6 +15,14 @@ namespace Common.UI.Droid.CustomControlRenderers
         public ExtendedGridRenderer(Context context) : base(context) { }
         #endregion
         #region Overrides methods
+        protected override void OnElementChanged(ElementChangedEventArgs<Grid> e)
+        {
+            base.OnElementChanged(e);
+            if (e.NewElement != null)
+            {
+                ContentDescription = e.NewElement.ClassId;
+            }
+        }
         protected override void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             base.OnElementPropertyChanged(sender, e);
