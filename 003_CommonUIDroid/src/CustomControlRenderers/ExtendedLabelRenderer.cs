@@ -56,7 +56,7 @@ namespace Common.UI.Droid.CustomControlRenderers
                     ((Xamarin.Forms.Label) ExtendedLabel).TextColor.ToAndroid();
 
                 // A fully transparent color, as when no TextColor is set, would hide the text, so
-                // black is used for the enabled state.
+                // black is used for the enabled and disabled states.
                 if (labelColor.A == 0)
                     labelColor = Android.Graphics.Color.Black;
 
@@ -67,7 +67,7 @@ namespace Common.UI.Droid.CustomControlRenderers
                     {
                         Android.Graphics.Color.LightBlue,
                         labelColor,
-                        ((Xamarin.Forms.Label) ExtendedLabel).TextColor.ToAndroid()
+                        labelColor
                     }));
             }
         }
