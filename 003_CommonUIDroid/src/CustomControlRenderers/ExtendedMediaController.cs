@@ -125,8 +125,10 @@ namespace Common.UI.Droid.CustomControlRenderers
 
         private void UnsubscribeEvents()
         {
-            _fullscreenButton.Click -= FullscreenButtonOnClick;
-            _refreshButtun.Click -= RefreshButtonOnClick;
+            if (_fullscreenButton != null)
+                _fullscreenButton.Click -= FullscreenButtonOnClick;
+            if (_refreshButtun != null)
+                _refreshButtun.Click -= RefreshButtonOnClick;
         }
 
         private void FullscreenButtonOnClick(object sender, EventArgs eventArgs)
