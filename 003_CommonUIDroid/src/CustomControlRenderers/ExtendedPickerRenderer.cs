@@ -68,6 +68,7 @@ namespace Common.UI.Droid.CustomControlRenderers
             else if (e.PropertyName == Xamarin.Forms.View.BackgroundColorProperty.PropertyName)
             {
                 SetBackgroungColor();
+                SetBorderColor();
             }
             else if (e.PropertyName == ExtendedPicker.BorderColorProperty.PropertyName)
                 {
@@ -107,7 +108,7 @@ namespace Common.UI.Droid.CustomControlRenderers
             }
 
             // Size is applied in dip whatever the font source, so it follows the display density.
-            Control.SetTextSize(ComplexUnitType.Dip, (float)Picker.Font.FontSize);
+            Control.SetTextSize(ComplexUnitType.Dip, (float)(Picker.Font == Font.Default ? 17 : Picker.Font.FontSize));
         }
 
         private void SetTextColor()
