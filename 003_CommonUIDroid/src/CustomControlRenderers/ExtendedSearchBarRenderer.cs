@@ -5,6 +5,7 @@ using Android.Graphics.Drawables;
 using Android.Text;
 using Android.Views.InputMethods;
 using Android.Widget;
+using System.Runtime.CompilerServices;
 using Common.UI.CustomControls;
 using Common.UI.Droid.Extensions;
 using Common.UI.Droid.Helpers;
@@ -24,6 +25,9 @@ namespace Common.UI.Droid.CustomControlRenderers
         public ExtendedSearchBarRenderer(Context context) : base(context)
         {
         }
+
+        private static readonly ConditionalWeakTable<SearchBar, object> ShrunkElements =
+            new ConditionalWeakTable<SearchBar, object>();
 
         #endregion Constructors
 
@@ -67,10 +71,11 @@ namespace Common.UI.Droid.CustomControlRenderers
                 searchIcon.SetSource(ExtendedSearchBar.SearchIcon);
             }
 
-            // Narrow tablets under 1000 px shrink the request by 70 on each element change, so
-            // repeated changes keep reducing it.
-            if (Device.Idiom == TargetIdiom.Tablet && Resources.DisplayMetrics.WidthPixels < 1000)
+            // Narrow tablets under 1000 px shrink a set width request by 70, once per element.
+            if (Device.Idiom == TargetIdiom.Tablet && Resources.DisplayMetrics.WidthPixels < 1000
+                && Element.WidthRequest > 70 && !ShrunkElements.TryGetValue(Element, out _))
             {
+                ShrunkElements.Add(Element, new object());
                 Element.WidthRequest -= 70;
             }
 
