@@ -35,8 +35,11 @@ namespace Common.UI.Droid.CustomControlRenderers
             // Uses the shorter screen side as width and the longer as height, so the request is
             // the same in portrait and landscape. Example: 1080x1920 px at density 3 gives 360 -
             // WidthOffset dp wide and 640 - HeightOffset - 25 dp high.
-            LargeImage.WidthRequest = GetDpiFromPixels(Math.Min(Resources.DisplayMetrics.WidthPixels, Resources.DisplayMetrics.HeightPixels)) - LargeImage.WidthOffset;
-            LargeImage.HeightRequest = GetDpiFromPixels(Math.Max(Resources.DisplayMetrics.WidthPixels, Resources.DisplayMetrics.HeightPixels)) - LargeImage.HeightOffset - StatusBarHeightDp;
+            if (LargeImage != null)
+            {
+                LargeImage.WidthRequest = GetDpiFromPixels(Math.Min(Resources.DisplayMetrics.WidthPixels, Resources.DisplayMetrics.HeightPixels)) - LargeImage.WidthOffset;
+                LargeImage.HeightRequest = GetDpiFromPixels(Math.Max(Resources.DisplayMetrics.WidthPixels, Resources.DisplayMetrics.HeightPixels)) - LargeImage.HeightOffset - StatusBarHeightDp;
+            }
             // Size requests are set before the base call so the first layout already uses them.
             base.OnElementChanged(e);
         }
