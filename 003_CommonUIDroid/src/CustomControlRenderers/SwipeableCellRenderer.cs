@@ -46,6 +46,7 @@ namespace Common.UI.Droid.CustomControlRenderers
 						args = new PanUpdatedEventArgs(GestureStatus.Started, 0);
 						_lastTouchX = e.Event.GetX();
 						_lastTouchY = e.Event.GetY();
+						_deltaX = 0;
 
 
 						// A hold of 500 ms with little horizontal movement raises a long click,
@@ -84,9 +85,8 @@ namespace Common.UI.Droid.CustomControlRenderers
 						_deltaX = (e.Event.GetX() - _lastTouchX) / metrics.Density;
 						_deltaY = (e.Event.GetY() - _lastTouchY) / metrics.Density;
 
-						// Only downward movement over 20dp cancels the gesture; upward movement of
-						// any size stays Running.
-						args = _deltaY <= MaxVerticalDelta
+						// Vertical movement over 20dp in either direction cancels the gesture.
+						args = Math.Abs(_deltaY) <= MaxVerticalDelta
 							? args = new PanUpdatedEventArgs(GestureStatus.Running, 0, _deltaX, _deltaY)
 							: args = new PanUpdatedEventArgs(GestureStatus.Canceled, 0);
 						break;
