@@ -1,5 +1,6 @@
 using Android.Content;
 using Android.Util;
+using Android.Views;
 using Android.Widget;
 namespace Common.UI.Droid.CustomControlRenderers.Views
 {
@@ -30,9 +31,9 @@ namespace Common.UI.Droid.CustomControlRenderers.Views
         /// </summary>
         public new void Layout(int l, int t, int r, int b)
         {
-            // Raw sizes are passed as measure specs; with mode bits unset they mean an unspecified
-            // size.
-            base.Measure(r - l, b - t);
+            // Sizes are passed as exact measure specs so children fill the overlay bounds.
+            base.Measure(MeasureSpec.MakeMeasureSpec(r - l, MeasureSpecMode.Exactly),
+                MeasureSpec.MakeMeasureSpec(b - t, MeasureSpecMode.Exactly));
             base.Layout(l, t, r, b);
         }
         protected override void Dispose(bool disposing)
