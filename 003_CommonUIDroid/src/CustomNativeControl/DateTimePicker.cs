@@ -273,6 +273,7 @@ namespace Common.UI.Droid.CustomNativeControl
                 return;
 
             var date = Date.Year;
+            var newIndex = e.NewVal;
 
             // A step from the last entry to the first means the wheel wrapped forward past 31
             // December. The list is rebuilt for the next year so that it has 365 or 366 entries
@@ -290,14 +291,15 @@ namespace Common.UI.Droid.CustomNativeControl
             {
                 date -= 1;
                 PopulateDayMonthForYear(date);
-                UpdatePicker(_dayMonthPicker, _dayMonthList.ToArray(), e.NewVal);
+                newIndex = _dayMonthList.Count - 1;
+                UpdatePicker(_dayMonthPicker, _dayMonthList.ToArray(), newIndex);
             }
 
             // The day-and-month wheel lists every day of one year in order, so the selected index
             // is a zero-based day offset from 1 January. Example: index 59 in 2023 gives 1 March;
             // in 2024 it gives 29 February.
             var newDate = new DateTime(date, 1, 1);
-            newDate = newDate.AddDays(e.NewVal);
+            newDate = newDate.AddDays(newIndex);
             newDate = newDate.AddHours(Date.Hour);
 
             var finalDate = newDate.AddMinutes(Date.Minute);
@@ -634,7 +636,7 @@ namespace Common.UI.Droid.CustomNativeControl
         {
             _yearList.Clear();
             int startYear = MinimumDate.Year;
-            for (int i = 0; i <= startYear + 100; i++)
+            for (int i = 0; i <= 100; i++)
             {
                 _yearList.Add($"{startYear + i}");
             }
@@ -737,11 +739,11 @@ namespace Common.UI.Droid.CustomNativeControl
                     // changeValueByOne is a private NumberPicker method reached through Java
                     // reflection. If it is missing on a platform version, the exception is caught
                     // and only logged.
-                    method = picker.Class.GetDeclaredMethod("changeValueByOne", Java.Lang.Boolean.True.Class);
+                    method = Java.Lang.Class.FromType(typeof(NumberPicker)).GetDeclaredMethod("changeValueByOne", Java.Lang.Boolean.Type);
                 }
                 else
                 {
-                    method = picker.Class.GetDeclaredMethod("changeValueByOne", Java.Lang.Boolean.False.Class);
+                    method = Java.Lang.Class.FromType(typeof(NumberPicker)).GetDeclaredMethod("changeValueByOne", Java.Lang.Boolean.Type);
                 }
 
                 method.Accessible = true;
