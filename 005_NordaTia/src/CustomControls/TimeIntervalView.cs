@@ -102,10 +102,9 @@ namespace NordaTia.CustomControls
                 {
                 _timeFormat = CultureInfo.CurrentCulture.DateTimeFormat.ShortTimePattern;
 
-                // Clearing both times resets them to null, so the labels are set again when the
-                // next binding assigns fresh values.
-                ClearValue(StartTimeProperty);
-                ClearValue(EndTimeProperty);
+                // Both time labels are rebuilt from the current values in the new format.
+                _startTimeLabel.Text = IsAllDay ? string.Empty : StartTime?.ToShortTimeString();
+                _endTimeLabel.Text = IsAllDay ? string.Empty : EndTime?.ToShortTimeString();
                 }
             }
         }
