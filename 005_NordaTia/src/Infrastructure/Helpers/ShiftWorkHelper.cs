@@ -52,7 +52,7 @@ namespace NordaTia.Infrastructure.Helpers
         public static double GetTotalLumpSum(MyShiftsWorkedDayModel workedDayModel)
         {
             // Null lists count as zero.
-            var total = workedDayModel.WorkedLocations?.Sum(x => x.SupplementalWages?.Sum(s => s.LumpSum)) ?? 0;
+            var total = workedDayModel.WorkedLocations?.Sum(x => x.SupplementalWages?.Sum(s => s?.LumpSum)) ?? 0;
 
             return total;
         }
