@@ -24,7 +24,7 @@ namespace NordaTia.Pages.Availability
             // The style is assigned inline here; this cell has no ApplyStyles override.
             _label = new ExtendedLabel
             {
-                BackgroundColor = Color.Red,
+                BackgroundColor = Color.Transparent,
                 VerticalOptions = LayoutOptions.Center,
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 Style = NordaTia.Resources.AppResources.Styles.Labels.Black15Bold
