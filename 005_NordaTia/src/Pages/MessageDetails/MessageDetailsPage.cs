@@ -552,9 +552,12 @@ namespace NordaTia.Pages.MessageDetails
                             firstView = messageView;
                         }
 
-                        // Every view, existing or new, is appended again on each update. This
-                        // relies on the layout's handling of a child that is already present.
-                        _messageListLayout.Children.Add(messageView);
+                        // Only views not yet in the dictionary are appended. Existing views stay
+                        // where they are in the layout.
+                        if (!_messageViews.ContainsKey(message.Id))
+                        {
+                            _messageListLayout.Children.Add(messageView);
+                        }
                         _messageViews[message.Id] = messageView;
                     }
                 });
