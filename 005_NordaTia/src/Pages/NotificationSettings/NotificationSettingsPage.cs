@@ -475,7 +475,7 @@ namespace NordaTia.Pages.NotificationSettings
                     BoundsConstraint.FromExpression(
                         () => new Rectangle(
                         RootRelativeLayout.Width - HintFrameWidth - TriangleHeight,
-                        _receiveNotificationStack.Bounds.Bottom + TriangleHeight,
+                        GetYRelativeTo(_receiveNotificationStack, RootRelativeLayout) + _receiveNotificationStack.Height + TriangleHeight,
                         HintFrameWidth,
                         sizeRequest.Request.Height),
                         null));
@@ -490,6 +490,24 @@ namespace NordaTia.Pages.NotificationSettings
             _popupLayout.IsVisible = IsHintVisible;
             _hintFrame.IsVisible = IsHintVisible;
             _triangleImage.IsVisible = IsHintVisible;
+        }
+
+        /// <summary>
+        /// Returns the view's top edge in the coordinates of the given ancestor, taking the scroll
+        /// offset of any scroll view in between into account.
+        /// </summary>
+        double GetYRelativeTo(VisualElement view, Element ancestor)
+        {
+            var y = view.Y;
+            var parent = view.Parent;
+            while (parent is VisualElement visual && parent != ancestor)
+            {
+                y += visual.Y;
+                if (visual is ScrollView scroll)
+                    y -= scroll.ScrollY;
+                parent = parent.Parent;
+            }
+            return y;
         }
 
         /// <summary>
