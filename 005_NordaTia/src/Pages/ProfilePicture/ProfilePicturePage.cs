@@ -201,31 +201,9 @@ namespace NordaTia.Pages.ProfilePicture
                 // zero size.
                 if (ImageSize.Height > ImageSize.Width)
                 {
-                    // The image uses AspectFit, so it is scaled by whichever factor is smaller:
-                    // aspectX fills the width, aspectY fills the area above the submit button.
-                    var aspectX = RootRelativeLayout.Width / ImageSize.Width;
-                    var maxHeight = RootRelativeLayout.Height - AppResources.SafeAreaResources.ButtonMainHeight;
-                    var aspectY = maxHeight / ImageSize.Height;
-                    var newHeight = ImageSize.Height * aspectX;
-                    
-                    // Width-limited case. The image is centred vertically, so the square crop
-                    // starts (maxHeight - newHeight) / 2 down. For example, with a 400x800 layout,
-                    // a 100 button, and a 1000x1500 image: maxHeight = 700, aspectX = 0.4,
-                    // newHeight = 600, offset = 50, so the dark area starts at y = 450 with height
-                    // 300.
-                    if (newHeight <= maxHeight)
-                    {
-                        // The rectangle is computed once here, so the lambda returns these fixed
-                        // values rather than re-reading the layout size.
-                        var rectangle = new Rectangle(0, RootRelativeLayout.Width + ((maxHeight - newHeight) / 2), RootRelativeLayout.Width, (maxHeight - RootRelativeLayout.Width));
-                        RelativeLayout.SetBoundsConstraint(_darkAreaBoxView,
-                            BoundsConstraint.FromExpression(() => rectangle));
-                    }
-                    else
-                    {
-                        RelativeLayout.SetBoundsConstraint(_darkAreaBoxView,
-                            BoundsConstraint.FromExpression(() => new Rectangle(0, ImageSize.Width * aspectY, RootRelativeLayout.Width, maxHeight - ImageSize.Width * aspectY)));
-                    }
+                    // The bounds are recomputed from the current layout size on every layout pass.
+                    RelativeLayout.SetBoundsConstraint(_darkAreaBoxView,
+                        BoundsConstraint.FromExpression(() => GetDarkAreaBounds()));
 
                     _darkAreaBoxView.IsVisible = true;
 
@@ -238,6 +216,28 @@ namespace NordaTia.Pages.ProfilePicture
                     _darkAreaBoxView.IsVisible = false;
                 }
             }
+        }
+
+        private Rectangle GetDarkAreaBounds()
+        {
+            // The image uses AspectFit, so it is scaled by whichever factor is smaller:
+            // aspectX fills the width, aspectY fills the area above the submit button.
+            var aspectX = RootRelativeLayout.Width / ImageSize.Width;
+            var maxHeight = RootRelativeLayout.Height - AppResources.SafeAreaResources.ButtonMainHeight;
+            var aspectY = maxHeight / ImageSize.Height;
+            var newHeight = ImageSize.Height * aspectX;
+
+            // Width-limited case. The image is centred vertically, so the square crop
+            // starts (maxHeight - newHeight) / 2 down. For example, with a 400x800 layout,
+            // a 100 button, and a 1000x1500 image: maxHeight = 700, aspectX = 0.4,
+            // newHeight = 600, offset = 50, so the dark area starts at y = 450 with height
+            // 300.
+            if (newHeight <= maxHeight)
+            {
+                return new Rectangle(0, RootRelativeLayout.Width + ((maxHeight - newHeight) / 2), RootRelativeLayout.Width, (maxHeight - RootRelativeLayout.Width));
+            }
+
+            return new Rectangle(0, ImageSize.Width * aspectY, RootRelativeLayout.Width, maxHeight - ImageSize.Width * aspectY);
         }
 
         #endregion
