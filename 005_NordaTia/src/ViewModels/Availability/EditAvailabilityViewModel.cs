@@ -157,8 +157,13 @@ namespace NordaTia.ViewModels.Availability
             var viewModel = (DefaultAvailabilityItemViewModel) item;
             // Deleting a slot means sending it back marked Available so the server merges it into
             // the day. Nothing is removed on the client.
+            var previousType = viewModel.Model.AvailabilityType;
             viewModel.Model.AvailabilityType = AvailabilityType.Available;
-            await CalculateAndUpdateAvailabilities(viewModel.Model).ConfigureAwait(false);
+            await CalculateAndUpdateAvailabilities(viewModel.Model);
+            if (Items.Contains(viewModel))
+            {
+                viewModel.Model.AvailabilityType = previousType;
+            }
         }
 
         private async Task CalculateAndUpdateAvailabilities(DefaultAvailabilityModel availabilityModel)
@@ -166,7 +171,7 @@ namespace NordaTia.ViewModels.Availability
             IsLoading = true;
             // The server is sent the whole current week plus the changed slot and answers with the
             // complete slot list for that one day only.
-            var result = await MyTimeService.CalculateAvailabilitiesForDayAsync(GetDefaultAvailabilityModels(), availabilityModel).ConfigureAwait(false);
+            var result = await MyTimeService.CalculateAvailabilitiesForDayAsync(GetDefaultAvailabilityModels(), availabilityModel);
             if (result.Success)
             {
                 var dayOfWeek = result.Data.DayOfWeek;
