@@ -55,9 +55,9 @@ namespace NordaTia.ViewModels.Availability
             // date passed in.
             AvailableDates = availableDates.Where(time => time > DateTime.Now).ToList();
             Availabilities = defaultAvailabilityModels;
-            // A default that is not in the future falls back to the first supplied date, which can
-            // itself be in the past. With an empty list this gives DateTime's default value.
-            SelectedDate = defaultStartDate > DateTime.Now ? defaultStartDate : availableDates.FirstOrDefault();
+            // A default that is not in the future falls back to the first selectable date.
+            // With an empty list this gives DateTime's default value.
+            SelectedDate = defaultStartDate > DateTime.Now ? defaultStartDate : AvailableDates.FirstOrDefault();
             // Dates are grouped by calendar year in their given order. For example, 2024-12-30 and
             // 2025-01-06 make two groups of one row each.
             var grouping = availableDates.GroupBy(time => time.Year).ToList();
@@ -66,7 +66,7 @@ namespace NordaTia.ViewModels.Availability
                 return new DateTimeGroupingViewModel(times.Key, times.Select(time => new DateTimeItemViewModel(time,
                     SelectDateTimeCommand)
                 {
-                    IsSelected = time == defaultStartDate,
+                    IsSelected = time == SelectedDate,
                     NeedShowSeparator = (time != times.LastOrDefault())
                 }).ToList());
             }).ToList();
