@@ -83,15 +83,15 @@ namespace NordaTia.ViewModels.AvailableShiftDetails
                 {
                     Label = Labels.CoWorkers,
                     Value = Labels.SeeDetails,
-                    SecondValue = Labels.SeeDetails,
+                    SecondValue = shiftModel.SwapInfo != null ? Labels.SeeDetails : null,
                     Command = new ThreadSafeCommand(async () =>
                     {
                         await Nav.Instance.Push(() => new CoworkersPage(shiftModel.Id, false), null, true).ConfigureAwait(false);
                     }),
-                    SecondCommand = new ThreadSafeCommand(async () =>
+                    SecondCommand = shiftModel.SwapInfo == null ? null : new ThreadSafeCommand(async () =>
                     {
-                        // SwapInfo is dereferenced only when this command runs; without swap info
-                        // it throws.
+                        // SwapInfo is dereferenced only when this command runs; the command exists
+                        // only when swap info is present.
                         await Nav.Instance.Push(() => new CoworkersPage(shiftModel.SwapInfo.Id, true), null, true).ConfigureAwait(false);
                     })
                 });
