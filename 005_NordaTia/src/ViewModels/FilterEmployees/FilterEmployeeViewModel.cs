@@ -87,7 +87,7 @@ namespace NordaTia.ViewModels.FilterEmployees
                 {
                     IsLoading = true;
                     _selectedPositions = SelectedItems == null ? new List<long>() : SelectedItems.ToList();
-                    await EmployeeListService.UpdateEmployeeListAsync().ConfigureAwait(false);
+                    await EmployeeListService.UpdateEmployeeListAsync();
                     IsLoading = false;
                 }
                 else
