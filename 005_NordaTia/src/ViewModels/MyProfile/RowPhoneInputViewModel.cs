@@ -115,6 +115,7 @@ namespace NordaTia.ViewModels.MyProfile
             if (e.PropertyName == "Text")
             {
                 OnPropertyChanged(nameof(UnfilledPartMask));
+                OnPropertyChanged(nameof(IsFilled));
             }
         }
 
