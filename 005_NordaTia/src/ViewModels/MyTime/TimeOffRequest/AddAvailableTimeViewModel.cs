@@ -235,6 +235,13 @@ namespace NordaTia.ViewModels.MyTime.TimeOffRequest
                 EndTimeViewModel.DateTime = isEndDateGreatherThenStartDate
                     ? new DateTime(EndTime.Year, EndTime.Month, EndTime.Day, DEFAULT_END_HOURS, EndTime.Minute, EndTime.Second)
                     : EndTime;
+
+                ValidateTimeRange();
+            }
+            else
+            {
+                EndTimeViewModel.Error = string.Empty;
+                IsSaveEnabled = true;
             }
         }
 
