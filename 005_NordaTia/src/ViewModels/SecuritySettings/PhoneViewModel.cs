@@ -87,9 +87,9 @@ namespace NordaTia.ViewModels.SecuritySettings
         /// <summary>
         /// When the confirmation field is hidden, the two values do not have to match.
         /// </summary>
-        private bool IsValid => PhoneInputModel.IsValid && PhoneConfirmationInputModel.IsValid &&
+        private bool IsValid => PhoneInputModel.IsValid &&
             (!PhoneConfirmationInputModel.IsVisible ||
-            PhoneInputModel.Phone == PhoneConfirmationInputModel.Phone);
+            PhoneConfirmationInputModel.IsValid && PhoneInputModel.Phone == PhoneConfirmationInputModel.Phone);
 
         private bool IsSaveDisabledAfterFail
         {
