@@ -28,7 +28,7 @@ namespace NordaTia.Views.AvailableShifts
 
             // The new row goes before the last row, so that row stays at the bottom; BuildLayout
             // relies on that position.
-            DataGrid.RowDefinitions.Insert(DataGrid.RowDefinitions.Count - 1, new RowDefinition { Height = new GridLength(ContentHeight) });
+            DataGrid.RowDefinitions.Insert(DataGrid.RowDefinitions.Count - 1, new RowDefinition { Height = new GridLength(SwapInfoHeight) });
         }
 
         protected override void BuildLayout()
