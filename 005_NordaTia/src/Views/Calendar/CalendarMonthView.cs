@@ -135,6 +135,10 @@ namespace NordaTia.Views.Calendar
                 SetCurrentWeekIndex();
                 MonthMargin = MONTH_VIEW_MIN_HEIGHT - EstimatedHeight;
             }
+            else
+            {
+                _monthGrid.Margin = new Thickness(0);
+            }
 
             // Week views start at 1 because index 0 sits in the header grid; grid row i − 1 holds
             // week i.
