@@ -47,13 +47,13 @@ namespace NordaTia.Views.Calendar
             _daysGrid.RowSpacing = 0;
             _daysGrid.ColumnDefinitions = new ColumnDefinitionCollection
             {
-                new ColumnDefinition { Width = new GridLength(0, GridUnitType.Star) },
-                new ColumnDefinition { Width = new GridLength(0, GridUnitType.Star) },
-                new ColumnDefinition { Width = new GridLength(0, GridUnitType.Star) },
-                new ColumnDefinition { Width = new GridLength(0, GridUnitType.Star) },
-                new ColumnDefinition { Width = new GridLength(0, GridUnitType.Star) },
-                new ColumnDefinition { Width = new GridLength(0, GridUnitType.Star) },
-                new ColumnDefinition { Width = new GridLength(0, GridUnitType.Star) },
+                new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) },
+                new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) },
+                new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) },
+                new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) },
+                new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) },
+                new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) },
+                new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) },
             };
 
             foreach (var dayViewModel in _calendarWeekViewModel.DayViewModels)
