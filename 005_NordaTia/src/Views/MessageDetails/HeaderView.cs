@@ -420,8 +420,8 @@ namespace NordaTia.Views.MessageDetails
 
         private void UpdateRecipients()
         {
-            // Clearing also removes both buttons, so they are added again at the end if they were
-            // shown before. With a null or empty Recipients the layout is left empty.
+            // Clearing also removes both buttons, so they are added again after layout if the new
+            // list wraps. With a null or empty Recipients the layout is left empty.
             _recipientsLayout.Children.Clear();
 
             if (Recipients?.Any() != true)
@@ -494,12 +494,12 @@ namespace NordaTia.Views.MessageDetails
                 _recipientsLayout.Children.Add(lastView);
             });
 
-            // Rebuilding after the buttons were first added puts them back at once, using the
-            // positions laid out so far. SizeChanged will not add them again while _isSeeMoreAdded
-            // is set.
+            // Rebuilding after the buttons were first added clears the flag and the height request,
+            // so SizeChanged adds them again once the new list is laid out and wraps.
             if (_isSeeMoreAdded)
             {
-                InsertButtons();
+                _isSeeMoreAdded = false;
+                _recipientsLayout.HeightRequest = -1;
             }
         }
 
