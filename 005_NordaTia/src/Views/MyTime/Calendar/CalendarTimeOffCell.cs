@@ -93,8 +93,9 @@ namespace NordaTia.Views.MyTime.Calendar
             });
 
             _endDateLabel.SetBinding(Label.TextProperty, nameof(TimeOffItemViewModel.EndDate), converter: endDateConverter);
-            // Mirrors the start label: hidden when the end date equals ViewModel.StartDate.
-            _endDateLabel.SetBinding(IsVisibleProperty, nameof(TimeOffItemViewModel.EndDate), converter: new GenericValueConverter<DateTime, bool>(d => d != ViewModel.StartDate));
+            // Shown whenever an end date exists, so a one-day request keeps this label while the
+            // start label hides.
+            _endDateLabel.SetBinding(IsVisibleProperty, nameof(TimeOffItemViewModel.EndDate), converter: new GenericValueConverter<DateTime?, bool>(d => d.HasValue));
             this.SetBinding(RequestStatusProperty, nameof(TimeOffItemViewModel.RequestStatus));
         }
 
