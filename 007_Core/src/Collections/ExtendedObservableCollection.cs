@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
+using System.ComponentModel;
 using System.Linq;
 
 namespace Core.Collections
@@ -23,6 +24,7 @@ namespace Core.Collections
         {
             var list = items.ToList();
             list.ForEach(item => Items.Add(item));
+            OnCountAndIndexerChanged();
             // The starting index is where the first added item now sits.
             OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, list, Items.Count - list.Count));
         }
@@ -41,6 +43,7 @@ namespace Core.Collections
                 Items.Add(item);
             }
 
+            OnCountAndIndexerChanged();
             // Reset carries no items, so listeners must re-read the whole collection.
             OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
         }
@@ -52,6 +55,7 @@ namespace Core.Collections
             // throws from First.
             var index = Items.IndexOf(list.First());
             list.ForEach(item => Items.Remove(item));
+            OnCountAndIndexerChanged();
             OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, list, index));
         }
 
@@ -66,7 +70,14 @@ namespace Core.Collections
                 i++;
             }
 
+            OnCountAndIndexerChanged();
             OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, list, index));
+        }
+
+        private void OnCountAndIndexerChanged()
+        {
+            OnPropertyChanged(new PropertyChangedEventArgs("Count"));
+            OnPropertyChanged(new PropertyChangedEventArgs("Item[]"));
         }
     }
 }
