@@ -41,8 +41,8 @@ namespace Core.Helpers
                     }
                 });
 
-                // If this await throws, Cancel is skipped, but disposal in finally still ends the
-                // pending delay.
+                // If this await throws, the finally block still cancels the pending delay before
+                // disposal.
                 var result = await taskToWait.ConfigureAwait(false);
 
                 // Stop the timeout task.
@@ -51,6 +51,7 @@ namespace Core.Helpers
             }
             finally
             {
+                cts?.Cancel();
                 cts?.Dispose();
             }
         }
