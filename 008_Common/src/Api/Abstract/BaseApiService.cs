@@ -93,8 +93,9 @@ namespace Common.Api.Abstract
 					if (ex.InnerException?.InnerException is SocketException innerException
 						&& (innerException.NativeErrorCode == 10057 || innerException.NativeErrorCode == 10058))
 					{
-						// Socket errors 10057 and 10058 retry without counting, so this loop ends
-						// only when another error occurs.
+						// Socket errors 10057 and 10058 are retried and counted toward the three
+						// tries.
+						timeOutRetry++;
 						continue;
 					}
 					throw new ServiceApiException(ex);
