@@ -165,8 +165,7 @@ namespace Common.Api.Concreate
 		}
 
 		/// <summary>
-		/// Rewrites a literal IPv4 host to the resolved host name in IPv6 brackets when DNS reports
-		/// an IPv6 address.
+		/// Rewrites a literal IPv4 host to the IPv6 address that DNS reports, in brackets.
 		/// </summary>
 		private Uri GenerateUri(string url)
 		{
@@ -193,8 +192,9 @@ namespace Common.Api.Concreate
 
 			if (ipV6Compatible)
 			{
-				// The path and query are not copied, so only the scheme, host and port remain.
-				string processedUri = String.Format("{0}://[{1}]:{2}", uri.Scheme, hostIpAddresses.HostName, uri.Port);
+				// The scheme, port, path and query are kept; only the host is replaced.
+				var ipv6Address = hostIpAddresses.AddressList.First(x => x.AddressFamily == System.Net.Sockets.AddressFamily.InterNetworkV6);
+				string processedUri = String.Format("{0}://[{1}]:{2}{3}", uri.Scheme, ipv6Address, uri.Port, uri.PathAndQuery);
 				uri = new Uri(processedUri);
 			}
 
