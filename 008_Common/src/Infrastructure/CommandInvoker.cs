@@ -13,7 +13,7 @@ namespace Common.Infrastructure
     public class CommandInvoker
     {
         private readonly object _syncObject;
-        private readonly AutoResetEvent _executionCompleted;
+        private readonly ManualResetEvent _executionCompleted;
         private readonly ICommand _syncCommand;
         private readonly int _delay;
 
@@ -28,7 +28,7 @@ namespace Common.Infrastructure
             _syncObject = new object();
             // Starts signalled so that Terminate returns at once when nothing has been invoked
             // yet.
-            _executionCompleted = new AutoResetEvent(true);
+            _executionCompleted = new ManualResetEvent(true);
             _syncCommand = syncCommand;
             _delay = delay;
             _notifySearchStart = notifyCommandStart;
@@ -37,14 +37,17 @@ namespace Common.Infrastructure
 
         public void InvokeAsync()
         {
+            bool startLoop;
             lock (_syncObject)
             {
                 _isRunning = true;
+                startLoop = !_runsInBackground;
+                _runsInBackground = true;
             }
 
             // Only one background loop is started. Later calls just set _isRunning so the running
             // loop does one more pass.
-            if (!_runsInBackground)
+            if (startLoop)
             {
                 Task.Run(async () =>
                 {
@@ -59,7 +62,20 @@ namespace Common.Infrastructure
                         }
                         await Task.Delay(_delay).ConfigureAwait(false);
 
-                        _syncCommand.Execute(null);
+                        try
+                        {
+                            _syncCommand.Execute(null);
+                        }
+                        catch
+                        {
+                            lock (_syncObject)
+                            {
+                                _runsInBackground = false;
+                            }
+                            _notifySearchCompleted?.Invoke();
+                            _executionCompleted.Set();
+                            throw;
+                        }
 
                         lock (_syncObject)
                         {
