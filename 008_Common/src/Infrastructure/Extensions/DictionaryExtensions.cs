@@ -17,7 +17,7 @@ namespace Common.Infrastructure.Extensions
             if (dict.TryGetValue(key, out var stringValue))
             {
                 var mappingTypeAttribute = typeof(TArgument)
-                    .GetCustomAttributesOfField<PushNotificationArgumentAttribute>(key)?.Single()?.Type;
+                    .GetCustomAttributesOfField<PushNotificationArgumentAttribute>(key)?.SingleOrDefault()?.Type;
 
                 if (mappingTypeAttribute != null)
                 {
