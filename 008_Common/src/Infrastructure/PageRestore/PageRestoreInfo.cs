@@ -25,7 +25,7 @@ namespace Common.Infrastructure.PageRestore
         {
             var pageRestoreInfo = new List<PageRestoreInfo>();
 
-            var restorablePages = from p in pages where p.BindingContext.GetType().GetCustomAttribute<Common.Attributes.PageRestoringAttribute>()?.IsRestoringEnabled ?? true select p;
+            var restorablePages = from p in pages where p.BindingContext?.GetType().GetCustomAttribute<Common.Attributes.PageRestoringAttribute>()?.IsRestoringEnabled ?? true select p;
 
             foreach (var restorablePage in restorablePages)
             {
