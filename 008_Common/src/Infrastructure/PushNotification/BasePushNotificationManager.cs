@@ -64,7 +64,7 @@ namespace Common.Infrastructure.PushNotification
                     var navigationRoutes = navigationArgument.ToArray();
                     // Every route needs a page type. Otherwise nothing is navigated or saved and
                     // the result is false.
-                    var canBeProcessed = navigationRoutes.All(route => route.CanBeProcessed);
+                    var canBeProcessed = navigationRoutes.Length > 0 && navigationRoutes.All(route => route.CanBeProcessed);
 
                     if (canBeProcessed)
                     {
@@ -102,11 +102,11 @@ namespace Common.Infrastructure.PushNotification
 
             await Nav.Instance.RemoveAll(true).ConfigureAwait(true);
 
-            // The remaining routes are created off the main thread and passed to
+            // The remaining routes are created on the main thread and passed to
             // RestorePagesAsync.
             if (navigationRoutes.Count() > 1)
             {
-                var pagesRange = navigationRoutes.Skip(1).Select(route => route.CreatePage<TArgument>(args)).ToList();
+                var pagesRange = await Device.InvokeOnMainThreadAsync(() => navigationRoutes.Skip(1).Select(route => route.CreatePage<TArgument>(args)).ToList()).ConfigureAwait(false);
                 await BaseApp.RestorePagesAsync(pagesRange).ConfigureAwait(false);
             }
         }
