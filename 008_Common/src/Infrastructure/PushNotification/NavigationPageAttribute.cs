@@ -44,7 +44,7 @@ namespace Common.Infrastructure.PushNotification
             var pageRestoreInfo = new PageRestoreInfo
             {
                 Type = PageType,
-                State = CustomPageStateFunc == null ? arguments[0] : CustomPageStateFunc(arguments)
+                State = CustomPageStateFunc == null ? arguments.FirstOrDefault() : CustomPageStateFunc(arguments)
             };
 
             return PageRestoreManager.RestorePage(pageRestoreInfo);
