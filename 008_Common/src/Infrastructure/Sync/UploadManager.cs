@@ -33,6 +33,7 @@ namespace Common.Infrastructure.Sync
         public static Task<bool> UploadAsync(IQueueItem item)
         {
             var isTaskProcessing = false;
+            Task<bool> uploadTask;
 
             lock (_isUploadingSyncObject)
             {
@@ -40,17 +41,19 @@ namespace Common.Infrastructure.Sync
                 // join the running task.
                 isTaskProcessing = !_isUploading;
                 _isUploading = true;
+
+                _threadSafeQueue.Enqueue(item);
+
+                if (isTaskProcessing)
+                {
+                    _uploadTask = Task.Run(StartUploadingAsync);
+                }
+
+                // Read under the lock so the caller gets the task that will process its item.
+                uploadTask = _uploadTask;
             }
 
-            _threadSafeQueue.Enqueue(item);
-
-            if (isTaskProcessing)
-            {
-                _uploadTask = Task.Run(StartUploadingAsync);
-            }
-
-            // May return null if the worker finished between the enqueue and this line.
-            return _uploadTask;
+            return uploadTask;
         }
 
         /// <summary>
@@ -62,6 +65,7 @@ namespace Common.Infrastructure.Sync
             SetIsUploading(false);
             _threadSafeQueue.Clear();
             _stoppingUploadEvent.WaitOne();
+            _stoppingUploadEvent.Set();
         }
 
         private static async Task<bool> StartUploadingAsync()
@@ -69,30 +73,53 @@ namespace Common.Infrastructure.Sync
             _stoppingUploadEvent.Reset();
             IQueueItem item = null;
             var isTaskProcessing = true;
+            var isReleased = false;
 
-            // Stops when an item returns false, when uploads are terminated, or when the queue is
-            // empty.
-            while (isTaskProcessing && _isUploading)
+            try
             {
-                item = _threadSafeQueue.Peek();
-                if (item != null)
+                // Stops when an item returns false, when uploads are terminated, or when the queue is
+                // empty.
+                while (isTaskProcessing && _isUploading)
                 {
-                    // An item is peeked first and removed only after it runs, so it stays queued
-                    // (and blocks duplicates) while executing.
-                    isTaskProcessing = await item.Execute().ConfigureAwait(false);
-                    _threadSafeQueue.Dequeue();
-                }
-                else
-                {
-                    isTaskProcessing = true;
-                    break;
+                    item = _threadSafeQueue.Peek();
+                    if (item != null)
+                    {
+                        // An item is peeked first and removed only after it runs, so it stays queued
+                        // (and blocks duplicates) while executing.
+                        isTaskProcessing = await item.Execute().ConfigureAwait(false);
+                        _threadSafeQueue.Dequeue();
+                    }
+                    else
+                    {
+                        lock (_isUploadingSyncObject)
+                        {
+                            if (_threadSafeQueue.Count > 0)
+                            {
+                                continue;
+                            }
+                            _uploadTask = null;
+                            _isUploading = false;
+                            isReleased = true;
+                        }
+                        isTaskProcessing = true;
+                        break;
+                    }
                 }
             }
-            _uploadTask = null;
-            // Items left after a failure or termination are discarded, not retried.
-            _threadSafeQueue.Clear();
-            SetIsUploading(false);
-            _stoppingUploadEvent.Set();
+            finally
+            {
+                if (!isReleased)
+                {
+                    lock (_isUploadingSyncObject)
+                    {
+                        _uploadTask = null;
+                        // Items left after a failure or termination are discarded, not retried.
+                        _threadSafeQueue.Clear();
+                        _isUploading = false;
+                    }
+                }
+                _stoppingUploadEvent.Set();
+            }
                         
             // True if the queue was drained. False is the result of the item that failed.
             return isTaskProcessing;
