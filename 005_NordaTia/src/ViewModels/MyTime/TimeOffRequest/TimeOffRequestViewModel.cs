@@ -170,7 +170,7 @@ namespace NordaTia.ViewModels.MyTime.TimeOffRequest
 		/// </summary>
 		private void UpdateAllDayState()
 		{
-			ValidateDateTimeRange();
+			CheckTime(false);
 			AdjustTimeFormat();
 
 			if (AllDayViewModel.IsToggled)
