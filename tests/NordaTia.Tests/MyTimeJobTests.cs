@@ -76,6 +76,14 @@ namespace NordaTia.Tests
             Assert.Contains(calendar.SelectedDayViewModel.Items.OfType<TextItemViewModel>(), text => text.Text == Labels.BlackoutDay);
             Assert.False(calendar.IsAddButtonVisible);
 
+            // The pending one-day time off: its row shows the day once.
+            var doctor = Today.AddDays(25);
+            GoToMonth(run, calendar, doctor);
+            run.Tap(Day(calendar, doctor).DayTapCommand);
+            var dayList = Descendants(run.Page).OfType<ListView>().Single(list => list.BindingContext == calendar.SelectedDayViewModel);
+            Assert.Contains($"{doctor:ddd} {doctor:d}", Phone.MainQueue.Invoke(() => ListRows.For(dayList).Rows.Select(row => row.Cell)
+                .OfType<Views.MyTime.Calendar.CalendarTimeOffCell>().SelectMany(cell => AppRun.Shown(cell.View)).OfType<Label>().Select(label => label.Text).ToList()));
+
             // Next month, then back two: the approved time off and the past time off of the seed.
             GoToMonth(run, calendar, Today.AddDays(16));
             run.Tap(Day(calendar, Today.AddDays(16)).DayTapCommand);
@@ -107,6 +115,11 @@ namespace NordaTia.Tests
             Pick(run, () => add.EndTimeViewModel.DateTime = day.AddHours(11));
             Assert.Equal(Labels.AvailableTimeValidationError, add.EndTimeViewModel.Error);
             Assert.False(add.IsSaveEnabled);
+            // All day takes no times, so Save is on again.
+            Pick(run, () => add.AllDayViewModel.IsToggled = true);
+            Assert.True(add.IsSaveEnabled);
+            Pick(run, () => add.AllDayViewModel.IsToggled = false);
+            Pick(run, () => add.StartTimeViewModel.DateTime = day.AddHours(13));
             Pick(run, () => add.EndTimeViewModel.DateTime = day.AddHours(17));
             Assert.True(add.IsSaveEnabled);
             var toasts = WatchToasts(run);
@@ -246,6 +259,13 @@ namespace NordaTia.Tests
             var request = run.Screen<TimeOffRequestViewModel>();
             Assert.True(request.AllDayViewModel.IsToggled);
             Assert.Equal((Today.AddDays(1), Today.AddDays(1)), (request.StartTimeViewModel.DateTime, request.EndTimeViewModel.DateTime));
+            // Timed, the end must come after the start; all day, the same day is enough.
+            Pick(run, () => request.AllDayViewModel.IsToggled = false);
+            Pick(run, () => request.StartTimeViewModel.DateTime = Today.AddDays(1).AddHours(9));
+            Pick(run, () => request.EndTimeViewModel.DateTime = Today.AddDays(1).AddHours(9));
+            Assert.False(request.IsSubmitEnabled);
+            Pick(run, () => request.AllDayViewModel.IsToggled = true);
+            Assert.True(request.IsSubmitEnabled);
             Pick(run, () => request.StartTimeViewModel.DateTime = Today.AddDays(12));
             Assert.Equal(Today.AddDays(12), request.EndTimeViewModel.DateTime);
             // Harmless mistake: the end before the start.
