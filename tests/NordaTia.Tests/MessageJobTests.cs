@@ -20,7 +20,7 @@ using Xunit;
 
 namespace NordaTia.Tests
 {
-    /// <summary>Message center (J4): anna's inbox holds four seeded threads, three of them unread; her sent list one.</summary>
+    /// <summary>Message center: anna's inbox holds four seeded threads, three of them unread; her sent list one.</summary>
     public class MessageJobTests
     {
         private const long Anna = 1001, Jonas = 1002;

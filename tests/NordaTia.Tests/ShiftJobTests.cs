@@ -19,7 +19,7 @@ namespace NordaTia.Tests
 {
     /// <summary>
     /// The schedule and shift jobs as anna does them after logging in: My Schedule, shift details,
-    /// co-workers, shift notes, offer, take back and swap (JOBS-shifts.md 1-7).
+    /// co-workers, shift notes, offer, take back and swap.
     /// </summary>
     public class ShiftJobTests
     {
