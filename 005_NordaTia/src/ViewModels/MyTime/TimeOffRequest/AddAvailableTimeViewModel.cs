@@ -93,18 +93,17 @@ namespace NordaTia.ViewModels.MyTime.TimeOffRequest
         }
 
         /// <summary>
-        /// Sets the end-field error and disables Save for an invalid range. Despite its name,
-        /// isValid is true when the range is invalid.
+        /// Sets the end-field error and disables Save for an invalid range.
         /// </summary>
         public void ValidateTimeRange()
         {
             // End at or before start is invalid, except an end of 00:00 with a non-midnight start,
             // which means midnight of the next day. For example 09:00 to 00:00 is accepted, and
             // 00:00 to 00:00 is rejected.
-            bool isValid = (EndTimeViewModel.DateTime.TimeOfDay <= StartTimeViewModel.DateTime.TimeOfDay)
+            bool isInvalid = (EndTimeViewModel.DateTime.TimeOfDay <= StartTimeViewModel.DateTime.TimeOfDay)
                 != (EndTimeViewModel.DateTime.TimeOfDay.TotalHours == 0 && StartTimeViewModel.DateTime.TimeOfDay.TotalHours != 0);
 
-            if (isValid)
+            if (isInvalid)
             {
                 EndTimeViewModel.Error = Multilingual.Labels.AvailableTimeValidationError;
                 IsSaveEnabled = false;
