@@ -94,16 +94,15 @@ namespace NordaTia.ViewModels.MyShiftsWorked
                     ? Labels.TotalHours + " " + _myShifts.TotalHours.ToNumberString()
                     : null;
                 Items = _myShifts.Days.SelectMany(x => DayCellViewModel.GetDayItemViewModels(x, ReviewOneDay, OnItemTapped, OnItemRightAction)).ToList();
-                // Despite the names, allReviewed is true when at least one day is still
-                // unreviewed, and SomeNotReviewed is true when any day cannot be reviewed. So the
-                // button shows only when every day can be reviewed and at least one is still open.
-                var allReviewed = Items.OfType<DayCellViewModel>().Any(x => !x.IsReviewed);
-                var SomeNotReviewed = Items.OfType<DayCellViewModel>().Any(x => !x.IsReviewAvailable);
+                // The button shows only when every day can be reviewed and at least one is still
+                // open.
+                var anyNotReviewed = Items.OfType<DayCellViewModel>().Any(x => !x.IsReviewed);
+                var anyNotReviewable = Items.OfType<DayCellViewModel>().Any(x => !x.IsReviewAvailable);
 
                 IsReviewAllButtonVisible = AppSettings.Instance.UserControls.EmployeeShiftAcknowledgeEnabled
                                            && Items?.Any() == true
-                                           && allReviewed
-                                           && !SomeNotReviewed;
+                                           && anyNotReviewed
+                                           && !anyNotReviewable;
             }
             else
             {
