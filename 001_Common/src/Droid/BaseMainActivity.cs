@@ -49,10 +49,10 @@ public abstract class BaseMainActivity : FormsAppCompatActivity
     }
 
     /// <summary>
-    /// Returns true when Play Services is NOT available, despite the name. A user-fixable problem
+    /// Returns true when Play Services is not available. A user-fixable problem
     /// shows a dialog and keeps the activity; any other failure finishes the activity.
     /// </summary>
-    public bool IsPlayServicesAvailable()
+    public bool IsPlayServicesUnavailable()
     {
         var resultCode = GoogleApiAvailability.Instance.IsGooglePlayServicesAvailable(this);
         var isNotAvailable = resultCode != ConnectionResult.Success;
@@ -68,13 +68,13 @@ public abstract class BaseMainActivity : FormsAppCompatActivity
             }
             else
             {
-                Log.Debug(nameof(BaseMainActivity) + "." + nameof(IsPlayServicesAvailable), "This device is not supported: Google Play Services isn't available.");
+                Log.Debug(nameof(BaseMainActivity) + "." + nameof(IsPlayServicesUnavailable), "This device is not supported: Google Play Services isn't available.");
                 Finish();
             }
         }
         else
         {
-            Log.Debug(nameof(BaseMainActivity) + "." + nameof(IsPlayServicesAvailable), "Google Play Services is available.");
+            Log.Debug(nameof(BaseMainActivity) + "." + nameof(IsPlayServicesUnavailable), "Google Play Services is available.");
         }
 
         return isNotAvailable;
@@ -91,7 +91,7 @@ public abstract class BaseMainActivity : FormsAppCompatActivity
         base.OnCreate(savedInstanceState);
         InitForms(savedInstanceState);
         Forms.SetTitleBarVisibility(this, AndroidTitleBarVisibility.Never);
-        IsPlayServicesAvailable();
+        IsPlayServicesUnavailable();
         AnalyticsService.Instance.Initialize(AppCenterId);
         LoadApplication();
     }
