@@ -41,13 +41,9 @@ namespace Core.Helpers
                     }
                 });
 
-                // If this await throws, the finally block still cancels the pending delay before
-                // disposal.
-                var result = await taskToWait.ConfigureAwait(false);
-
-                // Stop the timeout task.
-                cts.Cancel();
-                return result;
+                // Whether this await returns or throws, the finally block cancels the pending delay
+                // before disposal.
+                return await taskToWait.ConfigureAwait(false);
             }
             finally
             {

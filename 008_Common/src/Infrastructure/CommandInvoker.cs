@@ -55,7 +55,6 @@ namespace Common.Infrastructure
                     _executionCompleted.Reset();
                     while (true)
                     {
-                        _runsInBackground = true;
                         lock (_syncObject)
                         {
                             _isRunning = false;
