@@ -23,6 +23,7 @@ using NordaTia.Api.Models.MyTime;
 using NordaTia.Api.Models.Profile;
 using NordaTia.Infrastructure.DataServices;
 using NordaTia.Infrastructure.Helpers;
+using NordaTia.Infrastructure.Sync;
 using NordaTia.Models;
 using NordaTia.Models.MyShiftsWorked;
 using NordaTia.Models.Enums;
@@ -299,6 +300,32 @@ namespace NordaTia.Tests
             Assert.Equal(new TimeSpan(17, 5, 0), availability.EndTime);
             Assert.Equal(new TimeSpan(22, 0, 0), quiet.DontDisturbFromHour.TimeOfDay);
             Assert.Equal(new TimeSpan(7, 15, 0), quiet.DontDisturbToHour.TimeOfDay);
+        }
+
+        private class FailingOnceDownloader : DataDownloader
+        {
+            private int _downloads;
+
+            public FailingOnceDownloader() : base(1) { }
+
+            protected override Task<object> DataDownload() => Interlocked.Increment(ref _downloads) == 1
+                ? throw new InvalidOperationException("the first download fails")
+                : Task.FromResult<object>(_downloads);
+        }
+
+        [Fact]
+        public async Task TheDownloadLoopGoesOnAfterAFailedDownload()
+        {
+            var downloader = new FailingOnceDownloader();
+            var downloaded = new TaskCompletionSource<object>();
+            downloader.OnDataDownloaded += (sender, args) => Task.FromResult(downloaded.TrySetResult(args.Data));
+
+            downloader.Start();
+            var done = await Task.WhenAny(downloaded.Task, Task.Delay(10000));
+            downloader.Stop();
+
+            Assert.Same(downloaded.Task, done);
+            Assert.Equal(2, downloaded.Task.Result);
         }
     }
 

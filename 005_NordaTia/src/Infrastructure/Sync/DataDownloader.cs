@@ -14,8 +14,8 @@ namespace NordaTia.Infrastructure.Sync
         private Task _currentDownloadTask;
         private Task _currentRunTask;
         /// <summary>
-        /// Set only after a download's handlers are reached; it starts at DateTime.MinValue, so the
-        /// first wait loop after a failed first download exits at once.
+        /// Set when a download's handlers are reached, and when the loop's download fails, so the
+        /// loop waits the whole interval after either.
         /// </summary>
         private DateTime _lastDownloadTime;
         private bool _isRunning;
@@ -48,7 +48,16 @@ namespace NordaTia.Infrastructure.Sync
                         {
                             while (!token.IsCancellationRequested)
                             {
-                                await this.RunDataDownload().ConfigureAwait(false);
+                                try
+                                {
+                                    await this.RunDataDownload().ConfigureAwait(false);
+                                }
+                                catch (Exception) when (!token.IsCancellationRequested)
+                                {
+                                    // A failed download does not end the loop; the next one waits
+                                    // the whole interval.
+                                    this._lastDownloadTime = DateTime.Now;
+                                }
 
                                 // Polls once a second instead of one long delay, so Stop is
                                 // noticed within about a second and a download forced through
