@@ -26,6 +26,11 @@ namespace Common.UI.Droid.CustomControlRenderers
         protected override void OnElementChanged(Xamarin.Forms.Platform.Android.ElementChangedEventArgs<Xamarin.Forms.View> e)
         {
             base.OnElementChanged(e);
+            // The old box stops writing into the old element; with no new element no box is made.
+            if (_nativeCheckBox != null)
+                _nativeCheckBox.CheckedChange -= OnCheckedChange;
+            if (e.NewElement == null)
+                return;
             // _toggle must be assigned before GetNativeCheckBox, which reads its color and state.
             _toggle = (ToggleControl)Element;
             _nativeCheckBox = GetNativeCheckBox();
