@@ -394,7 +394,7 @@ namespace NordaTia.StandIns
 					if (picked.Minute % Math.Max(1, inline.MinuteInterval) != 0)
 						Console.WriteLine($"[phone] the minute wheel goes by {inline.MinuteInterval}");
 					else
-						inline.Date = picked < inline.MinimumDate ? inline.MinimumDate : picked;
+						inline.Date = picked < inline.MinimumDate ? inline.MinimumDate : picked > inline.MaximumDate ? inline.MaximumDate : picked;
 					return;
 				case Picker picker:
 					Console.WriteLine($"[phone] the picker offers: {string.Join(", ", picker.Items)}");

@@ -303,9 +303,9 @@ namespace Common.UI.Droid.CustomNativeControl
             newDate = newDate.AddHours(Date.Hour);
 
             var finalDate = newDate.AddMinutes(Date.Minute);
-            // Every handler ends by clamping to MinimumDate. Setting Date rebuilds and reselects
-            // all wheels, so a clamped value also snaps the wheels back to the minimum.
-            Date = finalDate < MinimumDate ? MinimumDate : finalDate;
+            // Every handler ends by clamping to MinimumDate and MaximumDate. Setting Date rebuilds
+            // and reselects all wheels, so a clamped value also snaps the wheels back to the limit.
+            Date = finalDate < MinimumDate ? MinimumDate : finalDate > MaximumDate ? MaximumDate : finalDate;
         }
 
 
@@ -326,7 +326,7 @@ namespace Common.UI.Droid.CustomNativeControl
             int.TryParse(_yearList[_yearPicker.Value], out int year);
 
             var date = new DateTime(year, e.NewVal + 1, _daysIntList[_dayPicker.Value]);
-            Date = date < MinimumDate ? MinimumDate : date;
+            Date = date < MinimumDate ? MinimumDate : date > MaximumDate ? MaximumDate : date;
         }
 
         private void DayPicker_ValueChanged(object sender, ValueChangeEventArgs e)
@@ -337,7 +337,7 @@ namespace Common.UI.Droid.CustomNativeControl
             int.TryParse(_yearList[_yearPicker.Value], out int year);
 
             var date = new DateTime(year, _monthPicker.Value + 1, _daysIntList[e.NewVal]);
-            Date = date < MinimumDate ? MinimumDate : date;
+            Date = date < MinimumDate ? MinimumDate : date > MaximumDate ? MaximumDate : date;
         }
 
         private void YearPicker_ValueChanged(object sender, ValueChangeEventArgs e)
@@ -367,7 +367,7 @@ namespace Common.UI.Droid.CustomNativeControl
             UpdatePicker(_dayPicker, _daysIntList.Select(t => t.ToString()).ToArray(), day < _daysIntList.Count() - 1 ? day : _daysIntList.Count() - 1);
 
             var date = new DateTime(temp, _monthPicker.Value + 1, _daysIntList[_dayPicker.Value]);
-            Date = date < MinimumDate ? MinimumDate : date;
+            Date = date < MinimumDate ? MinimumDate : date > MaximumDate ? MaximumDate : date;
         }
 
         private void HourPicker_ValueChanged(object sender, ValueChangeEventArgs e)
@@ -381,7 +381,7 @@ namespace Common.UI.Droid.CustomNativeControl
             {
                 int.TryParse(_hoursList[e.NewVal], out int H);
                 var date = new DateTime(Date.Year, Date.Month, Date.Day, H, Date.Minute, Date.Second);
-                Date = date < MinimumDate ? MinimumDate : date;
+                Date = date < MinimumDate ? MinimumDate : date > MaximumDate ? MaximumDate : date;
                 return;
             }
 
@@ -409,7 +409,7 @@ namespace Common.UI.Droid.CustomNativeControl
 
             var someDate = new DateTime(Date.Year, Date.Month, Date.Day, hour, Date.Minute, Date.Second);
 
-            Date = someDate < MinimumDate ? MinimumDate : someDate;
+            Date = someDate < MinimumDate ? MinimumDate : someDate > MaximumDate ? MaximumDate : someDate;
         }
 
         private void MinutePicker_ValueChanged(object sender, ValueChangeEventArgs e)
@@ -420,7 +420,7 @@ namespace Common.UI.Droid.CustomNativeControl
             // Minute labels are parsed back to numbers. "00" parses to 0 and "15" to 15.
             int.TryParse(_minutesList[e.NewVal], out int M);
             var date = new DateTime(Date.Year, Date.Month, Date.Day, Date.Hour, M, Date.Second);
-            Date = date < MinimumDate ? MinimumDate : date;
+            Date = date < MinimumDate ? MinimumDate : date > MaximumDate ? MaximumDate : date;
         }
 
         private void PeriodPicker_ValueChanged(object sender, ValueChangeEventArgs e)
@@ -443,7 +443,7 @@ namespace Common.UI.Droid.CustomNativeControl
                 hour = Date.Hour >= 12 ? Date.Hour : (Date.Hour + 12) == 24 ? 0 : Date.Hour + 12;
             }
             var date = new DateTime(Date.Year, Date.Month, Date.Day, hour, Date.Minute, Date.Second);
-            Date = date < MinimumDate ? MinimumDate : date;
+            Date = date < MinimumDate ? MinimumDate : date > MaximumDate ? MaximumDate : date;
         }
 
         private void UpdatePickers()
