@@ -51,8 +51,11 @@ namespace Core.Collections
         public void RemoveRange(IEnumerable<TItem> items)
         {
             var list = items.ToList();
-            // The index is taken before removal and is that of the first item only; an empty list
-            // throws from First.
+            if (list.Count == 0)
+            {
+                return;
+            }
+            // The index is taken before removal and is that of the first item only.
             var index = Items.IndexOf(list.First());
             list.ForEach(item => Items.Remove(item));
             OnCountAndIndexerChanged();
