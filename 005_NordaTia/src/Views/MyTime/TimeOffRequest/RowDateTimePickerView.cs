@@ -34,7 +34,7 @@ namespace NordaTia.Views.MyTime.TimeOffRequest
 
         public static readonly BindableProperty TimeColorProperty = BindingHelper.Create<RowDateTimePickerView, Color>(nameof(TimeColor), default(Color), null, BindingMode.Default);
 
-        public static readonly BindableProperty DatePickeModeProperty = BindingHelper.Create<RowDateTimePickerView, InlineDatePicker.DatePickerMode>(nameof(DatePickeMode), InlineDatePicker.DatePickerMode.DateAndTime, null, BindingMode.Default);
+        public static readonly BindableProperty DatePickeModeProperty = BindingHelper.Create<RowDateTimePickerView, InlineDatePicker.DatePickerMode>(nameof(DatePickeMode), InlineDatePicker.DatePickerMode.Date, null, BindingMode.Default);
 
         /// <summary>
         /// Registered under "PropertyName" and with no CLR wrapper, so OnPropertyChanged never
